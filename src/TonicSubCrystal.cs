@@ -1,0 +1,25 @@
+/// <summary>
+/// Sub crystal item, capped at 9,999,999, without a sub id.
+/// </summary>
+public class TonicSubCrystal : Salt.AbstractItem
+{
+	public override int ItemTypeId
+	{
+		get { return (int) ItemType.SUB_CRYSTAL; }
+	}
+
+	public override long MaxCount
+	{
+		get { return 9999999; }
+	}
+
+	public override bool UseSubId
+	{
+		get { return false; }
+	}
+
+	public override object Clone()
+	{
+		return new TonicSubCrystal();
+	}
+}

@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Name entry for the adventurer during the tutorial; it closes itself on OK or cancel.
+/// </summary>
+public class TutorialAdventureTypeNameEditDialog : ChatDialogBase
+{
+	public UIInput input;
+
+	public UISprite buttonSprite;
+
+	public BoxCollider buttonCollider;
+
+	public LabelColorRuleComponent labelColor;
+
+	public void Initialize(string name)
+	{
+		input.value = name;
+	}
+
+	/// <summary>
+	/// The dialog is destroyed on both paths. A banned word clears the input and opens an error
+	/// dialog. Otherwise the name goes on to the confirmation step.
+	/// </summary>
+	public void OnOkClicked()
+	{
+		if (NgWordChecker.IsNgWordContained(input.value))
+		{
+			input.value = string.Empty;
+			ErrorDialog();
+			Object.Destroy(base.gameObject);
+		}
+		else
+		{
+			TutorialSelectAdvantureTypeViewModel.Instance.Context.CreateCheckAdvantureNameDialog(input.value);
+			Object.Destroy(base.gameObject);
+		}
+	}
+
+	private void ErrorDialog()
+	{
+		// Parallel lists: index 0 of each describes the single message and its one button.
+		List<string> list = new List<string>();
+		List<TEXT_COLOR> list2 = new List<TEXT_COLOR>();
+		List<string> list3 = new List<string>();
+		List<BUTTON_COLOR> list4 = new List<BUTTON_COLOR>();
+		List<bool> list5 = new List<bool>();
+		List<System.Action<DialogButtonUi>> list6 = new List<System.Action<DialogButtonUi>>();
+		list6.Add(OnErrorButton);
+		list.Add("使用できない文字が含まれています");
+		list2.Add(TEXT_COLOR.BROWN);
+		list3.Add("閉じる");
+		list4.Add(BUTTON_COLOR.GREEN);
+		list5.Add(true);
+		DialogViewModel.CreateNormalDialog("確認", list, list2, list3, list4, list5, list6, new DialogAdditionalInfo(), 0);
+	}
+
+	private void OnErrorButton(DialogButtonUi tUi)
+	{
+		TutorialSelectAdvantureTypeViewModel.Instance.Context.OnErrorButton();
+	}
+
+	/// <summary>
+	/// Runs every frame, so the OK button follows typing. Empty or longer than 10 UTF-16 units
+	/// greys and disables it; for example, 11 characters is rejected.
+	/// </summary>
+	private void Update()
+	{
+		if (input.value.Length == 0 || input.value.Length > 10)
+		{
+			buttonSprite.spriteName = "button_gray_01";
+			buttonCollider.enabled = false;
+			labelColor.effectColorType = AppConfig.eEffectColorType.Gray;
+			labelColor.Refresh();
+		}
+		else
+		{
+			buttonSprite.spriteName = "button_green_01";
+			buttonCollider.enabled = true;
+			labelColor.effectColorType = AppConfig.eEffectColorType.Green;
+			labelColor.Refresh();
+		}
+	}
+
+	public void OnCancelClicked()
+	{
+		Object.Destroy(base.gameObject);
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing to TutorialIconBase; it is a distinct type for arrow events.
+/// </summary>
+public class TutorialArrowIcon : TutorialIconBase
+{
+}

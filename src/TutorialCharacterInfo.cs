@@ -1,0 +1,9 @@
+/// <summary>
+/// Optional extra for CreateRenyaEvent, which defaults it to null.
+/// </summary>
+public class TutorialCharacterInfo
+{
+	public int CharacterNumber;
+
+	public string FaceId;
+}
