@@ -1,0 +1,6 @@
+/// <summary>
+/// What one scene leaves for the next, held by SystemManager.
+/// </summary>
+public class AppData
+{
+}
