@@ -1,0 +1,11 @@
+namespace Trident {
+
+public enum DebugLevel {
+  None,
+  Error,
+  Warning,
+  Info,
+  Debug
+}
+
+}

@@ -1,0 +1,9 @@
+namespace Trident {
+
+public enum LCNoticeServiceBoardCategory {
+  Notice,
+  Event,
+  Help
+}
+
+}

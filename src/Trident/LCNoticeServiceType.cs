@@ -1,0 +1,9 @@
+namespace Trident {
+
+public enum LCNoticeServiceType {
+  Notice,
+  Maintenance,
+  Update
+}
+
+}

@@ -1,0 +1,9 @@
+namespace Trident {
+
+public enum Phase {
+  Alpha,
+  Beta,
+  Release
+}
+
+}

@@ -1,0 +1,8 @@
+namespace Trident {
+
+public enum ServiceType {
+  LCNotice = 1,
+  Litmus = 2
+}
+
+}
