@@ -1,5 +1,6 @@
 using System.Collections;
 using System;
+using UnityEngine;
 
 public class BackgroundImageOrder {
 	public int id { get; private set; }

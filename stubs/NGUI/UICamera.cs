@@ -19,6 +19,9 @@ public class UICamera : MonoBehaviour
     public static ObjectDelegate onDragOver;
     public static ObjectDelegate onDragOut;
 
+    /// <summary>While set, touches reach nothing (the game sets it to block taps).</summary>
+    public static bool ignoreAllEvents = false;
+
     /// <summary>The object the current touch went down on.</summary>
     public static GameObject currentTouchObject;
 
@@ -34,6 +37,7 @@ public class UICamera : MonoBehaviour
     /// <summary>A tap on the object: press, release, then OnClick.</summary>
     public static void Click(GameObject go)
     {
+        if (ignoreAllEvents) return;
         Press(go, true);
         Press(go, false);
         if (onClick != null) onClick(go);
@@ -42,6 +46,7 @@ public class UICamera : MonoBehaviour
 
     public static void Press(GameObject go, bool pressed)
     {
+        if (ignoreAllEvents) return;
         currentTouchObject = pressed ? go : null;
         if (onPress != null) onPress(go, pressed);
         Notify(go, "OnPress", pressed);
@@ -49,6 +54,7 @@ public class UICamera : MonoBehaviour
 
     public static void Drag(GameObject go, Vector2 delta)
     {
+        if (ignoreAllEvents) return;
         if (onDrag != null) onDrag(go, delta);
         Notify(go, "OnDrag", delta);
     }

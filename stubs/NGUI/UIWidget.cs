@@ -61,6 +61,7 @@ public class UILabel : UIWidget
 
     [SerializeField] string mText = "";
     [SerializeField] Effect mEffectStyle = Effect.None;
+    [SerializeField] Color mEffectColor = Color.black;
     public UIFont bitmapFont;
 
     public string text
@@ -73,6 +74,12 @@ public class UILabel : UIWidget
     {
         get { return mEffectStyle; }
         set { mEffectStyle = value; }
+    }
+
+    public Color effectColor
+    {
+        get { return mEffectColor; }
+        set { mEffectColor = value; }
     }
 }
 
