@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using EZData;
+using UnityEngine;
+using Xunit;
+
+public class NguiBindingTest : SceneTest
+{
+    public class RowContext : Context
+    {
+        public readonly List<string> ran = new List<string>();
+        public Property<int> LeaderCardIdProperty { get; } = new Property<int>(12);
+        public Property<int> LeaderCardLevelProperty { get; } = new Property<int>(30);
+        public Property<int> UserIdProperty { get; } = new Property<int>(77);
+        public Property<float> HpProperty { get; } = new Property<float>(0.25f);
+        public Property<string> PictureProperty { get; } = new Property<string>();
+        public Property<int> RankProperty { get; } = new Property<int>(3);
+        public void Tap() { ran.Add("Tap"); }
+        public void Long() { ran.Add("Long"); }
+        public void Release() { ran.Add("Release"); }
+        public void Buy() { ran.Add("Buy:" + SystemManager.Instance.clickedButton.name); }
+    }
+
+    readonly RowContext row = new RowContext();
+    readonly GameObject screen;
+
+    public NguiBindingTest()
+    {
+        screen = new GameObject("screen");
+        screen.AddComponent<NguiRootContext>().SetContext(row);
+    }
+
+    GameObject Child(string name, bool active = true)
+    {
+        var go = new GameObject(name);
+        go.SetActive(active);
+        go.transform.parent = screen.transform;
+        return go;
+    }
+
+    static GameObject Prefab(string path, params Type[] components)
+    {
+        var go = new GameObject(path);
+        go.SetActive(false);
+        foreach (var c in components) go.AddComponent(c);
+        Resources.Register(path, go);
+        return go;
+    }
+
+    [Fact]
+    public void LeaderCardShowsTheCardAndInChatATapOpensThatUsersProfile()
+    {
+        var thumb = Prefab(CardManager.THUMBNAIL_PREFAB_PATH, typeof(CardThumbnail), typeof(UISprite), typeof(UILabel)).GetComponent<CardThumbnail>();
+        thumb.cardSprite = thumb.GetComponent<UISprite>();
+        thumb.bottomLabel = thumb.GetComponent<UILabel>();
+        Prefab(ChatViewModel.PROFILE_DIALOG_PREFAB_PATH, typeof(ChatProfileDialog));
+        Child("chatCard").AddComponent<NguiLeaderCardRootBinding>().IsChatMode = true;
+        Child("deckCard").AddComponent<NguiLeaderCardLightRootBinding>();
+
+        PlayerLoop.Frame();
+        var chatThumb = screen.transform.Find("chatCard").GetComponentInChildren<CardThumbnail>();
+        var deckThumb = screen.transform.Find("deckCard").GetComponentInChildren<CardThumbnail>();
+        Assert.Equal("thumb_12", chatThumb.cardSprite.spriteName);
+        Assert.Equal("Lv.30", deckThumb.bottomLabel.text);
+        Assert.Equal("", chatThumb.bottomLabel.text);
+
+        UICamera.Click(chatThumb.gameObject);
+        Assert.Equal(77, ChatViewModel.Instance.GetComponentInChildren<ChatProfileDialog>().UserId);
+
+        // A new leader re-initializes the same thumbnail.
+        row.LeaderCardIdProperty.SetValue(5);
+        Assert.Equal("thumb_05", deckThumb.cardSprite.spriteName);
+        Assert.Single(screen.transform.Find("deckCard").GetComponentsInChildren<CardThumbnail>());
+    }
+
+    [Fact]
+    public void MultiClickTellsATapFromALongPressAndADrag()
+    {
+        var button = Child("button", false);
+        var multi = button.AddComponent<NguiMultiClickBinding>();
+        multi.Paths = new List<string> { "Tap", "Long", "Release" };
+        typeof(NguiMultiClickBinding).GetField("_kinds", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(multi,
+            new List<NguiMultiClickBinding.CLICK_KIND> { NguiMultiClickBinding.CLICK_KIND.CLICK, NguiMultiClickBinding.CLICK_KIND.LONG_CLICK, NguiMultiClickBinding.CLICK_KIND.RELEASE });
+        button.SetActive(true);
+        PlayerLoop.Frame();
+
+        UICamera.Click(button);
+        Assert.Equal(new[] { "Release", "Tap" }, row.ran);
+
+        // Held for 20 frames (0.67 s, past executeInterval 0.5): the long click fires once while held.
+        row.ran.Clear();
+        UICamera.Press(button, true);
+        PlayerLoop.Run(20);
+        Assert.Equal(new[] { "Long" }, row.ran);
+        UICamera.Press(button, false);
+        Assert.Equal(new[] { "Long", "Release" }, row.ran);
+
+        // (1.5, 1.5) stays under cancelDragLength 2 on each axis; (0, -2) cancels tap and long click.
+        row.ran.Clear();
+        UICamera.Press(button, true);
+        UICamera.Drag(button, new Vector2(1.5f, 1.5f));
+        UICamera.Drag(button, new Vector2(0f, -2f));
+        PlayerLoop.Run(20);
+        UICamera.Press(button, false);
+        Assert.Equal(new[] { "Release" }, row.ran);
+
+        multi.OnClickForTutorial();
+        Assert.Equal(new[] { "Release", "Tap" }, row.ran);
+    }
+
+    [Fact]
+    public void OnClickRecordsTheButtonBeforeTheCommandAndAnUnboundPathDoesNothing()
+    {
+        var buy = Child("buyButton");
+        buy.AddComponent<NguiOnClickBindingEx>().Path = "Buy";
+        var typo = Child("typoButton");
+        typo.AddComponent<NguiOnClickBindingEx>().Path = "Bye";
+        var self = Child("self").AddComponent<NguiSelfInvokeCommandBinding>();
+        self.Path = "Tap";
+        PlayerLoop.Frame();
+
+        UICamera.Click(buy);
+        UICamera.Click(typo);
+        Assert.Equal(new[] { "Buy:buyButton" }, row.ran);
+        Assert.Same(buy, SystemManager.Instance.clickedButton);
+
+        self.CommandInvoke();
+        Assert.Equal(new[] { "Buy:buyButton", "Tap" }, row.ran);
+    }
+
+    [Fact]
+    public void ProgressBarFollowsThePropertyAndTheDrag()
+    {
+        var hp = Child("hp");
+        var bar = hp.AddComponent<UIProgressBar>();
+        hp.AddComponent<NguiProgressBarBinding>().Path = "Hp";
+        PlayerLoop.Frame();
+        Assert.Equal(0.25f, bar.value);
+
+        row.HpProperty.SetValue(0.75f);
+        Assert.Equal(0.75f, bar.value);
+
+        bar.value = 0.5f;
+        PlayerLoop.Frame();
+        Assert.Equal(0.5f, row.HpProperty.GetValue());
+    }
+
+    [Fact]
+    public void NetTexturesShowWhatTheImageServerSends()
+    {
+        using (var server = new ImageServer())
+        {
+            SystemManager.Instance.appData.ImageRootUrl = server.Url;
+            var loading = Child("loading");
+            var frame = Child("frame");
+            var error = Child("error");
+            var picture = Child("picture", false);
+            var face = picture.AddComponent<UITexture>();
+            var net = picture.AddComponent<NguiNetTextureBinding>();
+            net.Path = "Picture";
+            net.hideObjects = new[] { loading };
+            net.showObjects = new[] { frame };
+            net.errorObjects = new[] { error };
+            picture.SetActive(true);
+            var rank = Child("rank").AddComponent<UITexture>();
+            rank.gameObject.AddComponent<NguiRateRankTexBinding>().Path = "Rank";
+            PlayerLoop.Frame();
+
+            row.PictureProperty.SetValue(server.Url + "face.png");
+            Assert.True(loading.activeSelf && !frame.activeSelf && !error.activeSelf);
+            Assert.True(PlayerLoop.RunUntil(() => { Thread.Sleep(5); return face.mainTexture != null && rank.mainTexture != null; }, 400));
+            Assert.Equal(64, face.mainTexture.width);
+            Assert.Equal(64, rank.mainTexture.width);
+            Assert.True(!loading.activeSelf && frame.activeSelf && !error.activeSelf);
+
+            // An empty address loads nothing: the error group shows.
+            row.PictureProperty.SetValue("");
+            PlayerLoop.Frame();
+            Assert.True(!loading.activeSelf && frame.activeSelf && error.activeSelf);
+        }
+    }
+
+    /// <summary>The game's image host, on this machine: a 64x32 PNG header for the two known pictures, else 404.</summary>
+    sealed class ImageServer : IDisposable
+    {
+        static readonly byte[] Png = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52, 0, 0, 0, 64, 0, 0, 0, 32, 8, 6, 0, 0, 0 };
+        readonly HttpListener listener = new HttpListener();
+        public readonly string Url;
+
+        public ImageServer()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Url = "http://127.0.0.1:" + port + "/images/";
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        void Serve()
+        {
+            try
+            {
+                while (true)
+                {
+                    var context = listener.GetContext();
+                    string path = context.Request.Url.AbsolutePath;
+                    bool known = path == "/images/face.png" || path == "/images/rating/rating_rank_3.png";
+                    context.Response.StatusCode = known ? 200 : 404;
+                    if (known) context.Response.OutputStream.Write(Png, 0, Png.Length);
+                    context.Response.Close();
+                }
+            }
+            catch (Exception) { }
+        }
+
+        public void Dispose() { listener.Close(); }
+    }
+}

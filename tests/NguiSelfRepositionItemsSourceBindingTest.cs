@@ -1,0 +1,104 @@
+using System.Reflection;
+using EZData;
+using UnityEngine;
+using Xunit;
+
+public class NguiSelfRepositionItemsSourceBindingTest : SceneTest
+{
+    public class Row : MultiBindItemsUi
+    {
+        public Property<string> TitleProperty { get; } = new Property<string>();
+        public Row(string title, int template) { TitleProperty.SetValue(title); ItemTemplateIndex = template; }
+    }
+
+    public class ListContext : Context
+    {
+        public Collection<Row> Rows { get; } = new Collection<Row>(false);
+    }
+
+    // A row prefab: a background sprite of the given height, the target setter on it, a bound title.
+    static void RegisterRow(string path, int height)
+    {
+        var row = new GameObject(path);
+        row.SetActive(false);
+        var background = row.AddComponent<UISprite>();
+        background.height = height;
+        row.AddComponent<NguiSelfRepositionItemsSourceBindingTargetSetter>().SelfRepositionTargetSprite = background;
+        var title = new GameObject("title");
+        title.transform.parent = row.transform;
+        title.AddComponent<UILabel>();
+        title.AddComponent<NguiTextBinding>().Path = "Title";
+        Resources.Register(path, row);
+    }
+
+    [Fact]
+    public void RowsStackDownwardWithTheirOwnPrefabAndSelectionFollowsBothWays()
+    {
+        RegisterRow("List/TallRow", 40);
+        RegisterRow("List/ShortRow", 30);
+        var context = new ListContext();
+        context.Rows.Add(new Row("first", 0));
+        context.Rows.Add(new Row("second", 1));
+        context.Rows.Add(new Row("third", 0));
+
+        var screen = new GameObject("screen");
+        screen.AddComponent<NguiRootContext>().SetContext(context);
+        var list = new GameObject("list");
+        list.transform.parent = screen.transform;
+        var template = list.AddComponent<NguiListItemMultiTemplate>();
+        template.ItemTypeMode = NguiListItemMultiTemplate.ITEM_TYPE.PREFAB_NAME;
+        template.prefabNameArray = new[] { "List/TallRow", "List/ShortRow" };
+        var binding = list.AddComponent<NguiSelfRepositionItemsSourceBinding>();
+        binding.Path = "Rows";
+        binding.topOffset = 10;
+        typeof(NguiSelfRepositionItemsSourceBinding).GetField("middleSpace", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(binding, 5);
+        PlayerLoop.Run(2);
+
+        Transform Item(int i) { return list.transform.GetChild(i); }
+        Assert.Equal(3, list.transform.childCount);
+        Assert.Equal(new[] { "0", "1", "2" }, new[] { Item(0).name, Item(1).name, Item(2).name });
+        Assert.Equal("second", Item(1).GetComponentInChildren<UILabel>().text);
+        Assert.Equal(30, Item(1).GetComponent<UISprite>().height);
+
+        // The third row's text got shorter: heights 40, 30, 20 with topOffset 10 and middleSpace 5
+        // put the rows at 10, 10-5-40 = -35 and -35-5-30 = -70; the list ends at -70-5-20 = -95.
+        Item(2).GetComponent<UISprite>().height = 20;
+        Assert.Equal(new[] { 10f, -35f, -70f }, new[] { Item(0).localPosition.y, Item(1).localPosition.y, Item(2).localPosition.y });
+        Assert.Equal(-95, binding.TotalHeight);
+
+        UICamera.Click(Item(1).gameObject);
+        Assert.Equal(1, context.Rows.SelectedIndex);
+        Assert.True(Item(1).GetComponent<NguiItemDataContext>().Selected);
+
+        context.Rows.SelectItem(2);
+        Assert.False(Item(1).GetComponent<NguiItemDataContext>().Selected);
+        Assert.True(Item(2).GetComponent<NguiItemDataContext>().Selected);
+    }
+
+    [Fact]
+    public void RemovingARowRenamesTheRestAndAddingOneAppendsIt()
+    {
+        RegisterRow("List/Row", 40);
+        var context = new ListContext();
+        context.Rows.Add(new Row("a", 0));
+        var b = new Row("b", 0);
+        context.Rows.Add(b);
+        context.Rows.Add(new Row("c", 0));
+        var screen = new GameObject("screen");
+        screen.AddComponent<NguiRootContext>().SetContext(context);
+        var list = new GameObject("list");
+        list.transform.parent = screen.transform;
+        var template = list.AddComponent<NguiListItemMultiTemplate>();
+        template.ItemTypeMode = NguiListItemMultiTemplate.ITEM_TYPE.PREFAB_NAME;
+        template.prefabNameArray = new[] { "List/Row" };
+        list.AddComponent<NguiSelfRepositionItemsSourceBinding>().Path = "Rows";
+        PlayerLoop.Run(2);
+
+        context.Rows.Remove(b);
+        context.Rows.Add(new Row("d", 0));
+        PlayerLoop.Run(2);
+        Assert.Equal(3, list.transform.childCount);
+        string Shown(int i) { return list.transform.GetChild(i).name + ":" + list.transform.GetChild(i).GetComponentInChildren<UILabel>().text; }
+        Assert.Equal(new[] { "0:a", "1:c", "2:d" }, new[] { Shown(0), Shown(1), Shown(2) });
+    }
+}
