@@ -16,46 +16,50 @@ public class NguiSelfRepositionItemsSourceBindingTest : SceneTest
         public Collection<Row> Rows { get; } = new Collection<Row>(false);
     }
 
-    // A row prefab: a background sprite of the given height, the target setter on it, a bound title.
-    static void RegisterRow(string path, int height)
+    // Row prefabs: a background sprite of the given height, the target setter on it, a bound title.
+    // The list sits under a screen whose root context holds the collection.
+    static NguiSelfRepositionItemsSourceBinding Show(ListContext context, params int[] heights)
     {
-        var row = new GameObject(path);
-        row.SetActive(false);
-        var background = row.AddComponent<UISprite>();
-        background.height = height;
-        row.AddComponent<NguiSelfRepositionItemsSourceBindingTargetSetter>().SelfRepositionTargetSprite = background;
-        var title = new GameObject("title");
-        title.transform.parent = row.transform;
-        title.AddComponent<UILabel>();
-        title.AddComponent<NguiTextBinding>().Path = "Title";
-        Resources.Register(path, row);
-    }
-
-    [Fact]
-    public void RowsStackDownwardWithTheirOwnPrefabAndSelectionFollowsBothWays()
-    {
-        RegisterRow("List/TallRow", 40);
-        RegisterRow("List/ShortRow", 30);
-        var context = new ListContext();
-        context.Rows.Add(new Row("first", 0));
-        context.Rows.Add(new Row("second", 1));
-        context.Rows.Add(new Row("third", 0));
-
+        var names = new string[heights.Length];
+        for (int i = 0; i < heights.Length; i++)
+        {
+            var row = new GameObject(names[i] = "List/Row" + i);
+            row.SetActive(false);
+            var background = row.AddComponent<UISprite>();
+            background.height = heights[i];
+            row.AddComponent<NguiSelfRepositionItemsSourceBindingTargetSetter>().SelfRepositionTargetSprite = background;
+            var title = new GameObject("title");
+            title.transform.parent = row.transform;
+            title.AddComponent<UILabel>();
+            title.AddComponent<NguiTextBinding>().Path = "Title";
+            Resources.Register(names[i], row);
+        }
         var screen = new GameObject("screen");
         screen.AddComponent<NguiRootContext>().SetContext(context);
         var list = new GameObject("list");
         list.transform.parent = screen.transform;
         var template = list.AddComponent<NguiListItemMultiTemplate>();
         template.ItemTypeMode = NguiListItemMultiTemplate.ITEM_TYPE.PREFAB_NAME;
-        template.prefabNameArray = new[] { "List/TallRow", "List/ShortRow" };
+        template.prefabNameArray = names;
         var binding = list.AddComponent<NguiSelfRepositionItemsSourceBinding>();
         binding.Path = "Rows";
+        PlayerLoop.Run(2);
+        return binding;
+    }
+
+    [Fact]
+    public void RowsStackDownwardWithTheirOwnPrefabAndSelectionFollowsBothWays()
+    {
+        var context = new ListContext();
+        context.Rows.Add(new Row("first", 0));
+        context.Rows.Add(new Row("second", 1));
+        context.Rows.Add(new Row("third", 0));
+        var binding = Show(context, 40, 30);
         binding.topOffset = 10;
         typeof(NguiSelfRepositionItemsSourceBinding).GetField("middleSpace", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(binding, 5);
-        PlayerLoop.Run(2);
 
-        Transform Item(int i) { return list.transform.GetChild(i); }
-        Assert.Equal(3, list.transform.childCount);
+        Transform Item(int i) { return binding.transform.GetChild(i); }
+        Assert.Equal(3, binding.transform.childCount);
         Assert.Equal(new[] { "0", "1", "2" }, new[] { Item(0).name, Item(1).name, Item(2).name });
         Assert.Equal("second", Item(1).GetComponentInChildren<UILabel>().text);
         Assert.Equal(30, Item(1).GetComponent<UISprite>().height);
@@ -78,27 +82,18 @@ public class NguiSelfRepositionItemsSourceBindingTest : SceneTest
     [Fact]
     public void RemovingARowRenamesTheRestAndAddingOneAppendsIt()
     {
-        RegisterRow("List/Row", 40);
         var context = new ListContext();
-        context.Rows.Add(new Row("a", 0));
         var b = new Row("b", 0);
+        context.Rows.Add(new Row("a", 0));
         context.Rows.Add(b);
         context.Rows.Add(new Row("c", 0));
-        var screen = new GameObject("screen");
-        screen.AddComponent<NguiRootContext>().SetContext(context);
-        var list = new GameObject("list");
-        list.transform.parent = screen.transform;
-        var template = list.AddComponent<NguiListItemMultiTemplate>();
-        template.ItemTypeMode = NguiListItemMultiTemplate.ITEM_TYPE.PREFAB_NAME;
-        template.prefabNameArray = new[] { "List/Row" };
-        list.AddComponent<NguiSelfRepositionItemsSourceBinding>().Path = "Rows";
-        PlayerLoop.Run(2);
+        var list = Show(context, 40).transform;
 
         context.Rows.Remove(b);
         context.Rows.Add(new Row("d", 0));
         PlayerLoop.Run(2);
-        Assert.Equal(3, list.transform.childCount);
-        string Shown(int i) { return list.transform.GetChild(i).name + ":" + list.transform.GetChild(i).GetComponentInChildren<UILabel>().text; }
+        string Shown(int i) { return list.GetChild(i).name + ":" + list.GetChild(i).GetComponentInChildren<UILabel>().text; }
+        Assert.Equal(3, list.childCount);
         Assert.Equal(new[] { "0:a", "1:c", "2:d" }, new[] { Shown(0), Shown(1), Shown(2) });
     }
 }
