@@ -81,7 +81,7 @@ public class NguiLeaderCardRootBinding : NguiBinding
 
         _propertyGroups[(int)PropertyType.leaderCardId][typeof(int)] = context.FindProperty<int>("LeaderCardId", this);
         _propertyGroups[(int)PropertyType.leaderCardLevel][typeof(int)] = context.FindProperty<int>("LeaderCardLevel", this);
-        _propertyGroups[(int)PropertyType.leaderCardLuck][typeof(int)] = context.FindProperty<int>("LeaderCardluck", this);
+        _propertyGroups[(int)PropertyType.leaderCardLuck][typeof(int)] = context.FindProperty<int>("LeaderCardLuck", this);
         _propertyGroups[(int)PropertyType.userId][typeof(int)] = context.FindProperty<int>("UserId", this);
 
         foreach (var group in _propertyGroups)
