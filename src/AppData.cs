@@ -3,4 +3,5 @@
 /// </summary>
 public class AppData
 {
+    public GameManager.GameMode gameMode;
 }

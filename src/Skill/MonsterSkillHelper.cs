@@ -19,8 +19,8 @@ namespace Skill
         private Dictionary<SkillTypes, ISkillBehavior> skillDict = new Dictionary<SkillTypes, ISkillBehavior>();
 
         /// <summary>
-        /// ProtectSkill calls Add on this for PROTECT main skills, and the constructor leaves it
-        /// unset, so it must be assigned before such a skill runs.
+        /// ProtectSkill calls Add on this for PROTECT main skills. GetDamageData sets it to the
+        /// protect manager it is given.
         /// </summary>
         public ProtectManager protectMGr;
         public GameManager game;
@@ -166,6 +166,7 @@ namespace Skill
                 atr = card.Attribute;
             }
 
+            protectMGr = protectManager;
             protecter = protectManager.GetProtector(targets[0], skill);
             List<IBattleObject> targetList = new List<IBattleObject>();
 

@@ -1,0 +1,12 @@
+public class AppConfig
+{
+    public enum ATTRIBUTE
+    {
+        NORMAL = 0,
+        FIRE = 1,
+        WATER = 2,
+        WIND = 3,
+        HOLY = 4,
+        DARK = 5,
+    }
+}

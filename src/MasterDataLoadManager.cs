@@ -1,0 +1,88 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
+
+/// <summary>
+/// Reads the game's master data: one JSON file per table, MasterData/&lt;table&gt;.json beside the
+/// game's assembly. Each table is read once, the first time it is asked for.
+/// </summary>
+public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManager>
+{
+    static Dictionary<string, JToken> tables = new Dictionary<string, JToken>();
+
+    static JToken LoadTable(string name)
+    {
+        JToken table;
+
+        if (!tables.TryGetValue(name, out table))
+        {
+            string dir = Path.GetDirectoryName(typeof(MasterDataLoadManager).Assembly.Location);
+            table = JToken.Parse(File.ReadAllText(Path.Combine(dir, "MasterData", name + ".json")));
+            tables[name] = table;
+        }
+
+        return table;
+    }
+
+    /// <summary>
+    /// The row with this "id" of a table that is a list of rows; null when there is none.
+    /// </summary>
+    static JToken FindRow(string name, int id)
+    {
+        foreach (JToken row in LoadTable(name))
+        {
+            if ((int)row["id"] == id)
+            {
+                return row;
+            }
+        }
+
+        return null;
+    }
+
+    /// <summary>
+    /// JSON as the game reads it: objects become Dictionary&lt;string, object&gt;, arrays
+    /// List&lt;object&gt;, numbers long or double.
+    /// </summary>
+    static object ToPlain(JToken token)
+    {
+        switch (token.Type)
+        {
+            case JTokenType.Object:
+                Dictionary<string, object> dic = new Dictionary<string, object>();
+                foreach (JProperty p in ((JObject)token).Properties())
+                {
+                    dic[p.Name] = ToPlain(p.Value);
+                }
+                return dic;
+            case JTokenType.Array:
+                List<object> list = new List<object>();
+                foreach (JToken t in token)
+                {
+                    list.Add(ToPlain(t));
+                }
+                return list;
+            default:
+                return ((JValue)token).Value;
+        }
+    }
+
+    /// <summary>
+    /// A card's row of the monster table, or null.
+    /// </summary>
+    public static IDictionary LoadMonsterData(int id)
+    {
+        JToken row = FindRow("monster", id);
+        return (row != null) ? (IDictionary)ToPlain(row) : null;
+    }
+
+    /// <summary>
+    /// A new copy of a skill of the skill table, or null.
+    /// </summary>
+    public static CommonSkillData LoadSkillData(int id)
+    {
+        JToken row = FindRow("skill", id);
+        return (row != null) ? row.ToObject<CommonSkillData>() : null;
+    }
+}

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The fighters who stand in for their side: each takes the attacks and debuffs aimed at one of
+/// its allies, cut by its rate.
+/// </summary>
+public class ProtectManager
+{
+    public class ProtectData
+    {
+        public IBattleObject defender;
+        // Percent of the damage taken off.
+        public int cutRate;
+        public int turn;
+    }
+
+    List<ProtectData> list = new List<ProtectData>();
+
+    public void Add(IBattleObject defender, int cutRate, int turn)
+    {
+        ProtectData data = new ProtectData();
+        data.defender = defender;
+        data.cutRate = cutRate;
+        data.turn = turn;
+        list.Add(data);
+    }
+
+    /// <summary>
+    /// The first living protector on the target's side, when the skill is an attack or a debuff;
+    /// otherwise null.
+    /// </summary>
+    public ProtectData GetProtector(IBattleObject target, CommonSkillData skill)
+    {
+        if (!skill.IsAttackSkill() && !skill.IsDebufSkill())
+        {
+            return null;
+        }
+
+        return list.Find(t => t.defender.IsAlive() && t.defender.GetKind() == target.GetKind());
+    }
+}
