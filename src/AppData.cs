@@ -3,4 +3,6 @@
 /// </summary>
 public class AppData
 {
+    // Raised while room messages held back during a scene change are being replayed.
+    public bool RunStackObservationEnable = false;
 }

@@ -31,6 +31,8 @@ namespace UnityEngine
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -39,6 +41,9 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static bool isPlaying { get { return true; } }
+
+        /// <summary>This machine is taken to be on a local network.</summary>
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         internal static void Raise(string message, string trace, LogType type)
         {
