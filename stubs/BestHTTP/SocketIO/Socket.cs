@@ -30,8 +30,7 @@ namespace BestHTTP.SocketIO
 
     public enum SocketIOErrors
     {
-        Internal = 4,
-        User = 5
+        Internal = 4
     }
 
     public sealed class Error
