@@ -4,4 +4,6 @@
 public class AppData
 {
     public GameManager.GameMode gameMode;
+    // Raised while room messages held back during a scene change are being replayed.
+    public bool RunStackObservationEnable = false;
 }
