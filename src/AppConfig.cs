@@ -1,8 +1,15 @@
-/// <summary>
-/// The game's shared settings and kinds.
-/// </summary>
 public class AppConfig
 {
+    public enum ATTRIBUTE
+    {
+        NORMAL = 0,
+        FIRE = 1,
+        WATER = 2,
+        WIND = 3,
+        HOLY = 4,
+        DARK = 5,
+    }
+
     // Orders of the card lists.
     public enum SORT_TYPE
     {
