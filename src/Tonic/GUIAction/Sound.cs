@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace Tonic.GUIAction
+{
+	/// <summary>
+	/// サウンド: a clip placed in the scene, played through the AudioSource on the same object.
+	/// </summary>
+	public class Sound : MonoBehaviour
+	{
+		#region inspector
+
+		[SerializeField]
+		private AudioClip _clip;
+
+		#endregion
+
+		public void Play()
+		{
+			AudioSource source = GetComponent<AudioSource>();
+			if(source == null)
+			{
+				source = gameObject.AddComponent<AudioSource>();
+			}
+
+			source.PlayOneShot(_clip);
+		}
+	}
+}

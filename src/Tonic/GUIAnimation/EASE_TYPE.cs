@@ -1,0 +1,8 @@
+namespace Tonic.GUIAnimation
+{
+	//イージングの種類
+	public enum EASE_TYPE
+	{
+		LINEAR,
+	}
+}
