@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using EZData;
 using UnityEngine;
 using Xunit;
 
@@ -53,5 +54,37 @@ public class SearchQuestRequestTest : ServerSceneTest
         Assert.Equal(2.5f, result.midwayRewardList[0].scale);
         Assert.Equal(8, result.finalRewardDto.id);
         Assert.Same(result, SystemManager.Instance.appData.searchQuestDtos);
+    }
+
+    public class DialogList : Context
+    {
+        public Collection<BaseDialogUi> Dialogs { get; } = new Collection<BaseDialogUi>(false);
+    }
+
+    [Fact]
+    public void TheResultDialogTakesTemplate35WithoutItsTitle()
+    {
+        var prefab = new GameObject("Dialogs/SearchQuestResult");
+        prefab.AddComponent<NguiSelfRepositionItemsSourceBindingTargetSetter>().SelfRepositionTargetSprite = prefab.AddComponent<UISprite>();
+        new GameObject("RewardPanel").transform.parent = prefab.transform;
+        Resources.Register("Dialogs/SearchQuestResult", prefab);
+        var names = new string[36];
+        names[35] = "Dialogs/SearchQuestResult";
+        var context = new DialogList();
+        var screen = new GameObject("screen");
+        screen.AddComponent<NguiRootContext>().SetContext(context);
+        var list = new GameObject("dialogs");
+        list.transform.parent = screen.transform;
+        var template = list.AddComponent<NguiListItemMultiTemplate>();
+        template.ItemTypeMode = NguiListItemMultiTemplate.ITEM_TYPE.PREFAB_NAME;
+        template.prefabNameArray = names;
+        list.AddComponent<NguiSelfRepositionItemsSourceBinding>().Path = "Dialogs";
+        PlayerLoop.Frame();
+
+        context.Dialogs.Add(new SearchQuestResultDialogUi());
+
+        var shown = list.transform.GetChild(0);
+        Assert.NotNull(shown.Find("RewardPanel"));
+        Assert.False(((BaseDialogUi)shown.GetComponent<NguiItemDataContext>().GetContext()).IsTitleShow);
     }
 }
