@@ -4,6 +4,8 @@
 public class AppData
 {
     public GameManager.GameMode gameMode;
+    // The battle the menu chose, for the battle scene.
+    public BattleConfig battleConfig;
     // Raised while room messages held back during a scene change are being replayed.
     public bool RunStackObservationEnable = false;
 }

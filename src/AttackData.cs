@@ -10,6 +10,8 @@ public class AttackData
     public MonsterData card;
     public CommonSkillData skill;
     public List<IBattleObject> targets;
+    // What the attack does, when it was worked out before it plays (poison ticks); else null.
+    public BattleDamageOffsetList damageOffsetList;
 
     public AttackData(IBattleObject attacker, MonsterData card, CommonSkillData skill, List<IBattleObject> targets)
     {

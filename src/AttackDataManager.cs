@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// The attacks chosen for the round, and the card counts the skill conditions ask about.
@@ -12,6 +13,40 @@ public class AttackDataManager
     public void Add(AttackData data)
     {
         attackDataList.Add(data);
+    }
+
+    public List<AttackData> GetAttackData()
+    {
+        return attackDataList;
+    }
+
+    public void AllRemove()
+    {
+        attackDataList.Clear();
+    }
+
+    /// <summary>
+    /// The jobs' side plays first, then the enemies', each in the order the attacks were chosen.
+    /// </summary>
+    public void Srot()
+    {
+        Srot(true);
+    }
+
+    /// <summary>
+    /// isMyFarst false puts the enemies' side first.
+    /// </summary>
+    public void Srot(bool isMyFarst)
+    {
+        attackDataList = attackDataList.OrderBy(t => isMyFarst ? (int)t.attacker.GetKind() : -(int)t.attacker.GetKind()).ToList();
+    }
+
+    /// <summary>
+    /// The order Srot() gives: the jobs' attacks before the enemies'.
+    /// </summary>
+    public static int Test(AttackData obj, AttackData obj2)
+    {
+        return obj.attacker.GetKind() - obj2.attacker.GetKind();
     }
 
     int CountCards(Predicate<AttackData> match)

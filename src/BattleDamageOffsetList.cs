@@ -5,6 +5,10 @@ using System.Collections.Generic;
 /// </summary>
 public class BattleDamageOffsetList
 {
+    public IBattleObject attacker;
+    // The skill used; null for a poison tick.
+    public CommonSkillData skill;
+
     List<SubDamage> mainList = new List<SubDamage>();
     SortedDictionary<int, List<SubDamage>> subList = new SortedDictionary<int, List<SubDamage>>();
 
@@ -34,6 +38,19 @@ public class BattleDamageOffsetList
     public List<SubDamage> GetSubList(int index)
     {
         return subList.ContainsKey(index) ? subList[index] : new List<SubDamage>();
+    }
+
+    /// <summary>
+    /// Every sub-skill's effects, in sub-skill order.
+    /// </summary>
+    public List<SubDamage> GetAllSubList()
+    {
+        List<SubDamage> list = new List<SubDamage>();
+        foreach (List<SubDamage> sub in subList.Values)
+        {
+            list.AddRange(sub);
+        }
+        return list;
     }
 
     /// <summary>

@@ -21,6 +21,23 @@ public class BattleRoundData
         roundCount++;
     }
 
+    /// <summary>
+    /// PvP plays two rounds a turn, and the side that leads changes every turn: true on the turns
+    /// the first player leads (the first turn is rounds 1 and 2).
+    /// </summary>
+    public bool IsFarstTurn()
+    {
+        return (roundCount + 1) / 2 % 2 == 1;
+    }
+
+    /// <summary>
+    /// A chain lasts one round.
+    /// </summary>
+    public void ClearChain()
+    {
+        chainList.Clear();
+    }
+
     public void AddChain(IBattleObject attacker, AppConfig.ATTRIBUTE atr)
     {
         chainList.Add(new KeyValuePair<IBattleObject, AppConfig.ATTRIBUTE>(attacker, atr));

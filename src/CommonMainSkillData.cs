@@ -6,4 +6,6 @@ using System;
 [Serializable]
 public class CommonMainSkillData : CommonBaseSkillData
 {
+    // The attack effect the skill shows.
+    public int EffectId;
 }

@@ -7,6 +7,7 @@ using System;
 public class CommonSkillData
 {
     public int Id;
+    public string Name;
     public CommonMainSkillData MainSkill;
     public CommonSubSkillData[] SubSkill = new CommonSubSkillData[0];
 

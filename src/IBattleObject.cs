@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -25,7 +26,30 @@ public abstract class IBattleObject : MonoBehaviour
     public IBattleObject parent;
     public int partsId;
 
+    // The fighter the local player plays, the boss of a quest, and a job's player and job.
+    public bool isPlayer;
+    public bool isBoss;
+    public JobConfig.JOB jobType;
+    public BattleConfig.PlayerConfig playerConfig;
+
+    // A fighter that plays cards: its deck, and the cost it can spend on cards this round.
+    public DeckManager Deck;
+    public int cost;
+    public int maxCost;
+
+    // An enemy's AI pattern, and how many rounds it has followed it.
+    public List<EnemyAiMaster> aiList = new List<EnemyAiMaster>();
+    int aiTurn;
+
+    // The attributes of the cards chosen since the last reset.
+    List<AppConfig.ATTRIBUTE> useAtrList = new List<AppConfig.ATTRIBUTE>();
+
     StatusDataService statusDataService = new StatusDataService();
+
+    public class KindSet
+    {
+        public GameConfig.ACTOR_KIND kind;
+    }
 
     public StatusDataService GetStatusDataService()
     {
@@ -35,6 +59,55 @@ public abstract class IBattleObject : MonoBehaviour
     public GameConfig.ACTOR_KIND GetKind()
     {
         return kind;
+    }
+
+    public KindSet GetKindSet()
+    {
+        return new KindSet { kind = kind };
+    }
+
+    public int GetJobType()
+    {
+        return (int)jobType;
+    }
+
+    public int GetConst()
+    {
+        return cost;
+    }
+
+    /// <summary>
+    /// Choosing a card spends its cost.
+    /// </summary>
+    public void SelectCard(MonsterData card)
+    {
+        cost -= card.Cost;
+        useAtrList.Add(card.Attribute);
+    }
+
+    public void RisetUseAtr()
+    {
+        useAtrList.Clear();
+    }
+
+    /// <summary>
+    /// The skills of the AI pattern's step for this round; each call moves on one round.
+    /// </summary>
+    public EnemyAiMaster[] GetNextSkill()
+    {
+        int lastTurn = 0;
+        foreach (EnemyAiMaster ai in aiList)
+        {
+            lastTurn = Mathf.Max(lastTurn, ai.Turn);
+        }
+        if (lastTurn == 0)
+        {
+            return new EnemyAiMaster[0];
+        }
+
+        int turn = aiTurn % lastTurn + 1;
+        aiTurn++;
+        return aiList.FindAll(t => t.Turn == turn).ToArray();
     }
 
     public bool IsAlive()

@@ -78,6 +78,44 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     }
 
     /// <summary>
+    /// A job's row of the job table (its stats, keyed by the job id), or null.
+    /// </summary>
+    public static IDictionary LoadJobData(int id)
+    {
+        JToken row = FindRow("job", id);
+        return (row != null) ? (IDictionary)ToPlain(row) : null;
+    }
+
+    public static IDictionary LoadEnemyData(int id)
+    {
+        JToken row = FindRow("enemy", id);
+        return (row != null) ? (IDictionary)ToPlain(row) : null;
+    }
+
+    public static IDictionary LoadQuestData(int id)
+    {
+        JToken row = FindRow("quest", id);
+        return (row != null) ? (IDictionary)ToPlain(row) : null;
+    }
+
+    /// <summary>
+    /// The steps of an enemy AI pattern, in table order.
+    /// </summary>
+    public static List<EnemyAiMaster> LoadEnemyAiData(int aiId)
+    {
+        List<EnemyAiMaster> list = new List<EnemyAiMaster>();
+        foreach (JToken row in LoadTable("enemy_ai"))
+        {
+            if ((int)row["aiId"] == aiId)
+            {
+                list.Add(new EnemyAiMaster((IDictionary)ToPlain(row)));
+            }
+        }
+
+        return list;
+    }
+
+    /// <summary>
     /// A new copy of a skill of the skill table, or null.
     /// </summary>
     public static CommonSkillData LoadSkillData(int id)

@@ -6,6 +6,7 @@ using System.Collections;
 public class MonsterData
 {
     public int MasterId;
+    public string Name;
     public AppConfig.ATTRIBUTE Attribute;
     public int Cost;
     public int SkillType;
@@ -16,9 +17,13 @@ public class MonsterData
     // The skill id for each job, keyed by the job id.
     IDictionary skillIds;
 
+    // Chosen for this round's attacks and not yet played out of the hand.
+    bool selected;
+
     public MonsterData(IDictionary dic)
     {
         MasterId = dic.GetInt("id");
+        Name = dic.GetString("name");
         Attribute = (AppConfig.ATTRIBUTE)dic.GetInt("attribute");
         Cost = dic.GetInt("cost");
         SkillType = dic.GetInt("skillType");
@@ -26,6 +31,16 @@ public class MonsterData
         BonusPhysicalAttack = dic.GetInt("bonusPhysicalAttack");
         BonusHealPower = dic.GetInt("bonusHealPower");
         skillIds = dic["skill"] as IDictionary;
+    }
+
+    public bool IsSelected()
+    {
+        return selected;
+    }
+
+    public void SetSelected(bool value)
+    {
+        selected = value;
     }
 
     /// <summary>

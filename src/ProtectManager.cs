@@ -26,6 +26,16 @@ public class ProtectManager
     }
 
     /// <summary>
+    /// At the end of a round: a protector guards for its number of rounds, the one it was added in
+    /// included.
+    /// </summary>
+    public void UpdateTurn()
+    {
+        list.ForEach(t => t.turn--);
+        list.RemoveAll(t => t.turn <= 0);
+    }
+
+    /// <summary>
     /// The first living protector on the target's side, when the skill is an attack or a debuff;
     /// otherwise null.
     /// </summary>
