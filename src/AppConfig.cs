@@ -9,4 +9,10 @@ public class AppConfig
         HOLY = 4,
         DARK = 5,
     }
+
+    // Orders of the card lists.
+    public enum SORT_TYPE
+    {
+        LEVEL,
+    }
 }
