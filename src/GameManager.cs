@@ -193,11 +193,12 @@ public class GameManager : MonoBehaviour
 
     IBattleObject CreateJob(BattleConfig.PlayerConfig player)
     {
-        IBattleObject obj = CreateActor(player.name, player.kind, MasterDataLoadManager.LoadJobData((int)player.jobType));
+        IDictionary data = MasterDataLoadManager.LoadJobData((int)player.jobType);
+        IBattleObject obj = CreateActor(player.name, player.kind, data);
         obj.isPlayer = player.isPlayer;
         obj.jobType = player.jobType;
         obj.playerConfig = player;
-        obj.maxCost = MasterDataLoadManager.LoadJobData((int)player.jobType).GetInt("cost");
+        obj.maxCost = data.GetInt("cost");
         obj.Deck = new DeckManager(player.deck);
         return obj;
     }
