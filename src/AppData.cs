@@ -6,6 +6,8 @@ using System.Collections.Generic;
 public class AppData
 {
     public GameManager.GameMode gameMode;
+    // The battle the menu chose, for the battle scene.
+    public BattleConfig battleConfig;
     // Raised while room messages held back during a scene change are being replayed.
     public bool RunStackObservationEnable = false;
     // Where the game's downloadable images (banners, tutorial pages, rating marks) are served.

@@ -6,6 +6,7 @@ using UnityEngine;
 public class CardManager : SingletonMonoBehaviour<CardManager>
 {
     public const string THUMBNAIL_PREFAB_PATH = "Prefabs/Card/CardThumbnail";
+    public const string LARGE_PREFAB_PATH = "Prefabs/Card/CardLarge";
 
     /// <summary>
     /// A thumbnail of the card under parent. With isResetTransform it sits at the parent's origin at
@@ -25,5 +26,23 @@ public class CardManager : SingletonMonoBehaviour<CardManager>
         var thumb = thumbObject.GetComponent<CardThumbnail>();
         thumb.Initialize(cardId);
         return thumb;
+    }
+
+    /// <summary>
+    /// A large view of the card under parent, named by the card id, placed as a thumbnail is.
+    /// </summary>
+    public GameObject AddCardLarge(int cardId, bool isResetTransform, Transform parent)
+    {
+        var cardObject = (GameObject)Instantiate(Resources.Load(LARGE_PREFAB_PATH));
+        cardObject.name = "CardLarge_" + cardId;
+        cardObject.SetActive(true);
+        cardObject.transform.parent = parent;
+        if (isResetTransform)
+        {
+            cardObject.transform.localPosition = Vector3.zero;
+            cardObject.transform.localScale = Vector3.one;
+        }
+
+        return cardObject;
     }
 }
