@@ -17,6 +17,16 @@ public class AppData
     public Dictionary<string, object> searchQuestResult;
     public SearchQuestDtos searchQuestDtos;
 
+    // What the quest result leaves for the quest tab: the area to preselect, the special area to
+    // focus, the newest stages to list, and the stage the player was sent on to.
+    public int normalAreaFirstSelectId;
+    public int forceShowSpecialAreaId;
+    public bool showNewestStageListInQuestTab;
+    public QuestStageModel AttentionReleaseQuestStage;
+    public Story.Common.StoryCompleteResultData ContinuousProgressStoryCompleteResultData;
+    // The mission groups the last quest completed, for the missions tab's animation.
+    public List<int> completeMissionGroupIdList = new List<int>();
+
     public void SetSearchQuestResult(Dictionary<string, object> result)
     {
         searchQuestResult = result;

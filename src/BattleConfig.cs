@@ -18,6 +18,15 @@ public class BattleConfig
         public int jobAvatarId;
         // The card ids of the deck.
         public List<int> deck = new List<int>();
+        // Who the participant is, as the quest result shows them.
+        public int userId;
+        public int leaderCardId;
+        public int level;
+        public int deckRankId;
+        public int famousness;
+        public bool isFriend;
+        // A friend request may be offered to them.
+        public bool isOffered;
     }
 
     public int questId;

@@ -123,4 +123,28 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
         JToken row = FindRow("skill", id);
         return (row != null) ? row.ToObject<CommonSkillData>() : null;
     }
+
+    /// <summary>
+    /// The quest areas by id (as text): name and questAreaTypeId.
+    /// </summary>
+    public Dictionary<string, object> LoadArea()
+    {
+        return (Dictionary<string, object>)ToPlain(LoadTable("quest_area"));
+    }
+
+    /// <summary>
+    /// The quest stages by id (as text): name, questAreaId and questStageTypeId.
+    /// </summary>
+    public Dictionary<string, object> LoadStage()
+    {
+        return (Dictionary<string, object>)ToPlain(LoadTable("quest_stage"));
+    }
+
+    /// <summary>
+    /// The player levels by level (as text): totalExp to reach it and nextExp to the next.
+    /// </summary>
+    public Dictionary<string, object> LoadUserLevel()
+    {
+        return (Dictionary<string, object>)ToPlain(LoadTable("user_level"));
+    }
 }

@@ -103,6 +103,8 @@ namespace UnityEngine
     {
         public readonly List<string> played = new List<string>();
 
+        public float speed = 1f;
+
         public void Play(string stateName) { played.Add(stateName); }
 
         public void SetTrigger(string name) { played.Add(name); }
