@@ -78,6 +78,41 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     }
 
     /// <summary>
+    /// A card's evolution row (the card it becomes, its material card ids), or null when the card
+    /// does not evolve.
+    /// </summary>
+    public static IDictionary LoadEvolutionData(int id)
+    {
+        JToken row = FindRow("evolution", id);
+        return (row != null) ? (IDictionary)ToPlain(row) : null;
+    }
+
+    /// <summary>
+    /// A special skill card's row (its group, level, skill, job type, texts), or null.
+    /// </summary>
+    public static IDictionary LoadSpecialCardData(int id)
+    {
+        JToken row = FindRow("special_card", id);
+        return (row != null) ? (IDictionary)ToPlain(row) : null;
+    }
+
+    /// <summary>
+    /// Every job avatar row: its job and the avatar model it shows.
+    /// </summary>
+    public static List<object> LoadJobAvatarList()
+    {
+        return (List<object>)ToPlain(LoadTable("job_avatar"));
+    }
+
+    /// <summary>
+    /// The decks every player has, the rows by id under "deckMap".
+    /// </summary>
+    public Dictionary<string, object> LoadDeck()
+    {
+        return (Dictionary<string, object>)ToPlain(LoadTable("deck"));
+    }
+
+    /// <summary>
     /// A job's row of the job table (its stats, keyed by the job id), or null.
     /// </summary>
     public static IDictionary LoadJobData(int id)

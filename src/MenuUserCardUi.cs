@@ -2,6 +2,7 @@ using Salt;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using EZData;
 
 //*カード用改善
 public class MenuUserCardUi : EZData.Context

@@ -281,7 +281,7 @@ public class MenuUserDeckUi : Context
 					if (sequenceList.Contains(recommendMonsterUi.UserCardSequenceId))
 						continue;
 					if (idList.Contains(recommendMonsterUi.CardCharacterId) &&
-					    containedCard.GetUserCardSequenceId() != recommendMonsterUi.CardCharacterId)
+					    containedCard.GetCardCharacterId() != recommendMonsterUi.CardCharacterId)
 						continue;
 					if (checkList.Contains(recommendMonsterUi.UserCardSequenceId))
 						continue;

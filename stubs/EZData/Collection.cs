@@ -68,6 +68,8 @@ namespace EZData
         private readonly List<T> _items = new List<T>();
         private readonly bool _autoSelect;
 
+        public Collection() : this(false) { }
+
         /// <param name="autoSelect">Keeps an item selected while the collection has any.</param>
         public Collection(bool autoSelect)
         {

@@ -1,0 +1,13 @@
+/// <summary>
+/// The menu scene's root view model.
+/// </summary>
+public class MenuViewModel : SingletonMonoBehaviour<MenuViewModel>
+{
+	/// <summary>
+	/// The header over the menu screens.
+	/// </summary>
+	public MenuHeaderUi Header
+	{
+		get { return MenuHeaderUi.Instance; }
+	}
+}
