@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// What one scene leaves for the next, held by SystemManager.
 /// </summary>
@@ -10,4 +12,18 @@ public class AppData
     public bool RunStackObservationEnable = false;
     // Where the game's downloadable images (banners, tutorial pages, rating marks) are served.
     public string ImageRootUrl = "http://127.0.0.1:5000/images/";
+
+    // The last search quest run: the raw reply and its parsed form.
+    public Dictionary<string, object> searchQuestResult;
+    public SearchQuestDtos searchQuestDtos;
+
+    public void SetSearchQuestResult(Dictionary<string, object> result)
+    {
+        searchQuestResult = result;
+    }
+
+    public void SetSearchQuestDtos(SearchQuestDtos dtos)
+    {
+        searchQuestDtos = dtos;
+    }
 }
