@@ -48,8 +48,8 @@ public class MenuMonsterUi : Context
 			ui.Amount = dic.GetInt("amount");
 		if (dic.ContainsKey("protectionFlag"))
 			ui.ProtectionFlag = dic.GetBool("protectionFlag");
-		if (dic.ContainsKey("isNew"))
-			ui.IsNewCard = dic.GetBool("isNew");
+		if (dic.ContainsKey("isNewCard"))
+			ui.IsNewCard = dic.GetBool("isNewCard");
 	}
 
 	/// <summary>
