@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Opens the game's common dialogs as children of this object.
+/// </summary>
+public class DialogViewModel : SingletonMonoBehaviour<DialogViewModel>
+{
+	/// <summary>
+	/// The lists run in parallel: each text with its colour, each button with its colour, whether it
+	/// closes the dialog and its action. depth is the dialog panel's depth.
+	/// </summary>
+	public static void CreateNormalDialog(string title, List<string> textList, List<TEXT_COLOR> textColorList, List<string> buttonTextList, List<BUTTON_COLOR> buttonColorList, List<bool> closeFlagList, List<Action<DialogButtonUi>> actionList, DialogAdditionalInfo info = null, int depth = 0)
+	{
+		GameObject dialog = new GameObject("NormalDialog");
+		dialog.transform.SetParent(Instance.transform, false);
+		dialog.AddComponent<UIPanel>().depth = depth;
+		CreateLabel(dialog.transform, "Title", title, Color.white);
+		for (int i = 0; i < textList.Count; i++)
+		{
+			CreateLabel(dialog.transform, "Text" + i, textList[i], GetTextColor(textColorList[i]));
+		}
+		for (int j = 0; j < buttonTextList.Count; j++)
+		{
+			GameObject button = new GameObject("Button" + j);
+			button.transform.SetParent(dialog.transform, false);
+			button.AddComponent<UISprite>().spriteName = GetButtonSpriteName(buttonColorList[j]);
+			button.AddComponent<BoxCollider>();
+			CreateLabel(button.transform, "Label", buttonTextList[j], Color.white);
+			DialogButtonUi dialogButtonUi = button.AddComponent<DialogButtonUi>();
+			dialogButtonUi.index = j;
+			dialogButtonUi.isClose = closeFlagList[j];
+			dialogButtonUi.action = actionList[j];
+		}
+	}
+
+	private static void CreateLabel(Transform parent, string name, string text, Color color)
+	{
+		GameObject gameObject = new GameObject(name);
+		gameObject.transform.SetParent(parent, false);
+		UILabel uILabel = gameObject.AddComponent<UILabel>();
+		uILabel.text = text;
+		uILabel.color = color;
+	}
+
+	public static Color GetTextColor(TEXT_COLOR color)
+	{
+		switch (color)
+		{
+		case TEXT_COLOR.RED:
+			return new Color(0.85f, 0.15f, 0.1f);
+		case TEXT_COLOR.BROWN:
+			return new Color(0.45f, 0.3f, 0.15f);
+		default:
+			return Color.white;
+		}
+	}
+
+	private static string GetButtonSpriteName(BUTTON_COLOR color)
+	{
+		switch (color)
+		{
+		case BUTTON_COLOR.RED:
+			return "button_red_01";
+		case BUTTON_COLOR.BLUE:
+			return "button_blue_01";
+		default:
+			return "button_green_01";
+		}
+	}
+}
