@@ -37,7 +37,9 @@ public class UICamera : MonoBehaviour
     /// <summary>A tap on the object: press, release, then OnClick.</summary>
     public static void Click(GameObject go)
     {
-        if (ignoreAllEvents) return;
+        // A touch only finds an object through its enabled collider.
+        Collider collider = go != null ? go.GetComponent<Collider>() : null;
+        if (ignoreAllEvents || (collider != null && !collider.enabled)) return;
         Press(go, true);
         Press(go, false);
         if (onClick != null) onClick(go);
