@@ -78,6 +78,7 @@ public class TutorialNameEditTest : SceneTest
 
         // A good name is asked about; "no" goes back with it, "yes" decides it.
         dialog.input.value = "ゆうしゃ";
+        PlayerLoop.Frame();
         UICamera.Click(dialog.buttonSprite.gameObject);
         PlayerLoop.Frame();
         Assert.Equal("「ゆうしゃ」でよろしいですか？", ShownDialog().Find("Text0").GetComponent<UILabel>().text);
