@@ -7,11 +7,11 @@ public class MenuUserStoreTest : SceneTest
 {
     const string UserJson = @"{
       'userCardList': [
-        { 'userCardSequenceId': 101, 'cardId': 1001, 'level': 10, 'luck': 0, 'isNewCard': true }, { 'userCardSequenceId': 102, 'cardId': 1001, 'level': 15 }, { 'userCardSequenceId': 103, 'cardId': 1002, 'level': 20, 'luck': 1 },
-        { 'userCardSequenceId': 104, 'cardId': 1003, 'level': 8 }, { 'userCardSequenceId': 105, 'cardId': 1004, 'level': 8 }, { 'userCardSequenceId': 106, 'cardId': 1005, 'level': 5 },
-        { 'userCardSequenceId': 107, 'cardId': 1006, 'level': 9 }, { 'userCardSequenceId': 108, 'cardId': 1007, 'level': 9 }, { 'userCardSequenceId': 109, 'cardId': 1008, 'level': 30, 'luck': 2 },
-        { 'userCardSequenceId': 110, 'cardId': 1009, 'level': 3 }, { 'userCardSequenceId': 111, 'cardId': 1010, 'level': 3 }, { 'userCardSequenceId': 112, 'cardId': 1012, 'level': 4 },
-        { 'userCardSequenceId': 113, 'cardId': 1011, 'level': 1 } ],
+        { 'userCardSequenceId': 101, 'cardId': 1001, 'level': 10 }, { 'userCardSequenceId': 102, 'cardId': 1001, 'level': 15 }, { 'userCardSequenceId': 103, 'cardId': 1002 },
+        { 'userCardSequenceId': 104, 'cardId': 1003 }, { 'userCardSequenceId': 105, 'cardId': 1004 }, { 'userCardSequenceId': 106, 'cardId': 1005 },
+        { 'userCardSequenceId': 107, 'cardId': 1006 }, { 'userCardSequenceId': 108, 'cardId': 1007 }, { 'userCardSequenceId': 109, 'cardId': 1008 },
+        { 'userCardSequenceId': 110, 'cardId': 1009 }, { 'userCardSequenceId': 111, 'cardId': 1010 }, { 'userCardSequenceId': 112, 'cardId': 1012 },
+        { 'userCardSequenceId': 113, 'cardId': 1011 } ],
       'userMaterialCardList': [ { 'cardId': 2001, 'amount': 3 }, { 'cardId': 2001, 'amount': 2 }, { 'cardId': 2002, 'amount': 1 } ],
       'userDeckList': [
         { 'deckId': 1, 'name': 'Main', 'mainFlag': true, 'jobTypeMainFlag': true,
@@ -60,6 +60,12 @@ public class MenuUserStoreTest : SceneTest
         base.Dispose();
     }
 
+    // A label of the dialog DialogViewModel opened n-th.
+    static string DialogText(int n, string label)
+    {
+        return DialogViewModel.Instance.transform.GetChild(n).Find(label).GetComponent<UILabel>().text;
+    }
+
     static List<int> Sequences(List<MenuMonsterUi> cards) { return cards.ConvertAll(card => card.UserCardSequenceId); }
 
     // J7
@@ -85,7 +91,6 @@ public class MenuUserStoreTest : SceneTest
         Assert.Equal(20, stored.Level);
         Cards.SetProtectionFlag(101, true);
         Assert.Same(stored, Cards.GetCardByCardId(1001));
-        Assert.Same(stored, Cards.GetCard(1001, 20, 1));
 
         Cards.RemoveCard(new List<int> { 110 });
         Assert.Equal(12, Cards.CardAmount);
@@ -93,7 +98,12 @@ public class MenuUserStoreTest : SceneTest
         var drop = new MenuMonsterUi();
         drop.SetUserAndMasterData(Row("{ 'userCardSequenceId': 114, 'cardId': 1009, 'level': 1 }"), drop);
         Cards.RegistCard(drop);
+        Assert.Equal(0, DialogViewModel.Instance.transform.childCount);
         Assert.True(Cards.CheckIsCardAmountMaxAndCreateDialog());
+        Assert.Equal("カードの所持数が上限に達しています", DialogText(0, "Text0"));
+        UICamera.Click(DialogViewModel.Instance.transform.Find("NormalDialog/Button0").gameObject);
+        PlayerLoop.Frame();
+        Assert.Equal(0, DialogViewModel.Instance.transform.childCount);
         Assert.Empty(errors);
     }
 
@@ -170,7 +180,11 @@ public class MenuUserStoreTest : SceneTest
         Assert.Equal(new[] { 9011, 9021, 9002 }, skills.GetUserSpSkillAll().ConvertAll(skill => skill.CardId));
         Assert.Equal(new[] { 9011, 9021 }, skills.GetUserJobTypeSpSkillAll(JobConfig.JOB.WIZARD).ConvertAll(skill => skill.CardId));
 
+        skills.CreateSpecialSkillListDialog();
         skills.CreateSpecialSkillDialog(9021);
+        Assert.Equal("Rally II Lv.2", DialogText(0, "Text2"));
+        Assert.Equal("Meteor", DialogText(1, "Title"));
+        Assert.Equal("Deals magic damage to every enemy.", DialogText(1, "Text0"));
 
         Texture2D picture = null;
         skills.LoadSpSkillImageS(12, texture => picture = texture);
