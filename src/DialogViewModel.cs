@@ -69,4 +69,22 @@ public class DialogViewModel : SingletonMonoBehaviour<DialogViewModel>
 			return "button_green_01";
 		}
 	}
+
+	// The tips shown over the screen while a long load runs.
+	public LoadingTipsController loadingTipsController;
+
+	/// <summary>
+	/// Hiding lets the tips fade out; their object stays active until the fade ends.
+	/// </summary>
+	public void ActivateLoadingTips(bool isActive)
+	{
+		if (isActive)
+		{
+			loadingTipsController.Show();
+		}
+		else
+		{
+			loadingTipsController.Hide();
+		}
+	}
 }

@@ -18,6 +18,16 @@ public class MenuDialogViewModel : SingletonMonoBehaviour<MenuDialogViewModel>
 	}
 
 	/// <summary>
+	/// Tells the player a bonus quest appeared: the green button goes to it, the red one closes.
+	/// </summary>
+	public void CreateBonusQuestUnlockDialog(Action onYes, Action onNo)
+	{
+		List<string> textList = new List<string> { "ボーナスクエストが出現しました", "挑戦しますか？" };
+		List<TEXT_COLOR> textColorList = textList.ConvertAll(text => TEXT_COLOR.BROWN);
+		DialogViewModel.CreateNormalDialog("ボーナスクエスト出現", textList, textColorList, new List<string> { "閉じる", "挑戦する" }, new List<BUTTON_COLOR> { BUTTON_COLOR.RED, BUTTON_COLOR.GREEN }, new List<bool> { true, true }, new List<Action<DialogButtonUi>> { ui => onNo(), ui => onYes() });
+	}
+
+	/// <summary>
 	/// A line for each skill: its name and level.
 	/// </summary>
 	public void CreateSpecialSkillListDialog(List<MenuSpecialSkillUi> specialSkillList, DialogAdditionalInfo info)
