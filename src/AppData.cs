@@ -1,11 +1,29 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// What one scene leaves for the next, held by SystemManager.
 /// </summary>
 public class AppData
 {
     public GameManager.GameMode gameMode;
+    // The battle the menu chose, for the battle scene.
+    public BattleConfig battleConfig;
     // Raised while room messages held back during a scene change are being replayed.
     public bool RunStackObservationEnable = false;
     // Where the game's downloadable images (banners, tutorial pages, rating marks) are served.
     public string ImageRootUrl = "http://127.0.0.1:5000/images/";
+
+    // The last search quest run: the raw reply and its parsed form.
+    public Dictionary<string, object> searchQuestResult;
+    public SearchQuestDtos searchQuestDtos;
+
+    public void SetSearchQuestResult(Dictionary<string, object> result)
+    {
+        searchQuestResult = result;
+    }
+
+    public void SetSearchQuestDtos(SearchQuestDtos dtos)
+    {
+        searchQuestDtos = dtos;
+    }
 }
