@@ -8,4 +8,8 @@ public class AppData
     public bool RunStackObservationEnable = false;
     // Where the game's downloadable images (banners, tutorial pages, rating marks) are served.
     public string ImageRootUrl = "http://127.0.0.1:5000/images/";
+    // The page a tab opens on when the menu switches to it.
+    public int firstMenuPageIndex;
+    // The offer a party battle is started from (the room's offerTypeId); -1 for none.
+    public int offerType;
 }
