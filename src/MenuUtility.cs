@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Helpers the menu's screens share.
+/// </summary>
+public static class MenuUtility
+{
+    /// <summary>
+    /// Tells the player that multi play is still locked.
+    /// </summary>
+    public static void CreateLockMultiDialog()
+    {
+        List<string> textList = new List<string> { "マルチプレイはまだ解放されていません" };
+        List<TEXT_COLOR> textColorList = new List<TEXT_COLOR> { TEXT_COLOR.BROWN };
+        DialogViewModel.CreateNormalDialog("未解放", textList, textColorList, new List<string> { "閉じる" }, new List<BUTTON_COLOR> { BUTTON_COLOR.GREEN }, new List<bool> { true }, new List<Action<DialogButtonUi>> { null });
+    }
+}
