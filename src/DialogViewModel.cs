@@ -7,6 +7,14 @@ using UnityEngine;
 /// </summary>
 public class DialogViewModel : SingletonMonoBehaviour<DialogViewModel>
 {
+	// The small loading indicator shown while a screen fetches what it shows.
+	public GameObject loadingS;
+
+	public void ActivateLoadingS(bool isActive)
+	{
+		loadingS.SetActive(isActive);
+	}
+
 	/// <summary>
 	/// The lists run in parallel: each text with its colour, each button with its colour, whether it
 	/// closes the dialog and its action. depth is the dialog panel's depth.
