@@ -529,7 +529,7 @@ public class GroupMemberSelectData: Context
 		}
 	}
 	
-	public void OnThumbClicked(CardThumbUi tUi)
+	public void OnThumbClicked(CardThumbnail tUi)
 	{
 		// 他者プロフィールの表示処理
 		ChatViewModel.Instance.OnThumbClicked(UserId);

@@ -287,7 +287,7 @@ public class GroupMemberSelectViewModel : MonoBehaviourContext
 
 	}
 	
-	public void OnThumbClicked(CardThumbUi tUi)
+	public void OnThumbClicked(CardThumbnail tUi)
 	{
 		ChatViewModel.Instance.OnThumbClicked(userId);
 	}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Colours of dialog buttons.
+/// </summary>
+public enum BUTTON_COLOR
+{
+    RED,
+    GREEN,
+    BLUE,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// One reward a quest result gives.
+/// </summary>
+public class DropItemInfo
+{
+}
