@@ -37,7 +37,6 @@ public class FriendLinePresentViewModel : MonoBehaviourContext
 
     public void OnFriendListFinished(Dictionary<string, object> tDic)
     {
-        mHasNext = tDic.GetBool("hasNext");
         var tList = new List<LineFriendItemData>();
         foreach (IDictionary d in tDic.GetDictionaryList("friendList"))
         {
@@ -45,6 +44,8 @@ public class FriendLinePresentViewModel : MonoBehaviourContext
             data.Initialize(d, this);
             tList.Add(data);
         }
+        // Known before the rows come in, as the list may report its end at once.
+        mHasNext = picker.DataList.Count + tList.Count < tDic.GetInt("totalCount");
         picker.RegisterData(tList);
         // A page that comes in at the limit is black as the rest.
         if (mSelectedNum >= selectLimit)

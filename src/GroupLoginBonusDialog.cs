@@ -2,12 +2,12 @@ using System.Collections.Generic;
 using EZData;
 
 /// <summary>
-/// The group's login bonus of the day: which day of the run it is and what it gave.
+/// The group's login bonus of the day: which day of the run it is and how much it gave.
 /// </summary>
 public class GroupLoginBonusDialog : ChatDialogBase
 {
     private Property<int> _privateDayProperty = new Property<int>();
-    private Property<string> _privateRewardProperty = new Property<string>();
+    private Property<int> _privateAmountProperty = new Property<int>();
 
     public int Day
     {
@@ -20,20 +20,21 @@ public class GroupLoginBonusDialog : ChatDialogBase
         get { return this._privateDayProperty; }
     }
 
-    public string Reward
+    public int Amount
     {
-        get { return this.RewardProperty.GetValue(); }
-        set { this.RewardProperty.SetValue(value); }
+        get { return this.AmountProperty.GetValue(); }
+        set { this.AmountProperty.SetValue(value); }
     }
 
-    public Property<string> RewardProperty
+    public Property<int> AmountProperty
     {
-        get { return this._privateRewardProperty; }
+        get { return this._privateAmountProperty; }
     }
 
     public void Setup(Dictionary<string, object> tDic)
     {
-        Day = tDic.GetInt("day");
-        Reward = tDic.GetString("goodsName") + "×" + tDic.GetInt("amount");
+        var tBonus = tDic.GetDictionary("loginBonus");
+        Day = tBonus.GetInt("day");
+        Amount = tBonus.GetInt("amount");
     }
 }
