@@ -127,6 +127,63 @@ public class SocialScreensTest : ServerSceneTest
         return picker.DataList.Select(count).ToList();
     }
 
+    // J23
+    [Fact]
+    public void AFriendRowIsBuiltAndChosenAndInLineDirectATapOpensTheNewOneToOneChat()
+    {
+        var chat = Chat();
+        MemberDialogPrefab(10);
+        var thumb = new GameObject("thumb");
+        thumb.SetActive(false);
+        thumb.AddComponent<CardThumbnail>().cardSprite = thumb.AddComponent<UISprite>();
+        thumb.GetComponent<CardThumbnail>().bottomLabel = thumb.AddComponent<UILabel>();
+        Resources.Register(CardManager.THUMBNAIL_PREFAB_PATH, thumb);
+        var dialog = (GroupMemberDialog)chat.dialogManager.CreateDialog(DialogType.GroupMember);
+        var row = Add<GroupMemberSelectViewModel>(dialog.gameObject, "friend");
+        row.gameObject.AddComponent<NguiRootContext>();
+        row.thumbRoot = new GameObject("thumbRoot");
+        row.thumbRoot.transform.parent = row.transform;
+        var button = Add<NguiOnClickBindingEx>(row.gameObject, "button").gameObject;
+        button.GetComponent<NguiOnClickBindingEx>().Path = "OnClicked";
+
+        row.Initialize(new Dictionary<string, object>
+        {
+            ["jobAvatarId"] = 1203, ["name"] = "Aoi", ["totalLevel"] = 45, ["userId"] = 9101,
+            ["lastLoginDatetime"] = DateTimeOffset.Now.AddHours(-25).ToUnixTimeMilliseconds(), ["leaderCardId"] = 12,
+            ["leaderCardLevel"] = 30, ["enableInviteFlag"] = true, ["isChatRelease"] = true, ["isMaxJoinedGuild"] = false,
+        }, dialog, new List<int>());
+        Assert.Equal("xs_icon_12", row.AvatarIcon);
+        Assert.Equal("2日前", row.LastTime);
+        Assert.Equal("Lv.30", row.thumbRoot.GetComponentInChildren<CardThumbnail>().bottomLabel.text);
+        Assert.True(row.CanInvite);
+        PlayerLoop.Frame();
+        UICamera.Click(button);
+        Assert.Equal("chat_checkbox_on", row.ButtonSpriteName);
+        Assert.Equal(1, row.SelectCount);
+        Assert.Equal(9101, dialog.selectedList[0].userId);
+
+        // LineDirect: the tap asks first, and yes creates the chat and opens it.
+        dialog.DialogMode = (int)GroupMemberDialog.eDialogMode.LineDirect;
+        UICamera.Click(button);
+        var confirm = DialogViewModel.Instance.transform.GetChild(0);
+        Assert.Equal("Aoiと", confirm.Find("Text0").GetComponent<UILabel>().text);
+        UICamera.Click(confirm.Find("Button1").gameObject);
+        PlayerLoop.Run(3);
+        var sent = (Dictionary<string, object>)CollectionExtension.FromJsonString(server.Received.Single(r => r.Key == "/guild/create").Value);
+        Assert.Equal(new List<object> { 9101L }, sent["userIdList"]);
+        Assert.Equal((long)AppConfig.eGuildTypeId.Alone, sent["guildTypeId"]);
+        Assert.True(chat.IsChatOpened());
+        var greeting = (ChatGreetingPageViewModel)chat.currentPage;
+        Assert.Equal(501, greeting.chatId);
+        Assert.Equal("test", greeting.Title);
+        Assert.Equal(501, SafetyLocalStorage.GetInt("GREETING_ID_HISTORY"));
+        Assert.True(dialog == null);
+
+        var title = new GameObject("title").AddComponent<GroupMemberTitleViewModel>();
+        title.Initialize("Aoi", new DateTimeOffset(new DateTime(2017, 3, 7, 9, 5, 0, DateTimeKind.Local)).ToUnixTimeMilliseconds());
+        Assert.Equal("03/07  09:05", title.Time);
+    }
+
     // J25
     [Fact]
     public void LineFriendsComePageByPageAndTheChoicesAreNumberedInOrder()
