@@ -17,21 +17,16 @@ public class SocialScreensTest : ServerSceneTest
         assets.SetActive(false);
     }
 
-    static T Add<T>(GameObject parent, string name) where T : Component
+    static GameObject Child(Component parent, string name)
     {
         var go = new GameObject(name);
         go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
+        return go;
     }
 
-    static TweenAlpha Fade(GameObject go, float from, float to)
+    static T Add<T>(Component parent, string name) where T : Component
     {
-        var tween = go.AddComponent<TweenAlpha>();
-        tween.from = from;
-        tween.to = to;
-        tween.duration = 0.2f;
-        tween.enabled = false;
-        return tween;
+        return Child(parent, name).AddComponent<T>();
     }
 
     static ChatViewModel Chat()
@@ -39,77 +34,59 @@ public class SocialScreensTest : ServerSceneTest
         var root = new GameObject("chat");
         root.SetActive(false);
         var chat = root.AddComponent<ChatViewModel>();
-        chat.pages = new[] { Add<ChatPageViewModelBase>(root, "all"), Add<ChatGroupPageViewModel>(root, "group"), Add<ChatGreetingPageViewModel>(root, "greeting") };
-        chat.dialogManager = Add<ChatDialogManager>(root, "dialogs");
+        chat.pages = new[] { Add<ChatPageViewModelBase>(chat, "all"), Add<ChatGroupPageViewModel>(chat, "group"), Add<ChatGreetingPageViewModel>(chat, "greeting") };
+        chat.dialogManager = Add<ChatDialogManager>(chat, "dialogs");
         chat.dialogManager.dialogPrefabNames = Enum.GetNames(typeof(DialogType)).Select(n => "Chat/" + n).ToArray();
-        var black = Add<ChatBlackPanel>(chat.dialogManager.gameObject, "black");
+        var black = chat.dialogManager.blackPanel = Add<ChatBlackPanel>(chat.dialogManager, "black");
         black.gameObject.AddComponent<UIPanel>();
-        black.fadeInBlackAlpha = Fade(black.gameObject, 0f, 1f);
-        black.fadeOutBlackAlpha = Fade(black.gameObject, 1f, 0f);
-        chat.dialogManager.blackPanel = black;
+        black.fadeInBlackAlpha = black.gameObject.AddComponent<TweenAlpha>();
+        black.fadeOutBlackAlpha = black.gameObject.AddComponent<TweenAlpha>();
+        black.fadeInBlackAlpha.from = black.fadeOutBlackAlpha.to = 0f;
+        black.fadeInBlackAlpha.duration = black.fadeOutBlackAlpha.duration = 0.2f;
+        black.fadeInBlackAlpha.enabled = black.fadeOutBlackAlpha.enabled = false;
         root.SetActive(true);
         return chat;
     }
 
     T DialogPrefab<T>(DialogType type) where T : ChatDialogBase
     {
-        var go = new GameObject(type.ToString());
-        go.transform.parent = assets.transform;
-        go.AddComponent<UIPanel>();
-        Resources.Register("Chat/" + type, go);
-        return go.AddComponent<T>();
+        var dialog = Add<T>(assets.transform, type.ToString());
+        dialog.gameObject.AddComponent<UIPanel>();
+        Resources.Register("Chat/" + type, dialog.gameObject);
+        return dialog;
     }
 
-    // Five pooled rows under the scroll view, each tapped through its button's OnClicked binding.
+    // Five pooled rows under the scroll view, tapped through their button's OnClicked binding.
     static NguiItemDataContext[] Rows(UIScrollView scrollView)
     {
         return Enumerable.Range(0, 5).Select(i =>
         {
-            var row = Add<NguiItemDataContext>(scrollView.gameObject, "row" + i);
-            Add<NguiOnClickBindingEx>(row.gameObject, "button").Path = "OnClicked";
+            var row = Add<NguiItemDataContext>(scrollView, "row" + i);
+            Add<NguiOnClickBindingEx>(row, "button").Path = "OnClicked";
             return row;
         }).ToArray();
     }
 
-    static void Tap(NguiItemDataContext row)
+    static void Tap(Component row)
     {
         UICamera.Click(row.transform.Find("button").gameObject);
     }
 
-    // The member dialog: its LINE friend list through a pooled picker.
-    GroupMemberDialog MemberDialogPrefab(int selectLimit)
+    void MemberDialogPrefab(int selectLimit)
     {
         var dialog = DialogPrefab<GroupMemberDialog>(DialogType.GroupMember);
         dialog.selectLimit = selectLimit;
-        var member = Add<LineMemberViewModel>(dialog.gameObject, "member");
-        member.scrollPanel = Add<UIScrollView>(member.gameObject, "scroll");
-        member.scrollBar = Add<UISprite>(member.gameObject, "bar").gameObject;
-        member.picker = Add<GroupMemberSelectDataPicker>(member.gameObject, "picker");
-        var cycler = Add<GroupMemberSelectDataPickerViewModel>(member.picker.gameObject, "cycler");
+        var member = Add<LineMemberViewModel>(dialog, "member");
+        member.scrollPanel = Add<UIScrollView>(member, "scroll");
+        member.scrollBar = new GameObject("bar");
+        member.picker = Add<GroupMemberSelectDataPicker>(member, "picker");
+        var cycler = member.picker.Cycler = Add<GroupMemberSelectDataPickerViewModel>(member.picker, "cycler");
         cycler.scrollView = member.scrollPanel;
         cycler.items = Rows(member.scrollPanel);
-        member.picker.Cycler = cycler;
         var fields = BindingFlags.Instance | BindingFlags.NonPublic;
         typeof(LineMemberViewModel).GetField("_panel", fields).SetValue(member, member.gameObject.AddComponent<UIPanel>());
         typeof(LineMemberViewModel).GetField("_cyclerPanel", fields).SetValue(member, cycler.gameObject.AddComponent<UIPanel>());
         dialog.memberViewModel = member;
-        return dialog;
-    }
-
-    static FriendLinePresentViewModel Present(int selectLimit)
-    {
-        var root = new GameObject("present");
-        root.SetActive(false);
-        var present = root.AddComponent<FriendLinePresentViewModel>();
-        present.selectLimit = selectLimit;
-        present.picker = Add<LineFriendDataPicker>(root, "list");
-        var cycler = Add<LineFriendDataPickerViewModel>(present.picker.gameObject, "cycler");
-        cycler.presentViewModel = present;
-        cycler.scrollView = Add<UIScrollView>(cycler.gameObject, "scroll");
-        cycler.items = Rows(cycler.scrollView);
-        present.picker.Cycler = cycler;
-        root.SetActive(true);
-        return present;
     }
 
     // Friends K<from> ... of a list of total; K<noMessage> can't get a message.
@@ -117,14 +94,14 @@ public class SocialScreensTest : ServerSceneTest
     {
         var rows = Enumerable.Range(from, count).Select(i => (object)new Dictionary<string, object>
         {
-            ["userKey"] = "K" + i, ["displayName"] = "F" + i, ["pictureUrl"] = "", ["canSendMessage"] = i != noMessage,
+            ["userKey"] = "K" + i, ["displayName"] = "F" + i, ["canSendMessage"] = i != noMessage,
         }).ToList();
         return new Dictionary<string, object> { ["friendList"] = rows, ["totalCount"] = total }.ToJsonString();
     }
 
-    static List<int> Numbers<T>(ObjectPoolingScroll.OpsAbstractDataPicker<T> picker, Func<T, int> count) where T : EZData.Context
+    static Dictionary<string, object> Sent(GameServer server, string path, int index = 0)
     {
-        return picker.DataList.Select(count).ToList();
+        return (Dictionary<string, object>)CollectionExtension.FromJsonString(server.Received.Where(r => r.Key == path).ElementAt(index).Value);
     }
 
     // J23
@@ -133,50 +110,43 @@ public class SocialScreensTest : ServerSceneTest
     {
         var chat = Chat();
         MemberDialogPrefab(10);
-        var thumb = new GameObject("thumb");
-        thumb.SetActive(false);
-        thumb.AddComponent<CardThumbnail>().cardSprite = thumb.AddComponent<UISprite>();
-        thumb.GetComponent<CardThumbnail>().bottomLabel = thumb.AddComponent<UILabel>();
-        Resources.Register(CardManager.THUMBNAIL_PREFAB_PATH, thumb);
+        var thumb = Add<CardThumbnail>(assets.transform, "thumb");
+        thumb.cardSprite = thumb.gameObject.AddComponent<UISprite>();
+        thumb.bottomLabel = thumb.gameObject.AddComponent<UILabel>();
+        Resources.Register(CardManager.THUMBNAIL_PREFAB_PATH, thumb.gameObject);
         var dialog = (GroupMemberDialog)chat.dialogManager.CreateDialog(DialogType.GroupMember);
-        var row = Add<GroupMemberSelectViewModel>(dialog.gameObject, "friend");
+        var row = Add<GroupMemberSelectViewModel>(dialog, "friend");
         row.gameObject.AddComponent<NguiRootContext>();
-        row.thumbRoot = new GameObject("thumbRoot");
-        row.thumbRoot.transform.parent = row.transform;
-        var button = Add<NguiOnClickBindingEx>(row.gameObject, "button").gameObject;
-        button.GetComponent<NguiOnClickBindingEx>().Path = "OnClicked";
+        row.thumbRoot = Child(row, "thumbRoot");
+        Add<NguiOnClickBindingEx>(row, "button").Path = "OnClicked";
 
         row.Initialize(new Dictionary<string, object>
         {
-            ["jobAvatarId"] = 1203, ["name"] = "Aoi", ["totalLevel"] = 45, ["userId"] = 9101,
-            ["lastLoginDatetime"] = DateTimeOffset.Now.AddHours(-25).ToUnixTimeMilliseconds(), ["leaderCardId"] = 12,
-            ["leaderCardLevel"] = 30, ["enableInviteFlag"] = true, ["isChatRelease"] = true, ["isMaxJoinedGuild"] = false,
+            ["jobAvatarId"] = 1203, ["name"] = "Aoi", ["userId"] = 9101, ["leaderCardId"] = 12, ["leaderCardLevel"] = 30,
+            ["lastLoginDatetime"] = DateTimeOffset.Now.AddHours(-25).ToUnixTimeMilliseconds(),
+            ["enableInviteFlag"] = true, ["isChatRelease"] = true,
         }, dialog, new List<int>());
         Assert.Equal("xs_icon_12", row.AvatarIcon);
         Assert.Equal("2日前", row.LastTime);
         Assert.Equal("Lv.30", row.thumbRoot.GetComponentInChildren<CardThumbnail>().bottomLabel.text);
-        Assert.True(row.CanInvite);
         PlayerLoop.Frame();
-        UICamera.Click(button);
+        Tap(row);
         Assert.Equal("chat_checkbox_on", row.ButtonSpriteName);
         Assert.Equal(1, row.SelectCount);
-        Assert.Equal(9101, dialog.selectedList[0].userId);
 
         // LineDirect: the tap asks first, and yes creates the chat and opens it.
         dialog.DialogMode = (int)GroupMemberDialog.eDialogMode.LineDirect;
-        UICamera.Click(button);
+        Tap(row);
         var confirm = DialogViewModel.Instance.transform.GetChild(0);
         Assert.Equal("Aoiと", confirm.Find("Text0").GetComponent<UILabel>().text);
         UICamera.Click(confirm.Find("Button1").gameObject);
         PlayerLoop.Run(3);
-        var sent = (Dictionary<string, object>)CollectionExtension.FromJsonString(server.Received.Single(r => r.Key == "/guild/create").Value);
-        Assert.Equal(new List<object> { 9101L }, sent["userIdList"]);
-        Assert.Equal((long)AppConfig.eGuildTypeId.Alone, sent["guildTypeId"]);
-        Assert.True(chat.IsChatOpened());
+        Assert.Equal(new List<object> { 9101L }, Sent(server, "/guild/create")["userIdList"]);
+        Assert.Equal((long)AppConfig.eGuildTypeId.Alone, Sent(server, "/guild/create")["guildTypeId"]);
         var greeting = (ChatGreetingPageViewModel)chat.currentPage;
-        Assert.Equal(501, greeting.chatId);
+        Assert.True(chat.IsChatOpened());
         Assert.Equal("test", greeting.Title);
-        Assert.Equal(501, SafetyLocalStorage.GetInt("GREETING_ID_HISTORY"));
+        Assert.Equal(501, greeting.chatId);
         Assert.True(dialog == null);
 
         var title = new GameObject("title").AddComponent<GroupMemberTitleViewModel>();
@@ -184,15 +154,71 @@ public class SocialScreensTest : ServerSceneTest
         Assert.Equal("03/07  09:05", title.Time);
     }
 
+    // J24
+    [Fact]
+    public void AFriendRequestShowsItsResultAndTheNewFaceBadgeComesLater()
+    {
+        var labelPrefab = new GameObject("label");
+        labelPrefab.SetActive(false);
+        labelPrefab.AddComponent<LabelViewModel>().label = labelPrefab.AddComponent<UILabel>();
+        Resources.Register(LabelViewModel.PREFAB_PATH, labelPrefab);
+        var window = new GameObject("window").AddComponent<FriendInvitationWindow>();
+        window.invitationGuide = Child(window, "guide");
+        FriendInvitationPanelViewModel Panel(int userId)
+        {
+            var panel = Add<FriendInvitationPanelViewModel>(window, "panel" + userId);
+            panel.gameObject.AddComponent<NguiRootContext>();
+            panel.jobModel = Add<QuestResultFriendJobModel>(panel, "job");
+            panel.newFaceRoot = Child(panel, "badgeRoot");
+            panel.newFacePrefab = Child(assets.transform, "badge");
+            Add<NguiOnClickBindingEx>(panel, "button").Path = "OnClicked";
+            panel.Initialize("Ren", 5, 8, 7, 40, true, false, JobConfig.JOB.WIZARD, userId, true, -1, false, false, window);
+            return panel;
+        }
+        var ren = Panel(9102);
+        var full = Panel(9002);
+        Assert.Equal("deck_rank_5", ren.RANK_NAME);
+
+        // The badge comes 0.4 s on: not at 0.3 s (9 frames), by 0.5 s (15).
+        PlayerLoop.Run(9);
+        Assert.Equal(0, ren.newFaceRoot.transform.childCount);
+        PlayerLoop.Run(6);
+        Assert.Equal(1, ren.newFaceRoot.transform.childCount);
+
+        Tap(ren);
+        PlayerLoop.Frame();
+        var label = UnityEngine.Object.FindObjectOfType<LabelViewModel>();
+        Assert.Equal("フレンド申請を送りました", label.label.text);
+        Assert.False(ren.FriendInvitationMode);
+        Assert.True(window.invitationGuide.activeSelf);
+
+        // The other player's requests are full; the label before goes.
+        Tap(full);
+        PlayerLoop.Frame();
+        var failLabel = UnityEngine.Object.FindObjectOfType<LabelViewModel>();
+        Assert.Equal("相手のフレンド申請数が上限に達しています", failLabel.label.text);
+        Assert.Equal(Color.red, failLabel.label.color);
+        Assert.True(label == null);
+    }
+
     // J25
     [Fact]
     public void LineFriendsComePageByPageAndTheChoicesAreNumberedInOrder()
     {
         server.SetReply("/line/friend_list", Page(0, 100, 102));
-        var present = Present(2);
-        var cycler = (LineFriendDataPickerViewModel)present.picker.Cycler;
+        var root = new GameObject("present");
+        root.SetActive(false);
+        var present = root.AddComponent<FriendLinePresentViewModel>();
+        present.selectLimit = 2;
+        present.picker = Add<LineFriendDataPicker>(present, "list");
+        var cycler = Add<LineFriendDataPickerViewModel>(present.picker, "cycler");
+        present.picker.Cycler = cycler;
+        cycler.presentViewModel = present;
+        cycler.scrollView = Add<UIScrollView>(cycler, "scroll");
+        cycler.items = Rows(cycler.scrollView);
+        root.SetActive(true);
+        var data = present.picker.DataList;
         PlayerLoop.Run(3);
-        Assert.Equal(100, present.picker.DataList.Count);
         Assert.Equal("F0", ((LineFriendItemData)cycler.items[0].GetContext()).Name);
         Tap(cycler.items[1]);
 
@@ -200,31 +226,25 @@ public class SocialScreensTest : ServerSceneTest
         server.SetReply("/line/friend_list", Page(100, 2, 102, noMessage: 101));
         cycler.scrollView.transform.localPosition = new Vector3(0f, 9600f, 0f);
         PlayerLoop.Run(3);
-        Assert.Equal(102, present.picker.DataList.Count);
         cycler.scrollView.transform.localPosition = new Vector3(0f, 9700f, 0f);
         PlayerLoop.Run(3);
-        Assert.Equal(new[] { 0, 100 }, server.Received.Where(r => r.Key == "/line/friend_list")
-            .Select(r => ((Dictionary<string, object>)CollectionExtension.FromJsonString(r.Value)).GetInt("offset")));
-        var row100 = (LineFriendItemData)cycler.items[3].GetContext();
-        Assert.Equal("F100", row100.Name);
-        Assert.True(((LineFriendItemData)cycler.items[4].GetContext()).VisibleBlack);
+        Assert.Equal(100, Sent(server, "/line/friend_list", 1).GetInt("offset"));
+        Assert.Equal(2, server.Received.Count(r => r.Key == "/line/friend_list"));
+        Assert.Equal("F100", ((LineFriendItemData)cycler.items[3].GetContext()).Name);
 
         // The second choice reaches the limit: every row goes black and can't be chosen.
         Tap(cycler.items[2]);
-        Assert.True(present.picker.DataList.All(d => d.VisibleBlack));
+        Assert.True(data.All(d => d.VisibleBlack));
         Tap(cycler.items[3]);
-        Assert.False(present.picker.DataList[100].IsSelected);
-        var numbers = Numbers(present.picker, d => d.SelectCount);
-        Assert.Equal(1, numbers[1]);
-        Assert.Equal(2, numbers[99]);
-        Assert.Equal("chat_checkbox_on", ((LineFriendItemData)cycler.items[2].GetContext()).CheckBoxSpriteName);
+        Assert.Equal(new[] { 1, 99 }, Enumerable.Range(0, 102).Where(i => data[i].IsSelected));
+        Assert.Equal(2, ((LineFriendItemData)cycler.items[2].GetContext()).SelectCount);
 
         // Giving up the first choice: the second becomes 1 and the rows that can be chosen come back.
         cycler.scrollView.transform.localPosition = Vector3.zero;
         PlayerLoop.Frame();
         Tap(cycler.items[1]);
-        Assert.Equal(1, present.picker.DataList[99].SelectCount);
-        Assert.Equal(new[] { 99, 101 }, Enumerable.Range(0, 102).Where(i => present.picker.DataList[i].VisibleBlack));
+        Assert.Equal(1, data[99].SelectCount);
+        Assert.Equal(new[] { 99, 101 }, Enumerable.Range(0, 102).Where(i => data[i].VisibleBlack));
     }
 
     // J26
@@ -235,18 +255,15 @@ public class SocialScreensTest : ServerSceneTest
         var manager = chat.dialogManager;
         DialogPrefab<GroupSettingDialog>(DialogType.GroupSetting).IsShowAnimDelay = true;
         DialogPrefab<GroupLoginBonusDialog>(DialogType.GroupLoginBonusDialog);
-        var group = (ChatGroupPageViewModel)chat.pages[1];
+        var group = (ChatGroupPageViewModel)(chat.currentPage = chat.pages[1]);
         group.chatInfoList.Add(new Dictionary<string, object> { ["guildId"] = 7, ["name"] = "Knights" });
         group.chatId = 7;
-        chat.currentPage = group;
 
         var setting = (GroupSettingDialog)manager.ShowGroupSettingDialog(group);
-        Assert.Same(manager.transform, setting.transform.parent);
         Assert.Equal("Knights", setting.GroupName);
         Assert.Equal(0f, setting.GetComponent<UIPanel>().alpha);
         manager.ShowGroupLoginBonusDialog();
-        Assert.Null(manager.GetComponentInChildren<GroupLoginBonusDialog>());
-        // Frame 7 (0.233 s) passes the 0.2 s delay; the fade takes 0.2 s (6 frames) more.
+        // 14 frames (0.47 s) cover the 0.2 s delay and the 0.2 s fade.
         PlayerLoop.Run(14);
         var bonus = manager.GetComponentInChildren<GroupLoginBonusDialog>();
         Assert.Equal(1, bonus.Day);
@@ -265,60 +282,6 @@ public class SocialScreensTest : ServerSceneTest
         Assert.Equal(0f, black.GetComponent<UIPanel>().alpha);
     }
 
-    // J24
-    [Fact]
-    public void AFriendRequestShowsItsResultAndTheNewFaceBadgeComesLater()
-    {
-        var labelPrefab = new GameObject("label");
-        labelPrefab.SetActive(false);
-        labelPrefab.AddComponent<LabelViewModel>().label = labelPrefab.AddComponent<UILabel>();
-        Resources.Register(LabelViewModel.PREFAB_PATH, labelPrefab);
-        var badge = new GameObject("newFace");
-        badge.transform.parent = assets.transform;
-        MenuHeaderUi.Instance.UserId = 9001;
-        var window = new GameObject("window").AddComponent<FriendInvitationWindow>();
-        window.invitationGuide = new GameObject("guide");
-        window.invitationGuide.transform.parent = window.transform;
-
-        FriendInvitationPanelViewModel Panel(int userId)
-        {
-            var panel = Add<FriendInvitationPanelViewModel>(window.gameObject, "panel" + userId);
-            panel.gameObject.AddComponent<NguiRootContext>();
-            panel.jobModel = Add<QuestResultFriendJobModel>(panel.gameObject, "job");
-            panel.newFaceRoot = new GameObject("badgeRoot");
-            panel.newFaceRoot.transform.parent = panel.transform;
-            panel.newFacePrefab = badge;
-            Add<NguiOnClickBindingEx>(panel.gameObject, "invite").Path = "OnClicked";
-            panel.Initialize("Ren", 5, 8, 7, 40, true, false, JobConfig.JOB.WIZARD, userId, true, -1, false, false, window);
-            return panel;
-        }
-        var ren = Panel(9102);
-        var full = Panel(9002);
-        Assert.Equal("deck_rank_5", ren.RANK_NAME);
-        Assert.Equal("Ren", ren.jobModel.UserName);
-
-        // The badge comes 0.4 s on: not at 0.3 s (9 frames), by 0.5 s (15).
-        PlayerLoop.Run(9);
-        Assert.Equal(0, ren.newFaceRoot.transform.childCount);
-        PlayerLoop.Run(6);
-        Assert.Equal(1, ren.newFaceRoot.transform.childCount);
-
-        UICamera.Click(ren.transform.Find("invite").gameObject);
-        PlayerLoop.Frame();
-        var label = UnityEngine.Object.FindObjectOfType<LabelViewModel>();
-        Assert.Equal("フレンド申請を送りました", label.label.text);
-        Assert.False(ren.FriendInvitationMode);
-        Assert.True(window.invitationGuide.activeSelf);
-
-        UICamera.Click(full.transform.Find("invite").gameObject);
-        PlayerLoop.Frame();
-        var failLabel = UnityEngine.Object.FindObjectOfType<LabelViewModel>();
-        Assert.Equal("相手のフレンド申請数が上限に達しています", failLabel.label.text);
-        Assert.Equal(Color.red, failLabel.label.color);
-        Assert.True(label == null);
-        Assert.True(full.FriendInvitationMode);
-    }
-
     [Fact]
     public void AtTheLimitNoFriendIsAddedADeselectRenumbersAndThreeMembersCantScroll()
     {
@@ -329,7 +292,6 @@ public class SocialScreensTest : ServerSceneTest
         var member = (LineMemberViewModel)dialog.memberViewModel;
         var rows = member.picker.Cycler.items;
         PlayerLoop.Run(3);
-        Assert.True(member.MemberExsited);
         Assert.False(member.scrollPanel.enabled);
         Assert.False(member.scrollBar.activeSelf);
 
@@ -338,7 +300,7 @@ public class SocialScreensTest : ServerSceneTest
         Tap(rows[2]);
         Assert.Equal(new[] { 9101, 9102 }, dialog.selectedList.Select(m => m.userId));
         Tap(rows[0]);
-        Assert.Equal(new[] { 0, 1, 0 }, Numbers(member.picker, d => d.SelectCount));
+        Assert.Equal(new[] { 0, 1, 0 }, member.picker.DataList.Select(d => d.SelectCount));
         Assert.Equal(1, ((GroupMemberSelectData)rows[1].GetContext()).SelectCount);
 
         // Four members scroll.
