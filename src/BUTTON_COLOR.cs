@@ -1,9 +1,9 @@
 /// <summary>
-/// Colours of dialog buttons.
+/// Colours of a dialog's buttons.
 /// </summary>
 public enum BUTTON_COLOR
 {
-    RED,
-    GREEN,
-    BLUE,
+	RED,
+	GREEN,
+	BLUE
 }

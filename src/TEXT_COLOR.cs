@@ -1,9 +1,9 @@
 /// <summary>
-/// Text colours of dialogs and labels.
+/// Colours of a dialog's or label's text.
 /// </summary>
 public enum TEXT_COLOR
 {
-    WHITE,
-    BROWN,
-    RED,
+	WHITE,
+	RED,
+	BROWN
 }
