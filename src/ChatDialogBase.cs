@@ -4,7 +4,8 @@ using EZData;
 using UnityEngine;
 
 /// <summary>
-/// A dialog over the chat, made by ChatDialogManager: the black backdrop shows while it is open.
+/// The base of the dialogs opened over the chat and tutorial screens. Over the chat ChatDialogManager
+/// makes them, and the black backdrop shows while one is open.
 /// </summary>
 public class ChatDialogBase : MonoBehaviourContext
 {

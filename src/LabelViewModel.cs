@@ -26,20 +26,10 @@ public class LabelViewModel : MonoBehaviour
         tObj.transform.localPosition = new Vector3(0f, tIsUpper == true ? UPPER_POSITION_Y : 0f, 0f);
         var tLabel = tObj.GetComponent<LabelViewModel>();
         tLabel.label.text = tText;
-        tLabel.label.color = GetColor(tColor);
+        tLabel.label.color = DialogViewModel.GetTextColor(tColor);
         mLabels.Add(tLabel);
         tLabel.StartCoroutine(tLabel.IE_Hide(tIsLong ? SHOW_TIME * 2f : SHOW_TIME));
         return tLabel;
-    }
-
-    static Color GetColor(TEXT_COLOR tColor)
-    {
-        switch (tColor)
-        {
-            case TEXT_COLOR.BROWN: return new Color(0.4f, 0.25f, 0.1f, 1f);
-            case TEXT_COLOR.RED: return Color.red;
-            default: return Color.white;
-        }
     }
 
     /// <summary>

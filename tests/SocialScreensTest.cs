@@ -197,7 +197,7 @@ public class SocialScreensTest : ServerSceneTest
         PlayerLoop.Frame();
         var failLabel = UnityEngine.Object.FindObjectOfType<LabelViewModel>();
         Assert.Equal("相手のフレンド申請数が上限に達しています", failLabel.label.text);
-        Assert.Equal(Color.red, failLabel.label.color);
+        Assert.Equal(DialogViewModel.GetTextColor(TEXT_COLOR.RED), failLabel.label.color);
         Assert.True(label == null);
     }
 
