@@ -24,11 +24,6 @@ namespace ObjectPoolingScroll
         // The data count at which the end was last reported, so each page is asked for once.
         private int mReachedCount = -1;
 
-        public OpsAbstractDataPickerUi<T> Context
-        {
-            get { return mContext; }
-        }
-
         public List<T> OrderedDataList
         {
             get { return Picker.DataList; }
@@ -74,10 +69,6 @@ namespace ObjectPoolingScroll
 
         void LateUpdate()
         {
-            if (Picker == null)
-            {
-                return;
-            }
             int count = OrderedDataList.Count;
             int top = Mathf.Clamp(Mathf.FloorToInt(scrollView.transform.localPosition.y / itemHeight), 0, Mathf.Max(0, count - items.Length));
             if (top == mTopIndex)
