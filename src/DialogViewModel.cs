@@ -43,6 +43,17 @@ public class DialogViewModel : SingletonMonoBehaviour<DialogViewModel>
 		}
 	}
 
+	/// <summary>
+	/// Closes every dialog open.
+	/// </summary>
+	public void DeactiveAll()
+	{
+		foreach (Transform dialog in transform)
+		{
+			Destroy(dialog.gameObject);
+		}
+	}
+
 	private static void CreateLabel(Transform parent, string name, string text, Color color)
 	{
 		GameObject gameObject = new GameObject(name);

@@ -1,3 +1,5 @@
+using System;
+
 /// <summary>
 /// The header over the menu screens.
 /// </summary>
@@ -5,14 +7,28 @@ public class MenuHeaderUi : SingletonMonoBehaviour<MenuHeaderUi>
 {
     public readonly MenuHeaderRatingUi Rating = new MenuHeaderRatingUi();
 
+    public int UserId { get; set; }
+    public int GameMoney { get; set; }
+    // How many cards the player's box holds.
+    public int MaxCardAmount { get; set; }
+
+    /// <summary>
+    /// The avatar the player chose for a job type, kept with the job type's parameters; null before
+    /// they arrive.
+    /// </summary>
+    public UserJobTypeParameterUi GetJobAvatarUi(int jobTypeId)
+    {
+        return MenuUserJobUi.Instance.GetJobTypeParameterByJobTypeId(jobTypeId);
+    }
+
     // Server clock minus this device's clock, from the server time the last quest menu reply carried.
-    public System.TimeSpan ServerTimeSpan { get; set; }
+    public TimeSpan ServerTimeSpan { get; set; }
 
     /// <summary>
     /// The server's time now, as local time.
     /// </summary>
-    public System.DateTime GetCurrentTime()
+    public DateTime GetCurrentTime()
     {
-        return System.DateTime.Now + ServerTimeSpan;
+        return DateTime.Now + ServerTimeSpan;
     }
 }

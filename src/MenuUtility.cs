@@ -7,12 +7,19 @@ using System.Collections.Generic;
 public static class MenuUtility
 {
     /// <summary>
+    /// The action of a dialog button that only closes its dialog, which the button's close flag does.
+    /// </summary>
+    public static void OnCommonButtonTapped(DialogButtonUi tUi)
+    {
+    }
+
+    /// <summary>
     /// Tells the player that multi play is still locked.
     /// </summary>
     public static void CreateLockMultiDialog()
     {
         List<string> textList = new List<string> { "マルチプレイはまだ解放されていません" };
         List<TEXT_COLOR> textColorList = new List<TEXT_COLOR> { TEXT_COLOR.BROWN };
-        DialogViewModel.CreateNormalDialog("未解放", textList, textColorList, new List<string> { "閉じる" }, new List<BUTTON_COLOR> { BUTTON_COLOR.GREEN }, new List<bool> { true }, new List<Action<DialogButtonUi>> { null });
+        DialogViewModel.CreateNormalDialog("未解放", textList, textColorList, new List<string> { "閉じる" }, new List<BUTTON_COLOR> { BUTTON_COLOR.GREEN }, new List<bool> { true }, new List<Action<DialogButtonUi>> { OnCommonButtonTapped });
     }
 }
