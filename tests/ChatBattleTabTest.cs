@@ -35,6 +35,8 @@ public class ChatBattleTabTest : ServerSceneTest
     [Fact]
     public void TheTabCountsDownAndAPvPStartAsksForATicketFirstThenInvitesTheChat()
     {
+        var errors = new List<string>();
+        Application.logMessageReceived += (text, trace, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
         var menu = MenuViewModel.Instance;
         var home = new GameObject("HomeTab").AddComponent<MenuTabViewModelBase>();
         Page<MonoBehaviourContext>(home, 0);
@@ -45,9 +47,16 @@ public class ChatBattleTabTest : ServerSceneTest
         Page<MonoBehaviourContext>(quest, 11);
         menu.tabList.AddRange(new[] { home, quest });
         home.Prepare();
-        var chatPage = new GameObject("group").AddComponent<ChatGroupPageViewModel>();
-        chatPage.chatId = 501;
-        ChatViewModel.Instance.currentPage = chatPage;
+        MenuHeaderUi.Instance.MaxCardAmount = 100;
+        var chatGo = new GameObject("Chat");
+        chatGo.SetActive(false);
+        var chat = chatGo.AddComponent<ChatViewModel>();
+        chat.dialogManager = chatGo.AddComponent<ChatDialogManager>();
+        chat.pages = new ChatPageViewModelBase[] { Child(chatGo, "all", typeof(ChatPageViewModelBase)).GetComponent<ChatPageViewModelBase>(), Child(chatGo, "group", typeof(ChatGroupPageViewModel)).GetComponent<ChatGroupPageViewModel>() };
+        chatGo.SetActive(true);
+        chat.SetRecordTabIndex(ChatViewModel.eChatTabType.Group);
+        chat.Show();
+        chat.currentPage.chatId = 501;
 
         var go = new GameObject("ChatBattleTab");
         var tab = go.AddComponent<ChatBattleTabViewModel>();
@@ -82,6 +91,7 @@ public class ChatBattleTabTest : ServerSceneTest
         UICamera.Click(pvpButton);
         PlayerLoop.Frame();
         Assert.Equal(eMenuTabType.Quest, menu.currentTabType);
+        Assert.False(chat.IsChatOpened());
         Assert.False(home.gameObject.activeSelf);
         Assert.Same(party, quest.CurrentPage);
         Assert.Equal(new[] { "/menu/quest", "/party_battle/ticket_use", "/party_battle/invite_chat_member" }, server.Received.ConvertAll(r => r.Key).ToArray());
@@ -89,5 +99,6 @@ public class ChatBattleTabTest : ServerSceneTest
         Assert.Equal(501, sent.GetInt("chatId"));
         Assert.True(sent.GetBool("isPvP"));
         Assert.Equal(-1, sent.GetInt("offerType"));
+        Assert.Empty(errors);
     }
 }
