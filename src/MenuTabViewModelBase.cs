@@ -9,20 +9,11 @@ using UnityEngine;
 /// </summary>
 public class MenuTabViewModelBase : MonoBehaviourContext
 {
-    public enum eState
-    {
-        None = 0,
-        Prepare,
-        Show,
-        Hide,
-    }
-
     // The pages by index, as the inspector lists them; an unused index holds null.
     public List<MonoBehaviour> pages = new List<MonoBehaviour>();
 
     private Dictionary<int, MonoBehaviour> _pageDic;
     private MonoBehaviour _currentPage;
-    private eState _state = eState.None;
 
     // Built on first use: other screens reach the pages of a tab that has never been opened.
     public Dictionary<int, MonoBehaviour> PageDic
@@ -45,7 +36,6 @@ public class MenuTabViewModelBase : MonoBehaviourContext
     }
 
     public MonoBehaviour CurrentPage { get { return _currentPage; } }
-    public eState State { get { return _state; } }
 
     public virtual void Awake()
     {
@@ -54,37 +44,20 @@ public class MenuTabViewModelBase : MonoBehaviourContext
     public void Prepare()
     {
         gameObject.SetActive(true);
-        SwitchState(eState.Prepare);
+        OnPrepareStateEntered();
     }
 
     public void Hide()
     {
-        SwitchState(eState.Hide);
-    }
-
-    private void SwitchState(eState state)
-    {
-        _state = state;
-        switch (state)
-        {
-            case eState.Prepare:
-                OnPrepareStateEntered();
-                break;
-            case eState.Show:
-                OnShowStateEntered();
-                break;
-            case eState.Hide:
-                OnHideStateEntered();
-                break;
-        }
+        OnHideStateEntered();
     }
 
     protected virtual void OnPrepareStateEntered()
     {
-        SwitchState(eState.Show);
+        OnShowStateEntered();
     }
 
-    protected virtual void OnShowStateEntered()
+    private void OnShowStateEntered()
     {
         // The page index is handed on once.
         int first = SystemManager.Instance.appData.firstMenuPageIndex;
