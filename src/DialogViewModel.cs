@@ -7,6 +7,14 @@ using UnityEngine;
 /// </summary>
 public class DialogViewModel : SingletonMonoBehaviour<DialogViewModel>
 {
+	// The small loading indicator shown while a screen fetches what it shows.
+	public GameObject loadingS;
+
+	public void ActivateLoadingS(bool isActive)
+	{
+		loadingS.SetActive(isActive);
+	}
+
 	/// <summary>
 	/// The lists run in parallel: each text with its colour, each button with its colour, whether it
 	/// closes the dialog and its action. depth is the dialog panel's depth.
@@ -32,6 +40,17 @@ public class DialogViewModel : SingletonMonoBehaviour<DialogViewModel>
 			dialogButtonUi.index = j;
 			dialogButtonUi.isClose = closeFlagList[j];
 			dialogButtonUi.action = actionList[j];
+		}
+	}
+
+	/// <summary>
+	/// Closes every dialog open.
+	/// </summary>
+	public void DeactiveAll()
+	{
+		foreach (Transform dialog in transform)
+		{
+			Destroy(dialog.gameObject);
 		}
 	}
 
