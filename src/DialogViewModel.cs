@@ -44,6 +44,32 @@ public class DialogViewModel : SingletonMonoBehaviour<DialogViewModel>
 	}
 
 	/// <summary>
+	/// A dialog that shows the web page at url, headed by title unless it is empty, with a closing
+	/// button when isCloseButton. There is no browser here: the page is shown by its address.
+	/// isFullScreen is the page's layout, which this build does not lay out.
+	/// </summary>
+	public void CreateWebViewDialog(string url, bool isCloseButton, string title, bool isFullScreen)
+	{
+		GameObject dialog = new GameObject("WebViewDialog");
+		dialog.transform.SetParent(transform, false);
+		dialog.AddComponent<UIPanel>();
+		if (!string.IsNullOrEmpty(title))
+		{
+			CreateLabel(dialog.transform, "Title", title, Color.white);
+		}
+		CreateLabel(dialog.transform, "WebView", url, Color.white);
+		if (isCloseButton)
+		{
+			GameObject button = new GameObject("Button0");
+			button.transform.SetParent(dialog.transform, false);
+			button.AddComponent<UISprite>().spriteName = GetButtonSpriteName(BUTTON_COLOR.GREEN);
+			button.AddComponent<BoxCollider>();
+			CreateLabel(button.transform, "Label", "閉じる", Color.white);
+			button.AddComponent<DialogButtonUi>().isClose = true;
+		}
+	}
+
+	/// <summary>
 	/// Closes every dialog open.
 	/// </summary>
 	public void DeactiveAll()

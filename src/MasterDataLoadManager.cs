@@ -158,4 +158,13 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
         JToken row = FindRow("skill", id);
         return (row != null) ? row.ToObject<CommonSkillData>() : null;
     }
+
+    /// <summary>
+    /// The web page of a gacha group, or null when it has none.
+    /// </summary>
+    public string GetUrlByGachaGroupId(int gachaGroupId)
+    {
+        JToken row = FindRow("gacha_group", gachaGroupId);
+        return (row != null) ? (string)row["url"] : null;
+    }
 }

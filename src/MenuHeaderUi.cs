@@ -1,4 +1,5 @@
 using System;
+using Salt;
 
 /// <summary>
 /// The header over the menu screens.
@@ -30,5 +31,14 @@ public class MenuHeaderUi : SingletonMonoBehaviour<MenuHeaderUi>
     public DateTime GetCurrentTime()
     {
         return DateTime.Now + ServerTimeSpan;
+    }
+
+    /// <summary>
+    /// How much the player holds of a gacha currency (GachaCostTypeIdDefine); subId picks the
+    /// ticket of one gacha and counts for no other currency.
+    /// </summary>
+    public int GetCostCount(int costTypeId, int subId)
+    {
+        return (int) ModelStorage.Instance.GetModel<TonicItemStorageModel>().GetItem(costTypeId, subId).Count;
     }
 }

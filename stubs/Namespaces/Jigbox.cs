@@ -1,0 +1,6 @@
+// Stand-in for the Jigbox UI library's namespace: the scripts only name it in a using directive. A
+// namespace with no type in it would not reach the game's assembly, so it holds one internal marker.
+namespace Jigbox
+{
+    internal static class NamespaceMarker { }
+}
