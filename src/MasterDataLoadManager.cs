@@ -160,6 +160,15 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     }
 
     /// <summary>
+    /// The web page of a gacha group, or null when it has none.
+    /// </summary>
+    public string GetUrlByGachaGroupId(int gachaGroupId)
+    {
+        JToken row = FindRow("gacha_group", gachaGroupId);
+        return (row != null) ? (string)row["url"] : null;
+    }
+
+    /// <summary>
     /// The quest areas by id (as text): name and questAreaTypeId.
     /// </summary>
     public Dictionary<string, object> LoadArea()

@@ -53,6 +53,14 @@ public class MenuDialogViewModel : SingletonMonoBehaviour<MenuDialogViewModel>
 		CreateCloseDialog(skillUi.Name, new List<string> { skillUi.Explanation }, info);
 	}
 
+	/// <summary>
+	/// Closes the menu's dialogs, which DialogViewModel holds.
+	/// </summary>
+	public void DeactiveAll()
+	{
+		DialogViewModel.Instance.DeactiveAll();
+	}
+
 	// Brown lines and one green button that closes the dialog.
 	static void CreateCloseDialog(string title, List<string> textList, DialogAdditionalInfo info)
 	{

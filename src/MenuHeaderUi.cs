@@ -1,3 +1,6 @@
+using System;
+using Salt;
+
 /// <summary>
 /// The header over the menu screens.
 /// </summary>
@@ -17,5 +20,25 @@ public class MenuHeaderUi : SingletonMonoBehaviour<MenuHeaderUi>
     public UserJobTypeParameterUi GetJobAvatarUi(int jobTypeId)
     {
         return MenuUserJobUi.Instance.GetJobTypeParameterByJobTypeId(jobTypeId);
+    }
+
+    // Server clock minus this device's clock, from the server time the last quest menu reply carried.
+    public TimeSpan ServerTimeSpan { get; set; }
+
+    /// <summary>
+    /// The server's time now, as local time.
+    /// </summary>
+    public DateTime GetCurrentTime()
+    {
+        return DateTime.Now + ServerTimeSpan;
+    }
+
+    /// <summary>
+    /// How much the player holds of a gacha currency (GachaCostTypeIdDefine); subId picks the
+    /// ticket of one gacha and counts for no other currency.
+    /// </summary>
+    public int GetCostCount(int costTypeId, int subId)
+    {
+        return (int) ModelStorage.Instance.GetModel<TonicItemStorageModel>().GetItem(costTypeId, subId).Count;
     }
 }
