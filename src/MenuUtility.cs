@@ -14,6 +14,16 @@ public static class MenuUtility
     }
 
     /// <summary>
+    /// Plays the tween from its start.
+    /// </summary>
+    public static void PlayTween(UITweener tTweener)
+    {
+        tTweener.enabled = true;
+        tTweener.ResetToBeginning();
+        tTweener.PlayForward();
+    }
+
+    /// <summary>
     /// Tells the player that multi play is still locked.
     /// </summary>
     public static void CreateLockMultiDialog()

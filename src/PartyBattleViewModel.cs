@@ -14,4 +14,14 @@ public class PartyBattleViewModel : MonoBehaviourContext
         request.AddParam("offerType", SystemManager.Instance.appData.offerType);
         MenuRequestFacade.Instance.SendAnimatedBlockClickingRequest(request);
     }
+
+    /// <summary>
+    /// Asks the server for a new co-op room for the party.
+    /// </summary>
+    public void OnRoomCreateClicked()
+    {
+        PartyBattleRoomCreateRequest request = new PartyBattleRoomCreateRequest();
+        request.AddParam("offerType", SystemManager.Instance.appData.offerType);
+        MenuRequestFacade.Instance.SendAnimatedBlockClickingRequest(request);
+    }
 }

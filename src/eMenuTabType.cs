@@ -6,4 +6,6 @@ public enum eMenuTabType
     Home = 0,
     Quest = 1,
     QUEST = Quest,
+    CARD = 2,
+    SPECIAL_AREA = 3,
 }
