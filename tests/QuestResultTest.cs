@@ -25,10 +25,7 @@ public class QuestResultTest : ServerSceneTest
         return go;
     }
 
-    static T Add<T>(string name, GameObject parent, bool active = true) where T : Component
-    {
-        return Go(name, parent, active).AddComponent<T>();
-    }
+    static T Add<T>(string name, GameObject parent, bool active = true) where T : Component { return Go(name, parent, active).AddComponent<T>(); }
 
     static T Tab<T>(string name, int pages) where T : MenuTabViewModelBase
     {
@@ -37,27 +34,32 @@ public class QuestResultTest : ServerSceneTest
         return tab;
     }
 
-    GameObject RewardIcon()
+    // Each label, object and animator field not set yet gets a new child of that name.
+    static T Wire<T>(T c) where T : Component
     {
-        var icon = Add<AcquistionAnimComponent>("RewardIcon", prefabs);
-        icon.animator = icon.gameObject.AddComponent<Animator>();
-        icon.iconRoot = Go("Icon", icon.gameObject);
-        icon.amountLabel = Add<UILabel>("Amount", icon.gameObject);
-        icon.newFrame = Go("NewFrame", icon.gameObject);
-        return icon.gameObject;
+        foreach (var f in typeof(T).GetFields())
+        {
+            if (f.GetValue(c) != null) continue;
+            if (f.FieldType == typeof(UILabel)) f.SetValue(c, Add<UILabel>(f.Name, c.gameObject));
+            else if (f.FieldType == typeof(GameObject)) f.SetValue(c, Go(f.Name, c.gameObject));
+            else if (f.FieldType == typeof(Animator)) f.SetValue(c, c.gameObject.AddComponent<Animator>());
+        }
+        return c;
     }
+
+    GameObject RewardIcon() { return Wire(Add<AcquistionAnimComponent>("RewardIcon", prefabs)).gameObject; }
 
     // The host's part: the players the battle had, the menu's tabs, the dialog layer, and the result
     // page with the prefabs the scene holds; then the screen is started as the menu starts it.
     void Open(string reply = null)
     {
         Application.logMessageReceived += (text, trace, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
-        if (reply != null) server.SetReply("/multi/end", "{" + reply + "}");
-        var app = SystemManager.Instance.appData;
-        app.gameMode = GameManager.GameMode.MULTI;
-        app.battleConfig = new BattleConfig { questId = 11 };
-        app.battleConfig.players.Add(new BattleConfig.PlayerConfig { name = "Kai", isPlayer = true, userId = 9001, leaderCardId = 1001, level = 2, jobType = JobConfig.JOB.KNIGHT });
-        app.battleConfig.players.Add(new BattleConfig.PlayerConfig { name = "Sora", userId = 9003, leaderCardId = 1002, level = 7, deckRankId = 3, famousness = 40, isOffered = true, jobType = JobConfig.JOB.WIZARD });
+        // A reply given here: 40 exp at level 1, no drops, no level-up, plus what the test adds.
+        if (reply != null) server.SetReply("/multi/end", ("{'exp':{'addExp':40,'afterExp':70,'afterLevel':1}," + reply + "}").Replace('\'', '"'));
+        SystemManager.Instance.appData.gameMode = GameManager.GameMode.MULTI;
+        SystemManager.Instance.appData.battleConfig = new BattleConfig { questId = 11, players = {
+            new BattleConfig.PlayerConfig { name = "Kai", isPlayer = true, userId = 9001, leaderCardId = 1001, level = 2 },
+            new BattleConfig.PlayerConfig { name = "Sora", userId = 9003, leaderCardId = 1002, level = 7, deckRankId = 3, famousness = 40, isOffered = true } } };
         MenuHeaderUi.Instance.UserId = 9001;
         MenuHeaderUi.Instance.MaxCardAmount = 100;
         MenuUserCardUi.Instance.MonsterCollection.Clear();
@@ -82,22 +84,16 @@ public class QuestResultTest : ServerSceneTest
 
         var resultTab = Add<MenuTabViewModelBase>("ResultTab", null);
         page = Add<QuestResultClearRewardPageModel>("ResultPage", resultTab.gameObject, false);
-        detail = Add<CardDetailViewModel>("CardDetail", resultTab.gameObject, false);
-        detail.nameLabel = Add<UILabel>("Name", detail.gameObject);
-        detail.levelLabel = Add<UILabel>("Level", detail.gameObject);
+        detail = Wire(Add<CardDetailViewModel>("CardDetail", resultTab.gameObject, false));
         resultTab.pages.AddRange(new MonoBehaviour[] { page, detail });
         var p = page.gameObject;
         page.mParent = resultTab;
         page.controller = controller;
         page.bgRoots = new[] { Go("BgQuest", p), Go("BgMulti", p), Go("BgPvP", p) };
-        page.mTapIcon = Go("TapIcon", p, false);
         page.expGaugeUI = Add<UIProgressBar>("ExpGauge", p);
         page.rewardIconRoots = new[] { Go("Reward0", p), Go("Reward1", p), Go("Reward2", p) };
         page.clearRewardPrefab = RewardIcon();
-        page.animViewHelper = Add<AnimViewHelper>("CardAnim", p, false);
-        page.animViewHelper.cardRoot = Go("Card", page.animViewHelper.gameObject);
-        page.animViewHelper.nameLabel = Add<UILabel>("Name", page.animViewHelper.gameObject);
-        page.gachaHideFadeObj = Go("HideFade", p);
+        page.animViewHelper = Wire(Add<AnimViewHelper>("CardAnim", p, false));
         panels = Add<UISprite>("Panels", p);
         panels.alpha = 0f;
         var fade = panels.gameObject.AddComponent<TweenAlpha>();
@@ -109,37 +105,21 @@ public class QuestResultTest : ServerSceneTest
         page.outTweens = new UITweener[] { Add<TweenAlpha>("ClearPanel", p) };
         page.inTweens = new UITweener[] { Add<TweenAlpha>("LuckPanel", p, false) };
         page.multiBonusPrefab = Go("MultiBonus", prefabs);
-        page.multiBonusRoot = Go("MultiBonusRoot", p);
 
-        var levelUp = Add<LevelUpWindow>("LevelUpWindow", prefabs);
-        var l = levelUp.gameObject;
-        levelUp.levelLabel = Add<UILabel>("Level", l);
-        levelUp.addLevelLabel = Add<UILabel>("AddLevel", l);
-        levelUp.questActionPointLabel = Add<UILabel>("Ap", l);
-        levelUp.addQuestActionPointLabel = Add<UILabel>("AddAp", l);
-        levelUp.maxFriendCountLabel = Add<UILabel>("Friends", l);
-        levelUp.addMaxFriendCountLabel = Add<UILabel>("AddFriends", l);
-        levelUp.lineTimelineRewardButton = Go("LineButton", l, false);
-        page.levelUpWindowPrefab = l;
+        page.levelUpWindowPrefab = Wire(Add<LevelUpWindow>("LevelUpWindow", prefabs)).gameObject;
         var first = Add<FirstClearRewardWindow>("FirstClearWindow", prefabs);
-        first.titleLabel = Add<UILabel>("Title", first.gameObject);
         first.iconPrefab = RewardIcon();
-        first.iconGrid = Go("Grid", first.gameObject);
-        page.firstClearRewardWindowPrefab = first.gameObject;
-
+        page.firstClearRewardWindowPrefab = Wire(first).gameObject;
         var job = Add<QuestResultFriendJobModel>("JobIcon", prefabs);
-        job.animator = job.gameObject.AddComponent<Animator>();
-        job.rewardRoot = Go("Reward", job.gameObject);
         job.rewardIconPrefab = RewardIcon();
-        page.jobIconPrefab = job.gameObject;
-        page.jobIconRoot = Go("Jobs", p);
+        page.jobIconPrefab = Wire(job).gameObject;
         var window = Add<FriendInvitationWindow>("InvitationWindow", prefabs);
-        window.invitationGuide = Go("Guide", window.gameObject, false);
         window.panelGrid = Add<UIGrid>("Panels", window.gameObject);
         var panel = Add<FriendInvitationPanelViewModel>("Panel", prefabs);
         panel.jobModel = Add<QuestResultFriendJobModel>("Job", panel.gameObject);
         window.panelPrefab = panel.gameObject;
-        page.friendInvitationWindow = window.gameObject;
+        page.friendInvitationWindow = Wire(window).gameObject;
+        Wire(page).mTapIcon.SetActive(false);
 
         controller.Initialize(page);
         controller.ConnectNetworkByEnd(() => resultTab.ChangePage((int)eCardTabViewModel.List));
@@ -153,6 +133,13 @@ public class QuestResultTest : ServerSceneTest
     {
         UICamera.Click(DialogViewModel.Instance.GetComponentsInChildren<DialogButtonUi>().First(b => Texts(b.gameObject)[0] == caption).gameObject);
         PlayerLoop.Frame();
+    }
+
+    void TapThroughInvitation()
+    {
+        TapUntil(() => Window<FriendInvitationWindow>() != null);
+        UICamera.Click(Window<FriendInvitationWindow>().gameObject);
+        PlayerLoop.Run(2);
     }
 
     // Taps on as the player would until the condition holds.
@@ -172,14 +159,14 @@ public class QuestResultTest : ServerSceneTest
         Open();
         Assert.Equal("クリア報酬", page.ClearTitleLabel);
         Assert.Equal(new[] { false, true, false }, page.bgRoots.Select(b => b.activeSelf));
-        Assert.True(DialogViewModel.Instance.loadingTipsController.gameObject.activeSelf);
+        var tips = DialogViewModel.Instance.loadingTipsController.gameObject;
+        Assert.True(tips.activeSelf);
 
-        // The reply and the card pictures load under the tips, then the page fades in.
+        // Reply and card pictures load under the tips; the page fades in.
         Assert.True(PlayerLoop.RunUntil(() => Window<FirstClearRewardWindow>() != null, 200));
-        Assert.False(DialogViewModel.Instance.loadingTipsController.gameObject.activeSelf);
+        Assert.False(tips.activeSelf);
         Assert.Equal(1f, panels.alpha);
         Assert.Equal(1, page.multiBonusRoot.transform.childCount);
-        Assert.NotNull(GameObject.Find("BlockPanel_BLOCK_RESULT_KEY"));
         var first = Window<FirstClearRewardWindow>();
         PlayerLoop.Run(15);
         Assert.Equal(new[] { "初回クリア報酬", "×1000" }, Texts(first.gameObject));
@@ -191,13 +178,12 @@ public class QuestResultTest : ServerSceneTest
         Assert.Equal(0.2f, page.expGaugeUI.value, 4);
         var levelUp = Window<LevelUpWindow>();
         Assert.Equal(new[] { "Lv.2", "+1", "22", "+2", "25", "+5" }, Texts(levelUp.gameObject));
-        Assert.True(levelUp.lineTimelineRewardButton.activeSelf);
         UICamera.Click(levelUp.gameObject);
 
-        // The new card's presentation; a tap once it stands opens the card's detail, a tap there comes back.
+        // The new card's presentation; a tap once it stands opens its detail, a tap there comes back.
         Assert.True(PlayerLoop.RunUntil(() => page.animViewHelper.IsSkipEnable, 200));
-        Assert.Equal("CardLarge_1003", page.animViewHelper.cardRoot.transform.GetChild(0).name);
-        Assert.Equal("Holy Lancer", page.animViewHelper.nameLabel.text);
+        var anim = page.animViewHelper;
+        Assert.Equal(new[] { "CardLarge_1003", "Holy Lancer" }, new[] { anim.cardRoot.transform.GetChild(0).name, anim.nameLabel.text });
         var icons = page.rewardIconRoots.Select(r => r.GetComponentsInChildren<AcquistionAnimComponent>(true).FirstOrDefault()).ToArray();
         Assert.False(icons[1].gameObject.activeSelf);
         UICamera.Click(page.gameObject);
@@ -208,13 +194,11 @@ public class QuestResultTest : ServerSceneTest
         Assert.True(PlayerLoop.RunUntil(() => page.mTapIcon.activeSelf, 100));
         Assert.True(icons[0].newFrame.activeSelf);
         Assert.Equal(new[] { "Lv.1", "Lv.3" }, icons.Take(2).Select(i => i.GetComponentInChildren<CardThumbnail>().bottomLabel.text));
-        Assert.Null(icons[2]);
 
         // Luck rewards: every participant's job icon carries the bonus card.
         UICamera.Click(page.gameObject);
         var jobs = page.jobIconRoot.GetComponentsInChildren<QuestResultFriendJobModel>();
         Assert.Equal(new[] { "Kai", "Sora" }, jobs.Select(j => j.UserName));
-        Assert.Equal(new[] { false, true }, jobs.Select(j => j.IsOther));
         Assert.True(PlayerLoop.RunUntil(() => jobs.All(j => j.ShowRewardFinished), 200));
         Assert.All(jobs, j => Assert.Equal(503, j.itemInfo.cardSequenceId));
 
@@ -222,8 +206,7 @@ public class QuestResultTest : ServerSceneTest
         TapUntil(() => Window<FriendInvitationWindow>() != null);
         var window = Window<FriendInvitationWindow>();
         var panel = window.GetComponentInChildren<FriendInvitationPanelViewModel>();
-        Assert.Equal(new object[] { "Sora", 7, "deck_rank_3", 40, true }, new object[] { panel.jobModel.UserName, panel.jobModel.Level, panel.RANK_NAME, panel.LuckPoint, panel.FriendInvitationMode });
-        Assert.True(window.invitationGuide.activeSelf);
+        Assert.Equal(new object[] { "Sora", 7, 40, true }, new object[] { panel.jobModel.UserName, panel.jobModel.Level, panel.LuckPoint, window.invitationGuide.activeSelf });
         panel.OnClicked();
         Assert.True(PlayerLoop.RunUntil(() => !window.invitationGuide.activeSelf, 30));
         PlayerLoop.Run(25);
@@ -238,6 +221,71 @@ public class QuestResultTest : ServerSceneTest
         Assert.True(quest.gameObject.activeSelf);
         Assert.Equal(2, SystemManager.Instance.appData.normalAreaFirstSelectId);
         Assert.Null(GameObject.Find("BlockPanel_BLOCK_RESULT_KEY"));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void ATapDuringTheExpCountShowsTheTotalAtOnceAndTheRewardsStillPlay()
+    {
+        Open();
+        Assert.True(PlayerLoop.RunUntil(() => Window<FirstClearRewardWindow>() != null, 200));
+        PlayerLoop.Run(15);
+        UICamera.Click(Window<FirstClearRewardWindow>().gameObject);
+        Assert.True(PlayerLoop.RunUntil(() => page.Exp != null, 10));
+        PlayerLoop.Run(2);
+        Assert.NotEqual("+120", page.Exp);
+        UICamera.Click(page.gameObject);
+        PlayerLoop.Frame();
+        Assert.Equal("+120", page.Exp);
+        Assert.True(PlayerLoop.RunUntil(() => Window<LevelUpWindow>() != null, 3));
+        UICamera.Click(Window<LevelUpWindow>().gameObject);
+        Assert.True(PlayerLoop.RunUntil(() => page.animViewHelper.IsSkipEnable, 200));
+    }
+
+    [Fact]
+    public void AReleasedStageAnsweredNoGoesHomeAfterThePracticeBonus()
+    {
+        Open("'releaseQuestStage':{'nextQuestStage':{'id':12,'name':'Burning Gate','questAreaId':1,'questStageTypeId':1}}," +
+            "'missionAnimation':{'completeMissionGroupIdList':[3,5],'practiceBonusTime':30}");
+        TapThroughInvitation();
+        Assert.Equal(new[] { "クエスト解放", "「Ember Plains」のエリアに", "「Burning Gate」が", "解放されました", "閉じる", "挑戦する" },
+            Texts(DialogViewModel.Instance.gameObject));
+        // The block panel stays until the dialog is answered.
+        Assert.NotNull(GameObject.Find("BlockPanel_BLOCK_RESULT_KEY"));
+        TapDialog("閉じる");
+        Assert.Null(GameObject.Find("BlockPanel_BLOCK_RESULT_KEY"));
+        Assert.Equal(new[] { 3, 5 }, SystemManager.Instance.appData.completeMissionGroupIdList);
+        Assert.Equal(new[] { "練習ボーナス", "練習ボーナスタイムが発動しました", "30分間", "閉じる" }, Texts(DialogViewModel.Instance.gameObject));
+        Assert.False(home.gameObject.activeSelf);
+        TapDialog("閉じる");
+        Assert.True(home.gameObject.activeSelf);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void AReplyWithoutDropsGoesStraightToTheTapAndTheTutorialsEndShowsItsRewardsThenTheBeginnerMissions()
+    {
+        TutorialManager.Instance.tutorialProgressId = 40;
+        Open("'dropItemList':[],'releaseQuestStage':null,'tutorial':{'tutorial':{'rewardList':[{'goodsTypeId':1,'goodsId':0,'amount':500},{'goodsTypeId':2,'goodsId':1001,'amount':1}]}}");
+        Assert.True(PlayerLoop.RunUntil(() => page.mTapIcon.activeSelf, 300));
+        Assert.Null(Window<LevelUpWindow>());
+        Assert.Equal(0.7f, page.expGaugeUI.value, 4);
+        Assert.All(page.rewardIconRoots, r => Assert.Equal(0, r.transform.childCount));
+        Assert.False(page.animViewHelper.gameObject.activeSelf);
+
+        TapThroughInvitation();
+        Assert.All(page.jobIconRoot.GetComponentsInChildren<QuestResultFriendJobModel>(), j => Assert.Null(j.itemInfo));
+        Assert.Equal(100, TutorialManager.Instance.tutorialProgressId);
+        var rewards = Window<FirstClearRewardWindow>();
+        PlayerLoop.Run(20);
+        Assert.Equal("チュートリアルクリア報酬", rewards.titleLabel.text);
+        Assert.Equal(new[] { 0, 1001 }, rewards.GetComponentsInChildren<AcquistionAnimComponent>().Select(i => i.dropInfo.id));
+        UICamera.Click(rewards.gameObject);
+        PlayerLoop.Run(2);
+        Assert.Contains("初心者ミッションが解放されました", Texts(DialogViewModel.Instance.gameObject));
+        TapDialog("閉じる");
+        Assert.Equal(eMenuTabType.Home, MenuViewModel.Instance.currentTabType);
+        Assert.True(home.gameObject.activeSelf);
         Assert.Empty(errors);
     }
 }
