@@ -89,7 +89,12 @@ public class GameServer : IDisposable
             try { context = current.GetContext(); }
             catch (Exception) { return; }
             try { Answer(context); }
-            catch (Exception e) { Write(context, 500, "application/json", Encoding.UTF8.GetBytes(Error(e.Message))); }
+            catch (Exception e)
+            {
+                // The client or the listener may be gone already: then there is no one to tell.
+                try { Write(context, 500, "application/json", Encoding.UTF8.GetBytes(Error(e.Message))); }
+                catch (Exception) { }
+            }
         }
     }
 
