@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using EZData;
@@ -150,9 +148,12 @@ public class NguiBindingTest : SceneTest
     [Fact]
     public void NetTexturesShowWhatTheImageServerSends()
     {
-        using (var server = new ImageServer())
+        using (var server = new GameServer())
         {
-            SystemManager.Instance.appData.ImageRootUrl = server.Url;
+            server.Start();
+            server.AddImage("/images/face.png", 64, 32);
+            server.AddImage("/images/rating/rating_rank_3.png", 64, 32);
+            SystemManager.Instance.appData.ImageRootUrl = server.Url + "/images/";
             var loading = Child("loading");
             var frame = Child("frame");
             var error = Child("error");
@@ -168,7 +169,7 @@ public class NguiBindingTest : SceneTest
             rank.gameObject.AddComponent<NguiRateRankTexBinding>().Path = "Rank";
             PlayerLoop.Frame();
 
-            row.PictureProperty.SetValue(server.Url + "face.png");
+            row.PictureProperty.SetValue(server.Url + "/images/face.png");
             Assert.True(loading.activeSelf && !frame.activeSelf && !error.activeSelf);
             Assert.True(PlayerLoop.RunUntil(() => { Thread.Sleep(5); return face.mainTexture != null && rank.mainTexture != null; }, 400));
             Assert.Equal(64, face.mainTexture.width);
@@ -180,43 +181,5 @@ public class NguiBindingTest : SceneTest
             PlayerLoop.Frame();
             Assert.True(!loading.activeSelf && frame.activeSelf && error.activeSelf);
         }
-    }
-
-    /// <summary>The game's image host, on this machine: a 64x32 PNG header for the two known pictures, else 404.</summary>
-    sealed class ImageServer : IDisposable
-    {
-        static readonly byte[] Png = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52, 0, 0, 0, 64, 0, 0, 0, 32, 8, 6, 0, 0, 0 };
-        readonly HttpListener listener = new HttpListener();
-        public readonly string Url;
-
-        public ImageServer()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/images/";
-            probe.Stop();
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        void Serve()
-        {
-            try
-            {
-                while (true)
-                {
-                    var context = listener.GetContext();
-                    string path = context.Request.Url.AbsolutePath;
-                    bool known = path == "/images/face.png" || path == "/images/rating/rating_rank_3.png";
-                    context.Response.StatusCode = known ? 200 : 404;
-                    if (known) context.Response.OutputStream.Write(Png, 0, Png.Length);
-                    context.Response.Close();
-                }
-            }
-            catch (Exception) { }
-        }
-
-        public void Dispose() { listener.Close(); }
     }
 }
