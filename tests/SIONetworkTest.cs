@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using BestHTTP.Cookies;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -13,6 +14,7 @@ public sealed class RoomServer : IDisposable
 {
     private readonly Process process;
     public readonly string Url;
+    private readonly JObject data;
 
     public RoomServer()
     {
@@ -21,6 +23,7 @@ public sealed class RoomServer : IDisposable
         {
             dir = Path.GetDirectoryName(dir) ?? throw new InvalidOperationException("stubs/RoomServer not found");
         }
+        data = JObject.Parse(File.ReadAllText(Path.Combine(dir, "stubs/RoomServer/rooms.json")));
         var info = new ProcessStartInfo("node", "server.js")
         {
             WorkingDirectory = Path.Combine(dir, "stubs/RoomServer"),
@@ -38,6 +41,12 @@ public sealed class RoomServer : IDisposable
         Url = "http://127.0.0.1:" + line.Result.Split(' ')[1] + "/socket.io/";
     }
 
+    /// <summary>A room's key, as the game server would hand it out with the room.</summary>
+    public string RoomKey(int roomId)
+    {
+        return (string)data.SelectToken("rooms[?(@.roomId == " + roomId + ")].roomKey");
+    }
+
     public void Dispose()
     {
         process.StandardInput.Close();
@@ -51,11 +60,6 @@ public sealed class RoomServer : IDisposable
 
 public class SIONetworkTest : SceneTest, IClassFixture<RoomServer>
 {
-    // Room keys as in stubs/RoomServer/rooms.json.
-    private const string ROOM1_KEY = "ofgIP8NegF15eREZMnp3DBLpEySUeZIw";
-    private const string ROOM2_KEY = "0JWqFHAkn4MVN3tpO8xUcItOY94c5yiW";
-    private const string ROOM3_KEY = "2AinLlaCZjy27o1iKV5da0fTLjrXP80l";
-
     private readonly RoomServer server;
     private readonly List<SIONetwork> clients = new List<SIONetwork>();
     private readonly List<string> errors = new List<string>();
@@ -129,7 +133,7 @@ public class SIONetworkTest : SceneTest, IClassFixture<RoomServer>
         alice.OnRoomJoined = r => aliceRoom = r;
         alice.OnPlayerJoined = p => aliceSaw.Add(p);
         alice.OnRoomStateChanged = s => states.Add(s);
-        alice.JoinRoom(JoinParams(1, ROOM1_KEY, 1));
+        alice.JoinRoom(JoinParams(1, server.RoomKey(1), 1));
         Assert.True(Pump(() => aliceRoom != null));
         Assert.Equal(1, aliceRoom.Id);
         Assert.Same(alice.LocalPlayer, aliceRoom.HostPlayer);
@@ -149,7 +153,7 @@ public class SIONetworkTest : SceneTest, IClassFixture<RoomServer>
         bob.OnPlayerLeaved = p => bobLeft.Add(p.Name);
         bob.OnRoomHostChanged = p => bobHost = p;
         bob.OnPublish = m => published = m;
-        bob.JoinRoom(JoinParams(1, ROOM1_KEY, 2));
+        bob.JoinRoom(JoinParams(1, server.RoomKey(1), 2));
         Assert.True(Pump(() => bobRoom != null && aliceSaw.Count == 1));
         Assert.Equal(new[] { "Alice", "Bob" }, bobRoom.PlayerList.ConvertAll(p => p.Name));
         Assert.Equal("Alice", bobRoom.HostPlayer.Name);
@@ -184,16 +188,16 @@ public class SIONetworkTest : SceneTest, IClassFixture<RoomServer>
         SIONetwork.Message barrier = null;
         alice.OnPlayerJoined = p => aliceSaw.Add(p.Name);
         alice.OnPublish = m => barrier = m;
-        alice.JoinRoom(JoinParams(2, ROOM2_KEY, 1));
+        alice.JoinRoom(JoinParams(2, server.RoomKey(2), 1));
         Assert.True(Pump(() => alice.CurrentRoom != null));
 
         SceneManager.LoadScene("LoadingScene");
         SystemManager.Instance.appData.RunStackObservationEnable = true;
         var bob = Connect("session-2", 102, "Bob");
-        bob.JoinRoom(JoinParams(2, ROOM2_KEY, 1));
+        bob.JoinRoom(JoinParams(2, server.RoomKey(2), 1));
         Assert.True(Pump(() => bob.CurrentRoom != null));
         var carol = Connect("session-3", 103, "Carol");
-        carol.JoinRoom(JoinParams(2, ROOM2_KEY, 2));
+        carol.JoinRoom(JoinParams(2, server.RoomKey(2), 2));
         Assert.True(Pump(() => carol.CurrentRoom != null));
         // A publish is never held, and reaches Alice after both room_info messages.
         carol.Publish(new Dictionary<string, object> { { "ready", true } });
@@ -217,7 +221,7 @@ public class SIONetworkTest : SceneTest, IClassFixture<RoomServer>
         var alice = Connect("session-1", 101, "Alice");
         SIONetwork.Message roomError = null;
         alice.OnRoomError = m => roomError = m;
-        alice.JoinRoom(JoinParams(99, ROOM3_KEY, 1));
+        alice.JoinRoom(JoinParams(99, server.RoomKey(3), 1));
         Assert.True(Pump(() => roomError != null));
         Assert.Equal("room_error", roomError.EventName);
         Assert.Equal("room not found", roomError.Param.GetString("message"));
@@ -225,7 +229,7 @@ public class SIONetworkTest : SceneTest, IClassFixture<RoomServer>
 
         var aliceSaw = new List<string>();
         alice.OnPlayerJoined = p => aliceSaw.Add(p.Name);
-        alice.JoinRoom(JoinParams(3, ROOM3_KEY, 1));
+        alice.JoinRoom(JoinParams(3, server.RoomKey(3), 1));
         Assert.True(Pump(() => alice.CurrentRoom != null));
 
         var bob = Connect("session-2", 102, "Bob");
@@ -233,7 +237,7 @@ public class SIONetworkTest : SceneTest, IClassFixture<RoomServer>
         SIONetwork.Message bobPublish = null;
         bob.OnRoomJoined = r => bobJoined = true;
         bob.OnPublish = m => bobPublish = m;
-        bob.JoinRoom(JoinParams(3, ROOM1_KEY, 1));
+        bob.JoinRoom(JoinParams(3, server.RoomKey(1), 1));
         Assert.True(Pump(() => aliceSaw.Count == 1));
         alice.Publish(new Dictionary<string, object> { { "command", "wait" } });
         Assert.True(Pump(() => bobPublish != null));
