@@ -482,7 +482,7 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
                 return;
             case eRewardMode.GotoQuest:
                 {
-                    if (mNetDec.ContainsKey("releaseQuestStage") && mNetDec.GetDictionary("releaseQuestStage").Contains("nextQuestStage"))
+                    if (mNetDec.ContainsKey("releaseQuestStage") && mNetDec.GetDictionary("releaseQuestStage").GetDictionary("nextQuestStage") != null)
                     {
                         Dictionary<string, object> lNextQuestStage = (Dictionary<string, object>)mNetDec.GetDictionary("releaseQuestStage").GetDictionary("nextQuestStage");
                         QuestStageModel attentionReleaseQuestStage = new QuestStageModel();
