@@ -70,12 +70,16 @@ public class DialogViewModel : SingletonMonoBehaviour<DialogViewModel>
 	}
 
 	/// <summary>
-	/// Closes every dialog open.
+	/// Closes every dialog open; the loading indicators under this object stay.
 	/// </summary>
 	public void DeactiveAll()
 	{
 		foreach (Transform dialog in transform)
 		{
+			if (dialog.gameObject == loadingS || (loadingTipsController != null && dialog == loadingTipsController.transform))
+			{
+				continue;
+			}
 			Destroy(dialog.gameObject);
 		}
 	}
