@@ -74,7 +74,8 @@ public class ChatBattleTabTest : ServerSceneTest
 
         UICamera.Click(tabButton);
         PlayerLoop.Run(2);
-        Assert.Equal("04:30", endTime.GetComponent<UILabel>().text);
+        // The real clock runs on: a slow machine may already show 04:29.
+        Assert.Matches("^04:(30|29)$", endTime.GetComponent<UILabel>().text);
         Assert.Equal("開催まで", tab.InsessionText);
         Assert.True(tab.IsPvPEnable);
         Assert.True(tab.fadeInTween.enabled);
