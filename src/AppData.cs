@@ -11,7 +11,7 @@ public class AppData
     // Raised while room messages held back during a scene change are being replayed.
     public bool RunStackObservationEnable = false;
     // Where the game's downloadable images (banners, tutorial pages, rating marks) are served.
-    public string ImageRootUrl = "http://127.0.0.1:5000/images/";
+    public string ImageRootUrl = "http://127.0.0.1:8080/images/";
     // The page a tab opens on when the menu switches to it.
     public int firstMenuPageIndex;
     // The offer a party battle is started from (the room's offerTypeId); -1 for none.

@@ -147,6 +147,12 @@ public class GameServer : IDisposable
                         var user = new JsonObject { ["guildId"] = nextGuildId++, ["name"] = param["name"]?.DeepClone() };
                         return new JsonObject { ["user"] = user }.ToJsonString();
                     }
+                case "/multi/end":
+                    {
+                        // The quest's result as the data file holds it; a quest it lacks is unknown.
+                        var result = data["multiEnd"][((int)param["questId"]).ToString()];
+                        return result == null ? null : result.ToJsonString();
+                    }
                 default:
                     var reply = data["replies"][path];
                     return reply == null ? null : reply.ToJsonString();
