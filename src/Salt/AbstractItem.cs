@@ -14,8 +14,6 @@ namespace Salt
 
         public abstract bool UseSubId { get; }
 
-        public int SubId { get; internal set; }
-
         /// <summary> Set through TonicItemStorageModel.SetCount, which keeps it within 0..MaxCount </summary>
         public long Count { get; internal set; }
 

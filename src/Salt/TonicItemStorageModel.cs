@@ -50,7 +50,6 @@ namespace Salt
             if (!_items.TryGetValue(key, out item))
             {
                 item = (AbstractItem) kind.Clone();
-                item.SubId = subId;
                 _items[key] = item;
             }
             return item;
