@@ -228,17 +228,21 @@ public class BattleRulesTest : SceneTest
         Assert.Equal(200, fang.GetMainList()[0].param);
         Assert.Empty(fang.GetSubList(0));
 
-        // Venom: (40 + 10 buff) x2 weakness x0.5 (the PvP attack rate, in every mode) = 50 for 3 turns.
+        // Venom: (40 + 10 buff) x2 weakness = 100 for 3 turns.
         round.AddChain(snake, WATER);
         var poison = Assert.Single(Use(snake, LoadSkill(107), null, knight).GetMainList());
         Assert.Equal(SkillTypes.POISON, poison.damageType);
-        Assert.Equal(50, poison.param);
+        Assert.Equal(100, poison.param);
         Assert.Equal(3, poison.turn);
         Apply(poison);
 
         fang = Use(snake, LoadSkill(108), null, knight);
         Assert.Equal(300, fang.GetMainList()[0].param);
         Assert.Equal(SkillTypes.ADD_SKILL_VALUE, Assert.Single(fang.GetSubList(0)).damageType);
+
+        // In PvP: 50 x1.5 weakness x0.5 attack rate = 37.
+        SystemManager.Instance.appData.gameMode = GameManager.GameMode.PVP;
+        Assert.Equal(37, Use(snake, LoadSkill(107), null, knight).GetMainList()[0].param);
     }
 
     [Fact]

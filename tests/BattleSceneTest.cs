@@ -123,13 +123,13 @@ public class BattleSceneTest : SceneTest
         RunToRound(2);
 
         // Claw: 60 + 160 = 220 less 25 defence = 195, guarded 70% = 136 (136.5 to even); Venom:
-        // 40 x0.5 x0.8 (no chain) = 16 poison, ticked once.
+        // 40 x0.8 (no chain) = 32 poison, ticked once.
         var alice = Fighter("Alice");
-        Assert.Equal(900 - 136 - 16, alice.hp);
-        Assert.Single(log, l => l.StartsWith("Alice [Poison] -> Alice: 16 damage"));
+        Assert.Equal(900 - 136 - 32, alice.hp);
+        Assert.Single(log, l => l.StartsWith("Alice [Poison] -> Alice: 32 damage"));
         Assert.Equal(1, wins);
         Assert.Null(gm.OnBattleWin);
-        Assert.Equal(16, alice.GetStatusDataService().GetParamValue(SkillTypes.POISON));
+        Assert.Equal(32, alice.GetStatusDataService().GetParamValue(SkillTypes.POISON));
     }
 
     [Fact]

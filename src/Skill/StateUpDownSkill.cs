@@ -57,7 +57,7 @@ namespace Skill
                 // Tolerance and sub rate each truncate to a whole number.
                 result = (int)(result * toleranceRate * result2);
 
-                result = (int)(result * GameManager.PVP_ATTACK_RATE);
+                result = (int)(result * (GameManager.IsGameMode(GameManager.GameMode.PVP) ? GameManager.PVP_ATTACK_RATE : 1f));
 
             }
 
