@@ -13,7 +13,6 @@ public class iTween : MonoBehaviour
         easeOutExpo,
         easeInExpo,
         easeOutElastic,
-        linear,
     }
 
     // The shake's own rolls, so a view never moves the battle's random state.
@@ -133,8 +132,6 @@ public class iTween : MonoBehaviour
         end -= start;
         switch (easeType)
         {
-            case EaseType.linear:
-                return start + end * value;
             case EaseType.easeInExpo:
                 return end * Mathf.Pow(2f, 10f * (value - 1f)) + start;
             case EaseType.easeOutElastic:
