@@ -133,6 +133,24 @@ public class BattleSceneTest : SceneTest
     }
 
     [Fact]
+    public void TheEnemyFallsWithCardsQueued_OnlyThePlayersOgiCardGoesToTheDrawRow_ThePhaseStillEnds()
+    {
+        // Blaze Emperor (1013) is the shipped Ogi card; Slash (1001) is not.
+        Open(1, Player("Alice", KNIGHT, 1013, 1001, 1003, 1003));
+        gm.BattleAi.SetSelectCardId(1013, 1001, 0);
+        RunToRound(1);
+        int wins = 0;
+        gm.OnBattleWin = () => wins++;
+        Fighter("Dragon").hp = 0;
+        Fighter("Dragon Tail").hp = 0;
+        Assert.True(PlayerLoop.RunUntil(() => gm.IsBattleEnd, 300));
+
+        Assert.Equal(new[] { 1013 }, gm.DrawCardUiManagerSf.cardList.Select(c => c.MasterId));
+        Assert.Equal(1, wins);
+        Assert.Equal("WIN in round 1", log.Last());
+    }
+
+    [Fact]
     public void ADeadAttackerIsSkipped()
     {
         OpenGuardRound();
