@@ -77,21 +77,16 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            Object clone = Instantiate(original);
-            Transform t = clone is GameObject g ? g.transform : clone is Component c ? c.transform : null;
-            if (t != null) { t.position = position; t.localRotation = rotation; }
-            return clone;
+            return Clone(original, null, t => { t.position = position; t.localRotation = rotation; });
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            Object clone = Instantiate(original);
-            Transform t = clone is GameObject g ? g.transform : clone is Component c ? c.transform : null;
-            if (t != null) t.SetParent(parent, false);
-            return clone;
-        }
+        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, null); }
 
-        public static Object Instantiate(Object original)
+        public static Object Instantiate(Object original) { return Clone(original, null, null); }
+
+        // The clone is placed (under the given parent, else beside the original, with the original's
+        // local values) before its Awake and OnEnable run, as in Unity.
+        static Object Clone(Object original, Transform parent, Action<Transform> place)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original is GameObject g ? g : original is Component c ? c.gameObject : null;
@@ -107,7 +102,8 @@ namespace UnityEngine
             clone.name = source.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
-            if (source.transform.parent != null) clone.transform.SetParent(source.transform.parent, false);
+            clone.transform.SetParentQuiet(parent != null ? parent : source.transform.parent);
+            place?.Invoke(clone.transform);
             clone.ActivateTree(true);
             if (original is Component oc) return map[oc];
             return clone;
@@ -128,6 +124,7 @@ namespace UnityEngine
             {
                 if (comp is Transform) continue;
                 Component copy = clone.AddComponentQuiet(comp.GetType());
+                if (comp is Behaviour b) ((Behaviour)copy).enabled = b.enabled;
                 map[comp] = copy;
             }
             for (int i = 0; i < source.transform.childCount; i++)
