@@ -113,6 +113,13 @@ namespace UnityEngine
             return c;
         }
 
+        // A coroutine that waits for another goes on in the frame that the other ends, as in Unity.
+        internal static void ResumeWaiting(Coroutine finished)
+        {
+            foreach (Coroutine c in coroutines.ToArray())
+                if (c.Waits(finished)) c.Resume(endOfFrame);
+        }
+
         internal static void Stop(MonoBehaviour owner, Coroutine routine)
         {
             if (routine != null) routine.done = true;
@@ -204,9 +211,11 @@ namespace UnityEngine
             startFrame = Time.frameCount;
         }
 
+        internal bool Waits(Coroutine other) { return !done && ReferenceEquals(waiting, other); }
+
         internal void Resume(bool atEndOfFrame)
         {
-            if (waiting != null && (waiting is WaitForEndOfFrame) != atEndOfFrame) return;
+            if (waiting != null && !(waiting is Coroutine) && (waiting is WaitForEndOfFrame) != atEndOfFrame) return;
             if (waiting is WaitForSeconds && Time.time < waitUntil) return;
             if (waiting is Coroutine other && !other.done) return;
             waiting = null;
@@ -226,7 +235,7 @@ namespace UnityEngine
                 if (!more)
                 {
                     stack.Pop();
-                    if (stack.Count == 0) { done = true; return; }
+                    if (stack.Count == 0) { done = true; PlayerLoop.ResumeWaiting(this); return; }
                     continue;
                 }
                 object y = top.Current;
