@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Tonic.GUIAction
 {
 	/// <summary>
-	/// サウンド: a clip placed in the scene, played through the AudioSource on the same object.
+	/// A clip placed in the scene, played through the AudioSource on the same object.
 	/// </summary>
 	public class Sound : MonoBehaviour
 	{

@@ -46,7 +46,7 @@ namespace Tonic.GUIAnimation
 		#endregion
 
 		private UIRect _widget;
-		private Vector3 _defaultPosition;	//POS.DEFAULTの位置
+		private Vector3 _defaultPosition;
 
 		private void Awake()
 		{
@@ -199,7 +199,7 @@ namespace Tonic.GUIAnimation
 			}
 		}
 
-		//easeTimeで片道、止めるまで繰り返す
+		// One way takes easeTime; it goes on until stopped.
 		private IEnumerator Idle(IdleAnimationBase aAnim, bool aPingPong, Action<float> aApply)
 		{
 			float time = 0f;
