@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -135,9 +136,10 @@ namespace UnityEngine
             return clone;
         }
 
-        // Copies what Unity serializes: public fields and [SerializeField] ones; references into
-        // the cloned hierarchy are pointed at their clones.
-        static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+        // Copies what Unity serializes: public fields and [SerializeField] ones, with the arrays, lists
+        // and [Serializable] classes they hold copied too (as deep as Unity goes); references into the
+        // cloned hierarchy are pointed at their clones.
+        static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
         {
             for (Type t = from.GetType(); t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
             {
@@ -145,24 +147,33 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || f.IsNotSerialized) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    f.SetValue(to, Remap(f.GetValue(from), map));
+                    f.SetValue(to, Remap(f.GetValue(from), map, depth));
                 }
             }
         }
 
-        static object Remap(object value, Dictionary<Object, Object> map)
+        static object Remap(object value, Dictionary<Object, Object> map, int depth)
         {
             if (value is Object o) return !ReferenceEquals(o, null) && map.TryGetValue(o, out Object mapped) ? mapped : value;
-            if (value is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
+            if (value == null || depth >= 10) return value;
+            if (value is Array arr)
             {
                 Array copy = (Array)arr.Clone();
-                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
+                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map, depth + 1), i);
                 return copy;
             }
-            if (value is IList list && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
+            Type type = value.GetType();
+            if (value is IList list && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
-                IList copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in list) copy.Add(Remap(item, map));
+                IList copy = (IList)Activator.CreateInstance(type);
+                foreach (object item in list) copy.Add(Remap(item, map, depth + 1));
+                return copy;
+            }
+            if (type.IsClass && type.IsSerializable && type.Assembly != typeof(object).Assembly)
+            {
+                object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+                CopyFields(value, copy, map, depth + 1);
                 return copy;
             }
             return value;
