@@ -1,5 +1,5 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour (the engine is not here): lifecycle
-// messages found by name, coroutines and Invoke on the player loop.
+// messages found by name, coroutines on the player loop.
 using System;
 using System.Collections;
 
@@ -26,8 +26,6 @@ namespace UnityEngine
             get { return _gameObject.tag; }
             set { _gameObject.tag = value; }
         }
-
-        public bool CompareTag(string t) { return _gameObject.tag == t; }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
 
@@ -86,8 +84,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
-
         internal void Activate()
         {
             if (!awoken)
@@ -131,31 +127,8 @@ namespace UnityEngine
             return PlayerLoop.Start(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            return StartCoroutine((IEnumerator)Messages.Invoke(this, methodName, value));
-        }
-
         public void StopCoroutine(Coroutine routine) { PlayerLoop.Stop(this, routine); }
 
-        public void StopCoroutine(IEnumerator routine) { PlayerLoop.Stop(this, routine); }
-
-        public void StopCoroutine(string methodName) { PlayerLoop.StopByName(this, methodName); }
-
         public void StopAllCoroutines() { PlayerLoop.StopAll(this); }
-
-        public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, -1f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
-
-        public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
-
-        public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return PlayerLoop.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -181,8 +181,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public static GameObject Find(string name)
         {
             foreach (GameObject go in All.ToArray())

@@ -41,20 +41,5 @@ namespace UnityEngine
             }
             return true;
         }
-
-        internal static object Invoke(MonoBehaviour target, string name, object value)
-        {
-            MethodInfo m = Find(target.GetType(), name, value == null ? 0 : 1) ?? Find(target.GetType(), name, 1);
-            if (m == null) { Debug.LogError("Trying to Invoke method: " + target.GetType().Name + "." + name + " couldn't be called."); return null; }
-            try
-            {
-                return m.Invoke(target, m.GetParameters().Length == 1 ? new[] { value } : null);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException);
-                return null;
-            }
-        }
     }
 }

@@ -37,8 +37,6 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public int GetInstanceID() { return base.GetHashCode(); }
-
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
         public static void Destroy(Object obj, float t)
@@ -54,8 +52,6 @@ namespace UnityEngine
         }
 
         internal virtual void DestroyNow() { destroyed = true; }
-
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static T FindObjectOfType<T>() where T : Object
         {

@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop (the engine is not here). The host's part drives it: each Frame()
-// advances Time by a fixed frame time and runs Start, Update, coroutines, Invoke, tickers (UniRx,
+// advances Time by a fixed frame time and runs Start, Update, coroutines, tickers (UniRx,
 // iTween), LateUpdate, end-of-frame coroutines and the pending Destroy calls, in that order.
 using System;
 using System.Collections;
@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         static bool endOfFrame;
 
@@ -20,14 +19,6 @@ namespace UnityEngine
 
         /// <summary>Called each frame after the coroutines, on the same clock (timers, tweens).</summary>
         public static event Action Tick;
-
-        class Invocation
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float at;
-            public float repeat;
-        }
 
         /// <summary>Runs one frame.</summary>
         public static void Frame()
@@ -43,12 +34,6 @@ namespace UnityEngine
                 if (mb.started && Live(mb)) Messages.Send(mb, "Update", null);
             foreach (Coroutine c in coroutines.ToArray())
                 if (!c.done && c.startFrame < Time.frameCount) c.Resume(false);
-            foreach (Invocation inv in invokes.ToArray())
-            {
-                if (inv.at > Time.time || !invokes.Contains(inv)) continue;
-                if (inv.repeat > 0) inv.at += inv.repeat; else invokes.Remove(inv);
-                if (Live(inv.owner)) Messages.Invoke(inv.owner, inv.method, null);
-            }
             Tick?.Invoke();
             foreach (MonoBehaviour mb in Behaviours.ToArray())
                 if (mb.started && Live(mb)) Messages.Send(mb, "LateUpdate", null);
@@ -89,7 +74,6 @@ namespace UnityEngine
             GameObject.All.Clear();
             Behaviours.Clear();
             coroutines.Clear();
-            invokes.Clear();
             destroys.Clear();
             Tick = null;
             Time.Reset();
@@ -125,37 +109,10 @@ namespace UnityEngine
             if (routine != null) routine.done = true;
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines)
-                if (c.owner == owner && c.root == routine) c.done = true;
-        }
-
-        internal static void StopByName(MonoBehaviour owner, string name)
-        {
-            foreach (Coroutine c in coroutines)
-                if (c.owner == owner && c.root.GetType().Name.Contains("<" + name + ">")) c.done = true;
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in coroutines)
                 if (ReferenceEquals(c.owner, owner)) c.done = true;
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Exists(i => ReferenceEquals(i.owner, owner) && i.method == method);
         }
     }
 
@@ -170,33 +127,10 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
     /// <summary>A running coroutine: a stack of nested enumerators and what the top one waits for.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal int startFrame;
@@ -206,7 +140,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            root = routine;
             stack.Push(routine);
             startFrame = Time.frameCount;
         }

@@ -9,7 +9,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
@@ -65,8 +64,6 @@ namespace UnityEngine
 
         public static void Log(object message, Object context) { Log(message); }
 
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-
         public static void LogWarning(object message) { Write(message, LogType.Warning, ""); }
 
         public static void LogWarning(object message, Object context) { LogWarning(message); }
@@ -75,10 +72,6 @@ namespace UnityEngine
 
         public static void LogError(object message, Object context) { LogError(message); }
 
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-
         public static void LogException(Exception exception) { Write(exception.GetType().Name + ": " + exception.Message, LogType.Exception, exception.StackTrace ?? ""); }
-
-        public static void Assert(bool condition) { if (!condition) Write("Assertion failed", LogType.Assert, ""); }
     }
 }

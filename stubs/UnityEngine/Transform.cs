@@ -103,22 +103,6 @@ namespace UnityEngine
             _parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
         }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t._parent)
-                if (t == p) return true;
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in _children.ToArray()) c.SetParent(null);
-        }
-
         public Transform Find(string path)
         {
             Transform current = this;
@@ -134,7 +118,5 @@ namespace UnityEngine
         }
 
         public Transform FindChild(string path) { return Find(path); }
-
-        public void Translate(Vector3 translation) { localPosition += translation; }
     }
 }
