@@ -141,7 +141,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map, depth));
                 }
@@ -165,7 +165,7 @@ namespace UnityEngine
                 foreach (object item in list) copy.Add(Remap(item, map, depth + 1));
                 return copy;
             }
-            if (type.IsClass && type.IsSerializable && type.Assembly != typeof(object).Assembly)
+            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly)
             {
                 object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                     ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
