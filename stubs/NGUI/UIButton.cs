@@ -28,48 +28,23 @@ public class UIButton : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-    public static UIProgressBar current;
-
-    public List<EventDelegate> onChange = new List<EventDelegate>();
-
     [SerializeField] float mValue = 1f;
 
-    /// <summary>0 to 1; onChange runs when it really changes.</summary>
+    /// <summary>0 to 1.</summary>
     public float value
     {
         get { return mValue; }
-        set
-        {
-            float v = Mathf.Clamp01(value);
-            if (mValue == v) return;
-            mValue = v;
-            UIProgressBar before = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = before;
-        }
+        set { mValue = Mathf.Clamp01(value); }
     }
 }
 
 public class UIInput : MonoBehaviour
 {
-    public static UIInput current;
-
-    public List<EventDelegate> onChange = new List<EventDelegate>();
-
     [SerializeField] string mValue = "";
 
     public string value
     {
         get { return mValue; }
-        set
-        {
-            if (mValue == value) return;
-            mValue = value ?? "";
-            UIInput before = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = before;
-        }
+        set { mValue = value ?? ""; }
     }
 }

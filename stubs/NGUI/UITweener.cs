@@ -1,20 +1,15 @@
 // Stand-in for NGUI's tweens (the NGUI library is not here): UITweener, TweenAlpha, TweenPosition.
 // They advance in Update, so they run on the player loop's clock.
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
     public enum Style { Once, Loop, PingPong }
 
-    public static UITweener current;
-
     public Style style = Style.Once;
     public float delay;
     public float duration = 1f;
     public bool ignoreTimeScale = true;
-    public int tweenGroup;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     bool mStarted;
     float mStartTime;
@@ -69,10 +64,6 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-            UITweener before = current;
-            current = this;
-            EventDelegate.Execute(onFinished);
-            current = before;
         }
         else Sample(mFactor, false);
     }
@@ -84,8 +75,6 @@ public abstract class UITweener : MonoBehaviour
     public void Play() { Play(true); }
 
     public void PlayForward() { Play(true); }
-
-    public void PlayReverse() { Play(false); }
 
     public void Play(bool forward)
     {
