@@ -106,8 +106,6 @@ namespace UnityEngine
         public float speed = 1f;
 
         public void Play(string stateName) { played.Add(stateName); }
-
-        public void SetTrigger(string name) { played.Add(name); }
     }
 
     public class Collider : Component

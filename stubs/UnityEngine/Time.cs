@@ -39,8 +39,6 @@ namespace UnityEngine
         /// <summary>Raised for every Debug message, as in Unity.</summary>
         public static event LogCallback logMessageReceived;
 
-        public static bool isPlaying { get { return true; } }
-
         /// <summary>This machine is taken to be on a local network.</summary>
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 

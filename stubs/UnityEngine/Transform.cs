@@ -57,12 +57,6 @@ namespace UnityEngine
             set { localRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return localEulerAngles; }
-            set { localEulerAngles = value; }
-        }
-
         public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
@@ -93,8 +87,6 @@ namespace UnityEngine
             _parent = p;
             if (p != null) p._children.Add(this);
         }
-
-        public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
         {
