@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -36,8 +37,6 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public int GetInstanceID() { return base.GetHashCode(); }
-
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
 
         public static void Destroy(Object obj, float t)
@@ -53,8 +52,6 @@ namespace UnityEngine
         }
 
         internal virtual void DestroyNow() { destroyed = true; }
-
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -77,21 +74,16 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            Object clone = Instantiate(original);
-            Transform t = clone is GameObject g ? g.transform : clone is Component c ? c.transform : null;
-            if (t != null) { t.position = position; t.localRotation = rotation; }
-            return clone;
+            return Clone(original, null, t => { t.position = position; t.localRotation = rotation; });
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            Object clone = Instantiate(original);
-            Transform t = clone is GameObject g ? g.transform : clone is Component c ? c.transform : null;
-            if (t != null) t.SetParent(parent, false);
-            return clone;
-        }
+        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent, null); }
 
-        public static Object Instantiate(Object original)
+        public static Object Instantiate(Object original) { return Clone(original, null, null); }
+
+        // The clone is placed (under the given parent, else beside the original, with the original's
+        // local values) before its Awake and OnEnable run, as in Unity.
+        static Object Clone(Object original, Transform parent, Action<Transform> place)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original is GameObject g ? g : original is Component c ? c.gameObject : null;
@@ -107,7 +99,8 @@ namespace UnityEngine
             clone.name = source.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
-            if (source.transform.parent != null) clone.transform.SetParent(source.transform.parent, false);
+            clone.transform.SetParentQuiet(parent != null ? parent : source.transform.parent);
+            place?.Invoke(clone.transform);
             clone.ActivateTree(true);
             if (original is Component oc) return map[oc];
             return clone;
@@ -128,6 +121,7 @@ namespace UnityEngine
             {
                 if (comp is Transform) continue;
                 Component copy = clone.AddComponentQuiet(comp.GetType());
+                if (comp is Behaviour b) ((Behaviour)copy).enabled = b.enabled;
                 map[comp] = copy;
             }
             for (int i = 0; i < source.transform.childCount; i++)
@@ -138,34 +132,44 @@ namespace UnityEngine
             return clone;
         }
 
-        // Copies what Unity serializes: public fields and [SerializeField] ones; references into
-        // the cloned hierarchy are pointed at their clones.
-        static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+        // Copies what Unity serializes: public fields and [SerializeField] ones, with the arrays, lists
+        // and [Serializable] classes they hold copied too (as deep as Unity goes); references into the
+        // cloned hierarchy are pointed at their clones.
+        static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
         {
             for (Type t = from.GetType(); t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    f.SetValue(to, Remap(f.GetValue(from), map));
+                    f.SetValue(to, Remap(f.GetValue(from), map, depth));
                 }
             }
         }
 
-        static object Remap(object value, Dictionary<Object, Object> map)
+        static object Remap(object value, Dictionary<Object, Object> map, int depth)
         {
             if (value is Object o) return !ReferenceEquals(o, null) && map.TryGetValue(o, out Object mapped) ? mapped : value;
-            if (value is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
+            if (value == null || depth >= 10) return value;
+            if (value is Array arr)
             {
                 Array copy = (Array)arr.Clone();
-                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
+                for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map, depth + 1), i);
                 return copy;
             }
-            if (value is IList list && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
+            Type type = value.GetType();
+            if (value is IList list && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
-                IList copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object item in list) copy.Add(Remap(item, map));
+                IList copy = (IList)Activator.CreateInstance(type);
+                foreach (object item in list) copy.Add(Remap(item, map, depth + 1));
+                return copy;
+            }
+            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly)
+            {
+                object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+                CopyFields(value, copy, map, depth + 1);
                 return copy;
             }
             return value;
