@@ -210,7 +210,7 @@ public class QuestResultTest : ServerSceneTest
         panel.OnClicked();
         Assert.True(PlayerLoop.RunUntil(() => !window.invitationGuide.activeSelf, 30));
         PlayerLoop.Run(25);
-        Assert.Equal(new[] { "フレンド申請を送りました", "友情ポイントを10ポイント入手しました" }, Texts(labels).Where(t => t != null));
+        Assert.Equal(new[] { "フレンド申請を送りました", "友情ポイントを10ポイント入手しました" }, Object.FindObjectsOfType<LabelViewModel>().Select(l => l.label.text));
         UICamera.Click(window.gameObject);
         PlayerLoop.Run(2);
 

@@ -55,12 +55,15 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (GameObject go in GameObject.AllRoots())
-            {
-                T found = go.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return null;
+            T[] all = FindObjectsOfType<T>();
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (GameObject go in GameObject.AllRoots()) found.AddRange(go.GetComponentsInChildren<T>());
+            return found.ToArray();
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
@@ -99,7 +102,7 @@ namespace UnityEngine
             clone.name = source.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
-            clone.transform.SetParentQuiet(parent != null ? parent : source.transform.parent);
+            clone.transform.SetParentQuiet(parent);
             place?.Invoke(clone.transform);
             clone.ActivateTree(true);
             if (original is Component oc) return map[oc];
