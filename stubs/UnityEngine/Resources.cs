@@ -23,9 +23,8 @@ namespace UnityEngine
             string name = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(GameObject) || type == typeof(Object))
             {
-                // A placeholder prefab: kept inactive and outside the scene, as an asset is.
+                // A placeholder prefab: kept outside the scene, as an asset is.
                 var go = new GameObject(name, false);
-                go.SetActiveSelfQuiet(false);
                 GameObject.All.Remove(go);
                 registered[path] = go;
                 return go;
