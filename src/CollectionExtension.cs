@@ -128,7 +128,7 @@ public static class CollectionExtension
         return ToPlain(JToken.ReadFrom(reader));
     }
 
-    static object ToPlain(JToken token)
+    internal static object ToPlain(JToken token)
     {
         switch (token.Type)
         {

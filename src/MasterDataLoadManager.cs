@@ -42,30 +42,12 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     }
 
     /// <summary>
-    /// JSON as the game reads it: objects become Dictionary&lt;string, object&gt;, arrays
-    /// List&lt;object&gt;, numbers long or double.
+    /// The row with this "id" as the game reads JSON (CollectionExtension.ToPlain), or null.
     /// </summary>
-    static object ToPlain(JToken token)
+    static IDictionary LoadRow(string name, int id)
     {
-        switch (token.Type)
-        {
-            case JTokenType.Object:
-                Dictionary<string, object> dic = new Dictionary<string, object>();
-                foreach (JProperty p in ((JObject)token).Properties())
-                {
-                    dic[p.Name] = ToPlain(p.Value);
-                }
-                return dic;
-            case JTokenType.Array:
-                List<object> list = new List<object>();
-                foreach (JToken t in token)
-                {
-                    list.Add(ToPlain(t));
-                }
-                return list;
-            default:
-                return ((JValue)token).Value;
-        }
+        JToken row = FindRow(name, id);
+        return (row != null) ? (IDictionary)CollectionExtension.ToPlain(row) : null;
     }
 
     /// <summary>
@@ -73,8 +55,7 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     /// </summary>
     public static IDictionary LoadMonsterData(int id)
     {
-        JToken row = FindRow("monster", id);
-        return (row != null) ? (IDictionary)ToPlain(row) : null;
+        return LoadRow("monster", id);
     }
 
     /// <summary>
@@ -83,8 +64,7 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     /// </summary>
     public static IDictionary LoadEvolutionData(int id)
     {
-        JToken row = FindRow("evolution", id);
-        return (row != null) ? (IDictionary)ToPlain(row) : null;
+        return LoadRow("evolution", id);
     }
 
     /// <summary>
@@ -92,8 +72,7 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     /// </summary>
     public static IDictionary LoadSpecialCardData(int id)
     {
-        JToken row = FindRow("special_card", id);
-        return (row != null) ? (IDictionary)ToPlain(row) : null;
+        return LoadRow("special_card", id);
     }
 
     /// <summary>
@@ -101,7 +80,7 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     /// </summary>
     public static List<object> LoadJobAvatarList()
     {
-        return (List<object>)ToPlain(LoadTable("job_avatar"));
+        return (List<object>)CollectionExtension.ToPlain(LoadTable("job_avatar"));
     }
 
     /// <summary>
@@ -109,7 +88,7 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     /// </summary>
     public Dictionary<string, object> LoadDeck()
     {
-        return (Dictionary<string, object>)ToPlain(LoadTable("deck"));
+        return (Dictionary<string, object>)CollectionExtension.ToPlain(LoadTable("deck"));
     }
 
     /// <summary>
@@ -117,20 +96,17 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     /// </summary>
     public static IDictionary LoadJobData(int id)
     {
-        JToken row = FindRow("job", id);
-        return (row != null) ? (IDictionary)ToPlain(row) : null;
+        return LoadRow("job", id);
     }
 
     public static IDictionary LoadEnemyData(int id)
     {
-        JToken row = FindRow("enemy", id);
-        return (row != null) ? (IDictionary)ToPlain(row) : null;
+        return LoadRow("enemy", id);
     }
 
     public static IDictionary LoadQuestData(int id)
     {
-        JToken row = FindRow("quest", id);
-        return (row != null) ? (IDictionary)ToPlain(row) : null;
+        return LoadRow("quest", id);
     }
 
     /// <summary>
@@ -143,7 +119,7 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
         {
             if ((int)row["aiId"] == aiId)
             {
-                list.Add(new EnemyAiMaster((IDictionary)ToPlain(row)));
+                list.Add(new EnemyAiMaster((IDictionary)CollectionExtension.ToPlain(row)));
             }
         }
 
@@ -173,7 +149,7 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     /// </summary>
     public Dictionary<string, object> LoadArea()
     {
-        return (Dictionary<string, object>)ToPlain(LoadTable("quest_area"));
+        return (Dictionary<string, object>)CollectionExtension.ToPlain(LoadTable("quest_area"));
     }
 
     /// <summary>
@@ -181,7 +157,7 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     /// </summary>
     public Dictionary<string, object> LoadStage()
     {
-        return (Dictionary<string, object>)ToPlain(LoadTable("quest_stage"));
+        return (Dictionary<string, object>)CollectionExtension.ToPlain(LoadTable("quest_stage"));
     }
 
     /// <summary>
@@ -189,6 +165,6 @@ public class MasterDataLoadManager : SingletonMonoBehaviour<MasterDataLoadManage
     /// </summary>
     public Dictionary<string, object> LoadUserLevel()
     {
-        return (Dictionary<string, object>)ToPlain(LoadTable("user_level"));
+        return (Dictionary<string, object>)CollectionExtension.ToPlain(LoadTable("user_level"));
     }
 }
