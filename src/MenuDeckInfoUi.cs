@@ -82,12 +82,15 @@ public class MenuDeckInfoUi : Context
 	}
 
 	/// <summary>
-	/// Fills the slots from the sequence ids, with the player's cards.
+	/// Fills the slots from the sequence ids, with the player's cards, and marks every card in any
+	/// deck as so.
 	/// </summary>
 	public void SetUserCardCollections()
 	{
 		foreach (var sequenceId in sequenceIdList)
 			DeckMonsterCollections.Add(MenuUserCardUi.Instance.GetCard(sequenceId));
+		foreach (var card in MenuUserCardUi.Instance.GetAllCard())
+			card.IsContainedDeck = MenuUserDeckUi.Instance.GetIsInDeck(card.UserCardSequenceId);
 	}
 
 	public void SaveDeckInfo()

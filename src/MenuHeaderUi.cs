@@ -9,7 +9,11 @@ public class MenuHeaderUi : SingletonMonoBehaviour<MenuHeaderUi>
     public readonly MenuHeaderRatingUi Rating = new MenuHeaderRatingUi();
 
     public int UserId { get; set; }
-    public int GameMoney { get; set; }
+    // The player's game money, as the item storage holds it.
+    public int GameMoney
+    {
+        get { return GetCostCount((int) ItemType.GAME_MONEY, 0); }
+    }
     // How many cards the player's box holds.
     public int MaxCardAmount { get; set; }
 

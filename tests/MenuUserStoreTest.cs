@@ -66,6 +66,8 @@ public class MenuUserStoreTest : SceneTest
         return DialogViewModel.Instance.transform.GetChild(n).Find(label).GetComponent<UILabel>().text;
     }
 
+    static void Money(long amount) { Salt.ModelStorage.Instance.GetModel<Salt.TonicItemStorageModel>().SetCount((int) ItemType.GAME_MONEY, 0, amount); }
+
     static List<int> Sequences(List<MenuMonsterUi> cards) { return cards.ConvertAll(card => card.UserCardSequenceId); }
 
     // J7
@@ -74,6 +76,8 @@ public class MenuUserStoreTest : SceneTest
     {
         Assert.Equal(13, Cards.CardAmount);
         Assert.Equal(new[] { 101, 102 }, Sequences(Cards.GetCardList(1001)));
+        // 101 is in deck 1, so the free 102 sorts first.
+        Assert.Equal(new[] { 102, 101 }, Sequences(Cards.GetSortedCardList(1001)));
         Assert.Equal(5, Cards.GetMaterialCardAmount(2001));
         Assert.Equal(5, Cards.GetAllBuildUpMaterialCard().Count);
         Assert.Equal(11, Cards.GetCharacterIdList().Count);
@@ -121,6 +125,7 @@ public class MenuUserStoreTest : SceneTest
         // take its own character's place; in the wizard deck 1006 is already there, so 1007 comes.
         Assert.True(Decks.AutoReplaceInDeckCard(new List<MenuMonsterUi> { Cards.GetCard(101) }));
         Assert.False(Decks.GetIsInDeck(101));
+        Assert.False(Cards.GetCard(101).IsContainedDeck);
 
         using (var server = new GameServer())
         {
@@ -196,7 +201,7 @@ public class MenuUserStoreTest : SceneTest
     [Fact]
     public void TheBottomPanelShowsItsValuesAndItsButtonsReachTheirHandlers()
     {
-        MenuHeaderUi.Instance.GameMoney = 500;
+        Money(500);
         var panel = new MenuCardListBottomUi();
         var screen = new GameObject("bottom");
         screen.AddComponent<NguiRootContext>().SetContext(panel);
@@ -214,6 +219,9 @@ public class MenuUserStoreTest : SceneTest
         Assert.Equal(1200, panel.Hp);
         Assert.Equal(new Color(193 / 255f, 23 / 255f, 0), panel.BuildupCostColor);
         Assert.True(panel.IsBeforeOrAfterLevelMax);
+        Money(501);
+        panel.SetData(new CardListStates.BottomUiInfo { RequireCost = 501 });
+        Assert.Equal(new Color(37 / 255f, 22 / 255f, 0), panel.BuildupCostColor);
         UICamera.Click(ok);
         panel.FindCommand("ClearSelectionButtonClicked", null)();
         Assert.Equal(new[] { "ok", "clear" }, ran);
@@ -268,7 +276,7 @@ public class MenuUserStoreTest : SceneTest
     [Fact]
     public void MinusOneInTheBottomPanelInfoKeepsWhatIsShown()
     {
-        MenuHeaderUi.Instance.GameMoney = 500;
+        Money(500);
         var panel = new MenuCardListBottomUi();
         var ran = new List<string>();
         panel.SetData(new CardListStates.BottomUiInfo { Hp = 1200, Exp = 30, RequireCost = 600, IsChangeLevelMaxFlag = true, IsBeforeLevelMax = true, OnOkButtonClicked = () => ran.Add("ok") });
