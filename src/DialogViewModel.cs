@@ -1,12 +1,26 @@
 using System;
 using System.Collections.Generic;
+using EZData;
 using UnityEngine;
 
 /// <summary>
-/// Opens the game's common dialogs as children of this object.
+/// Opens the game's common dialogs as children of this object, and holds the list of the dialogs
+/// that are shown by their template (BaseDialogUi).
 /// </summary>
-public class DialogViewModel : SingletonMonoBehaviour<DialogViewModel>
+public class DialogViewModel : SingletonDialogViewModel<DialogViewModel>
 {
+	private readonly Collection<BaseDialogUi> _privateDialogCollection = new Collection<BaseDialogUi>(false);
+
+	public Collection<BaseDialogUi> DialogCollection
+	{
+		get { return _privateDialogCollection; }
+	}
+
+	public void AddDialog(BaseDialogUi dialog)
+	{
+		DialogCollection.Add(dialog);
+	}
+
 	// The small loading indicator shown while a screen fetches what it shows.
 	public GameObject loadingS;
 

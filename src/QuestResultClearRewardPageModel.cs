@@ -4,8 +4,10 @@ using UnityEngine;
 /// <summary>
 /// The quest result page: what the scene holds for the result controller to run (backgrounds,
 /// reward roots and prefabs, the fade-in and panel-swap tweens, the exp gauge) and the bound
-/// title and exp texts. A tap on the page goes to the controller; the page becoming current (first
-/// shown, or back from the card detail) enters the controller's playable state.
+/// title and exp texts. The scene starts the page: it runs the result of the game that ended and
+/// shows itself in its tab once the server's reply is in. A tap on the page goes to the controller;
+/// the page becoming current (first shown, or back from the card detail) enters the controller's
+/// playable state.
 /// </summary>
 public class QuestResultClearRewardPageModel : MonoBehaviourContext
 {
@@ -65,6 +67,20 @@ public class QuestResultClearRewardPageModel : MonoBehaviourContext
     {
         get { return ExpProperty.GetValue(); }
         set { ExpProperty.SetValue(value); }
+    }
+
+    // A co-op battle's result is the one kind there is.
+    void Start()
+    {
+        if (SystemManager.Instance.appData.gameMode != GameManager.GameMode.MULTI)
+        {
+            return;
+        }
+        controller = new MultiResultController();
+        controller.Initialize(this);
+        // Hidden until the reply is in, so that showing the page then enters the playable state.
+        gameObject.SetActive(false);
+        controller.ConnectNetworkByEnd(() => mParent.ChangePage((int)eCardTabViewModel.List));
     }
 
     void OnEnable()

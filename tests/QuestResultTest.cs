@@ -9,7 +9,6 @@ public class QuestResultTest : ServerSceneTest
 {
     public class Page : MonoBehaviour { }
 
-    readonly MultiResultController controller = new MultiResultController();
     QuestResultClearRewardPageModel page;
     CardDetailViewModel detail;
     MenuTabViewModelBase home, quest;
@@ -50,7 +49,7 @@ public class QuestResultTest : ServerSceneTest
     GameObject RewardIcon() { return Wire(Add<AcquistionAnimComponent>("RewardIcon", prefabs)).gameObject; }
 
     // The host's part: the players the battle had, the menu's tabs, the dialog layer, and the result
-    // page with the prefabs the scene holds; then the screen is started as the menu starts it.
+    // page with the prefabs the scene holds; the scene's first frame starts the screen.
     void Open(string reply = null)
     {
         Application.logMessageReceived += (text, trace, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); };
@@ -83,12 +82,11 @@ public class QuestResultTest : ServerSceneTest
         MenuViewModel.Instance.tabList = new List<MenuTabViewModelBase> { home, quest, Tab<CardTabViewModel>("Card", 0) };
 
         var resultTab = Add<MenuTabViewModelBase>("ResultTab", null);
-        page = Add<QuestResultClearRewardPageModel>("ResultPage", resultTab.gameObject, false);
+        page = Add<QuestResultClearRewardPageModel>("ResultPage", resultTab.gameObject);
         detail = Wire(Add<CardDetailViewModel>("CardDetail", resultTab.gameObject, false));
         resultTab.pages.AddRange(new MonoBehaviour[] { page, detail });
         var p = page.gameObject;
         page.mParent = resultTab;
-        page.controller = controller;
         page.bgRoots = new[] { Go("BgQuest", p), Go("BgMulti", p), Go("BgPvP", p) };
         page.expGaugeUI = Add<UIProgressBar>("ExpGauge", p);
         page.rewardIconRoots = new[] { Go("Reward0", p), Go("Reward1", p), Go("Reward2", p) };
@@ -121,8 +119,7 @@ public class QuestResultTest : ServerSceneTest
         page.friendInvitationWindow = Wire(window).gameObject;
         Wire(page).mTapIcon.SetActive(false);
 
-        controller.Initialize(page);
-        controller.ConnectNetworkByEnd(() => resultTab.ChangePage((int)eCardTabViewModel.List));
+        PlayerLoop.Frame();
     }
 
     T Window<T>() where T : Component { return page.GetComponentInChildren<T>(); }

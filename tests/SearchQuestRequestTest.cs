@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EZData;
 using UnityEngine;
 using Xunit;
 
@@ -56,11 +55,6 @@ public class SearchQuestRequestTest : ServerSceneTest
         Assert.Same(result, SystemManager.Instance.appData.searchQuestDtos);
     }
 
-    public class DialogList : Context
-    {
-        public Collection<BaseDialogUi> Dialogs { get; } = new Collection<BaseDialogUi>(false);
-    }
-
     [Fact]
     public void TheResultDialogTakesTemplate35WithoutItsTitle()
     {
@@ -70,18 +64,17 @@ public class SearchQuestRequestTest : ServerSceneTest
         Resources.Register("Dialogs/SearchQuestResult", prefab);
         var names = new string[36];
         names[35] = "Dialogs/SearchQuestResult";
-        var context = new DialogList();
-        var screen = new GameObject("screen");
-        screen.AddComponent<NguiRootContext>().SetContext(context);
+        var screen = DialogViewModel.Instance.gameObject;
+        screen.AddComponent<NguiRootContext>();
         var list = new GameObject("dialogs");
         list.transform.parent = screen.transform;
         var template = list.AddComponent<NguiListItemMultiTemplate>();
         template.ItemTypeMode = NguiListItemMultiTemplate.ITEM_TYPE.PREFAB_NAME;
         template.prefabNameArray = names;
-        list.AddComponent<NguiSelfRepositionItemsSourceBinding>().Path = "Dialogs";
+        list.AddComponent<NguiSelfRepositionItemsSourceBinding>().Path = "DialogCollection";
         PlayerLoop.Frame();
 
-        context.Dialogs.Add(new SearchQuestResultDialogUi());
+        DialogViewModel.Instance.AddDialog(new SearchQuestResultDialogUi());
 
         var shown = list.transform.GetChild(0);
         Assert.NotNull(shown.Find("RewardPanel"));
