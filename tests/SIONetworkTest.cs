@@ -181,6 +181,33 @@ public class SIONetworkTest : SceneTest, IClassFixture<RoomServer>
     }
 
     [Fact]
+    public void AReportFinishesTheRoomAndAMatchingMovesBothPlayersOut()
+    {
+        var seen = new Dictionary<SIONetwork, string>();
+        int moves = 0, unexpected = 0;
+        foreach (var net in new[] { Connect("session-1", 101, "Alice"), Connect("session-2", 102, "Bob") })
+        {
+            seen[net] = "";
+            net.OnRoomStateChanged = s => seen[net] += s + " ";
+            net.OnRoomMove = m => moves++;
+            net.OnDisconnect = () => unexpected++;
+            net.JoinRoom(JoinParams(1, server.RoomKey(1), 1));
+            Assert.True(Pump(() => net.CurrentRoom != null));
+        }
+        var results = new List<object> { new Dictionary<string, object> { { "partyId", 1 }, { "resultTypeId", 2 } } };
+        clients[0].Emit(SIONetwork.EMIT.PVP_REPORT, message: new Dictionary<string, object> { { "partyBattleResultTypeList", results } });
+        Assert.True(Pump(() => clients[1].CurrentRoom.State == SIONetwork.Room.STATUS.FINISHED));
+        Assert.Equal(2, clients[1].CurrentRoom.BattleResult[0].GetInt("resultTypeId"));
+
+        clients[1].Emit(SIONetwork.EMIT.PVP_MATCHING);
+        Assert.True(Pump(() => !clients[0].IsConnected() && !clients[1].IsConnected()));
+        Assert.Equal(new[] { "WAITING FINISHED MATCHING MATCHIED " }, new HashSet<string>(seen.Values));
+        Assert.Equal(2, moves);
+        Assert.Equal(0, unexpected);
+        Assert.Empty(errors);
+    }
+
+    [Fact]
     public void RoomInfoHeldDuringSceneLoadIsReplayedByRunStackMessage()
     {
         var alice = Connect("session-1", 101, "Alice");

@@ -1,6 +1,12 @@
 // Stand-in for the game's socket.io room server (not rebuilt here). It keeps the rooms of rooms.json
 // and the players in them, and answers room_join (room_info to the room, or room_error) and publish
 // (sent on to the rest of the room). A player is known by the "sid" session cookie of the handshake.
+// The room's game events answer the room with room_info: remove_member_condition clears the
+// password, battle_matching finds a match at once (MATCHING, then MATCHIED) and sends the players
+// an empty room_move before it disconnects them, multi_quest_execute moves to MATCHIED,
+// multi_quest_continue puts the sender's message under its user id in multiQuestContinueMap, and
+// party_battle_report and multi_quest_report move to FINISHED with the sent
+// partyBattleResultTypeList. No matching rules between rooms, no game rules.
 // Payloads are MessagePack encrypted as the game's ServerCryptFacade does (AES-GCM: nonce, cipher
 // text, tag): room_join and room_error under the application key of src/Settings/CryptKeys.json,
 // the rest under the room's key.
@@ -18,10 +24,14 @@ const keys = JSON.parse(fs.readFileSync(path.join(__dirname, '../../src/Settings
 const appKey = Buffer.from(keys.application.key, 'utf8');
 
 const STATE_WAITING = 2;
+const STATE_MATCHING = 3;
+const STATE_MATCHIED = 4;
+const STATE_FINISHED = 5;
 const ERROR_BAD_REQUEST = 1;
 const ERROR_ROOM_NOT_FOUND = 2;
 
-// roomId -> { name, key, conf, hostId, state, members } while anyone is in the room
+// roomId -> { name, key, conf, hostId, state, password, members, continueMap, results } while anyone
+// is in the room
 const rooms = new Map();
 
 function encrypt(key, value) {
@@ -53,14 +63,21 @@ function sessionUser(cookieHeader) {
 }
 
 function sendRoomInfo(nsp, room) {
-  nsp.to(room.name).emit('room_info', encrypt(room.key, {
+  const info = {
     roomHostUserId: room.hostId,
     roomStateTypeId: room.state,
     playerList: room.members,
     offerTypeId: room.conf.offerTypeId,
     comment: room.conf.comment,
-    password: room.conf.password
-  }));
+    password: room.password
+  };
+  if (room.continueMap) {
+    info.multiQuestContinueMap = room.continueMap;
+  }
+  if (room.state === STATE_FINISHED) {
+    info.partyBattleResultTypeList = room.results;
+  }
+  nsp.to(room.name).emit('room_info', encrypt(room.key, info));
 }
 
 function serve(socket) {
@@ -82,7 +99,7 @@ function serve(socket) {
       return roomError(ERROR_ROOM_NOT_FOUND, 'room not found');
     }
     if (!rooms.has(conf.roomId)) {
-      rooms.set(conf.roomId, { name: 'room' + conf.roomId, key: Buffer.from(conf.roomKey, 'utf8'), conf, hostId: user.userId, state: STATE_WAITING, members: [] });
+      rooms.set(conf.roomId, { name: 'room' + conf.roomId, key: Buffer.from(conf.roomKey, 'utf8'), conf, hostId: user.userId, state: STATE_WAITING, password: conf.password, members: [] });
     }
     room = rooms.get(conf.roomId);
     let member = room.members.find(m => m.userId === user.userId);
@@ -107,6 +124,46 @@ function serve(socket) {
     delete msg.Cookie;
     socket.to(room.name).emit('publish', encrypt(room.key, msg));
   });
+
+  // The room's game events; a null message is an emit without one.
+  const onRoomEvent = (name, handle) => socket.on(name, buf => {
+    if (!room) {
+      return;
+    }
+    const msg = decrypt(room.key, buf);
+    if (msg === undefined) {
+      return roomError(ERROR_BAD_REQUEST, 'bad request');
+    }
+    handle(msg);
+  });
+  const setState = state => {
+    room.state = state;
+    sendRoomInfo(socket.nsp, room);
+  };
+  const report = msg => {
+    room.results = msg && msg.partyBattleResultTypeList;
+    setState(STATE_FINISHED);
+  };
+
+  onRoomEvent('remove_member_condition', () => {
+    room.password = '';
+    sendRoomInfo(socket.nsp, room);
+  });
+  onRoomEvent('battle_matching', () => {
+    setState(STATE_MATCHING);
+    setState(STATE_MATCHIED);
+    // The players move on to their battle and the room closes behind them, announcing no leaves.
+    room.members = [];
+    socket.nsp.to(room.name).emit('room_move');
+    socket.nsp.in(room.name).disconnectSockets(true);
+  });
+  onRoomEvent('multi_quest_execute', () => setState(STATE_MATCHIED));
+  onRoomEvent('multi_quest_continue', msg => {
+    room.continueMap = Object.assign(room.continueMap || {}, { [user.userId]: msg });
+    sendRoomInfo(socket.nsp, room);
+  });
+  onRoomEvent('party_battle_report', report);
+  onRoomEvent('multi_quest_report', report);
 
   socket.on('disconnect', () => {
     if (!room) {
