@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Trident;
 using UnityEngine;
 using Xunit;
@@ -15,30 +16,33 @@ public class TridentTest : SceneTest
     }
 
     [Fact]
-    public void SendsReachTheirOwnCallbacksAndAThrowingCallbackIsLoggedAndDropped()
+    public void SendsGetTheServersAnswersOnTheLoopAndAThrowingCallbackIsLoggedAndDropped()
     {
-        TridentPINVOKE.RegisterResponse("/slow", 200, "slow body", 0.5f);
-        TridentPINVOKE.RegisterResponse("/fast", 200, "fast body", 0.1f);
+        var server = new GameServer();
+        server.Start();
         var answered = new List<string>();
         var logs = new List<string>();
         Application.LogCallback onLog = (message, trace, type) => logs.Add(message);
         Application.logMessageReceived += onLog;
-        NetworkManager.NetworkResponseCallbackDelegate throwing = response => throw new InvalidOperationException("handler failed " + response.getStatusCode());
+        int loopThread = Environment.CurrentManagedThreadId;
+        NetworkManager.NetworkResponseCallbackDelegate throwing = response => throw new InvalidOperationException(response.getStatusCode() + " " + response.getBody());
         try
         {
-            NetworkManager.getSharedNetworkManager().send(new NetworkRequest("/slow"), response => answered.Add("slow:" + response.getBody()));
-            NetworkManager.getSharedNetworkManager().send(new NetworkRequest("/fast"), response => answered.Add("fast:" + response.getBody()));
-            NetworkManager.getSharedNetworkManager().send(new NetworkRequest("/missing"), throwing);
+            // An image path it lists answers a PNG: its signature is "PNG" after the first byte.
+            NetworkManager.getSharedNetworkManager().send(new NetworkRequest(server.Url + "/images/banner_01.png"),
+                response => answered.Add(response.getStatusCode() + " " + response.getBody().Substring(1, 3) + (Environment.CurrentManagedThreadId == loopThread ? " on the loop" : " elsewhere")));
+            NetworkManager.getSharedNetworkManager().send(new NetworkRequest(server.Url + "/missing"), throwing);
 
-            Assert.True(PlayerLoop.RunUntil(() => answered.Count == 2, 60));
+            Assert.True(PlayerLoop.RunUntil(() => { Thread.Sleep(5); return answered.Count == 1 && logs.Count == 1; }, 400));
         }
         finally
         {
             Application.logMessageReceived -= onLog;
+            server.Stop();
         }
 
-        Assert.Equal(new[] { "fast:fast body", "slow:slow body" }, answered);
-        Assert.Contains("handler failed 404", logs);
+        Assert.Equal(new[] { "200 PNG on the loop" }, answered);
+        Assert.Equal(new[] { "404 not found" }, logs);
         var pending = (IDictionary)typeof(NetworkManager).GetField("_pendingCallbacks", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         Assert.DoesNotContain(throwing, pending.Values.Cast<Delegate>());
     }

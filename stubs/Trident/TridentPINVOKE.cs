@@ -1,10 +1,12 @@
 // Stand-in for the native Trident platform SDK (TridentPINVOKE, the SWIG layer over the native
 // library, and SWIGPendingException). Each native object is kept as managed state behind its
-// handle. Network answers, notices, banners, the whitelist and cheat detection come from what the
-// host's part registers here; answers are called back on the player loop, as native code would
-// call back later.
+// handle. A network send requests its URL over HTTP; notices, banners, the whitelist and cheat
+// detection come from what the host's part registers here. Answers are called back on the player
+// loop, as native code would call back later.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Net.Http;
 using System.Runtime.InteropServices;
 using UnityEngine;
 
@@ -39,15 +41,8 @@ namespace Trident
         public static readonly List<(int category, string documentId, string title)> ShownBoards = new List<(int, string, string)>();
         public static int PatternDataUpdates;
 
-        static readonly Dictionary<string, Response> responses = new Dictionary<string, Response>();
         static readonly List<Notice> notices = new List<Notice>();
         static readonly Dictionary<string, List<string>> banners = new Dictionary<string, List<string>>();
-
-        /// <summary>What the network answers for a url, after the given seconds of real time.</summary>
-        public static void RegisterResponse(string url, int statusCode, string body, float seconds)
-        {
-            responses[url] = new Response { statusCode = statusCode, body = body, seconds = seconds };
-        }
 
         public static void RegisterNotice(long notificationId, int noticeType)
         {
@@ -75,7 +70,6 @@ namespace Trident
             ReadNotifications.Clear();
             ShownBoards.Clear();
             PatternDataUpdates = 0;
-            responses.Clear();
             notices.Clear();
             banners.Clear();
             answers.Clear();
@@ -84,7 +78,7 @@ namespace Trident
 
         // ---- native state ----
 
-        class Response { public int statusCode; public string body; public float seconds; }
+        class Response { public int statusCode; public string body; }
         class Notice { public long id; public int type; }
         class NetConfig { public ushort operations; public long cacheBytes; public int timeout; }
         class NaverConfig { public string key, secret; public bool isNull; }
@@ -133,26 +127,26 @@ namespace Trident
             return true;
         }
 
-        // Answers wait for their time and are called back from the player loop in time order.
-        class Answer { public float at; public Action call; }
-        static readonly List<Answer> answers = new List<Answer>();
+        // Answers are queued, from any thread, and called back on the next player-loop frame in the
+        // order they came; those queued while a frame delivers wait for the next one.
+        static readonly ConcurrentQueue<Action> answers = new ConcurrentQueue<Action>();
 
-        static void Later(float seconds, Action call)
+        static void Listen()
         {
-            answers.Add(new Answer { at = Time.unscaledTime + seconds, call = call });
             PlayerLoop.Tick -= Deliver;
             PlayerLoop.Tick += Deliver;
         }
 
+        static void Later(Action call)
+        {
+            Listen();
+            answers.Enqueue(call);
+        }
+
         static void Deliver()
         {
-            List<Answer> due = answers.FindAll(a => a.at <= Time.unscaledTime);
-            due.Sort((a, b) => a.at.CompareTo(b.at));
-            foreach (Answer a in due)
-            {
-                answers.Remove(a);
-                a.call();
-            }
+            Action call;
+            for (int n = answers.Count; n > 0 && answers.TryDequeue(out call); n--) call();
         }
 
         // The native side frees what it passed to a callback once the callback returns.
@@ -375,12 +369,28 @@ namespace Trident
         public static void NetworkManager__send(HandleRef self, HandleRef request, Delegate callback, IntPtr context)
         {
             if (Null(request, "request")) return;
-            string url = Get<Request>(request).url;
-            Response r;
-            if (!responses.TryGetValue(url, out r)) r = new Response { statusCode = 404, body = "" };
-            Later(r.seconds, () =>
+            Listen();
+            Send(Get<Request>(request).url, callback, context);
+        }
+
+        static readonly HttpClient client = new HttpClient();
+
+        // The request runs on the HTTP client's threads. Any status is an answer; no answer at all (a
+        // bad URL, no server) calls back with no response, which the wrapper hands on as null.
+        static async void Send(string url, Delegate callback, IntPtr context)
+        {
+            Response r = null;
+            try
             {
-                IntPtr response = New(new Response { statusCode = r.statusCode, body = r.body });
+                using (HttpResponseMessage m = await client.GetAsync(url).ConfigureAwait(false))
+                    r = new Response { statusCode = (int)m.StatusCode, body = await m.Content.ReadAsStringAsync().ConfigureAwait(false) };
+            }
+            catch (Exception)
+            {
+            }
+            answers.Enqueue(() =>
+            {
+                IntPtr response = r == null ? IntPtr.Zero : New(r);
                 Call(callback, new object[] { response, context }, response);
             });
         }
@@ -428,7 +438,7 @@ namespace Trident
             ServiceData service = Get<ServiceData>(self);
             if (isRequestToServer) service.cache = new List<Notice>(notices);
             List<Notice> items = service.cache.FindAll(n => types == null || types.Contains(n.type));
-            Later(0f, () =>
+            Later(() =>
             {
                 IntPtr payload = New(new NoticeList { items = items });
                 Call(callback, new object[] { true, payload, IntPtr.Zero, context }, payload);
@@ -440,7 +450,7 @@ namespace Trident
             if (Null(viewId, "viewId")) return;
             List<string> items;
             items = banners.TryGetValue(viewId, out items) ? new List<string>(items) : new List<string>();
-            Later(0f, () =>
+            Later(() =>
             {
                 IntPtr list = New(new BannerList { items = items });
                 Call(callback, new object[] { true, list, IntPtr.Zero, context }, list);
@@ -460,7 +470,7 @@ namespace Trident
         public static void LitmusService__detect(HandleRef self, Delegate callback, IntPtr context)
         {
             int result = LitmusResult;
-            Later(0f, () => Call(callback, new object[] { result, context }));
+            Later(() => Call(callback, new object[] { result, context }));
         }
 
         public static void LitmusService_updatePatternData(HandleRef self) { PatternDataUpdates++; }
