@@ -19,8 +19,10 @@ public class TutorialDialogTest : ServerSceneTest
         return go;
     }
 
-    [Fact]
-    public void PictureBookPagesWithArrowsDotsAndRetriedImages()
+    [Theory]
+    [InlineData(3)]
+    [InlineData(1)]
+    public void PictureBookPagesWithArrowsDotsAndRetriedImages(int pageCount)
     {
         SystemManager.Instance.appData.ImageRootUrl = server.Url + "/images/";
         var logs = new List<string>();
@@ -43,10 +45,10 @@ public class TutorialDialogTest : ServerSceneTest
         var wrap = Child("wrap", root.transform);
         wrap.SetActive(false);
         var grid = wrap.AddComponent<UIGrid>();
-        var center = wrap.AddComponent<UICenterOnChild>();
         var items = wrap.AddComponent<NguiWrapContentItemsSourceBinding>();
         items.Path = "HeaderUi.HeaderInfoCollection";
         items.itemTemplate = page;
+        var center = wrap.AddComponent<UICenterOnChild>();
         var scroller = wrap.AddComponent<TutorialDialogScroller>();
         Set(scroller, "_scrollPageLightViewHelper", lights);
         scroller.tutorialDialogViewModel = vm;
@@ -71,18 +73,27 @@ public class TutorialDialogTest : ServerSceneTest
             chara.SetOffsetPosition(new Vector2(0f, -50f));
             live2d.live2dObjects.Add(chara);
         }
-        PlayerLoop.Frame();
 
         vm.SetTutorialList(new List<TutorialExplanationImageDto>
         {
             new TutorialExplanationImageDto { imageFileName = "tutorial_01.png", title = "a" },
             new TutorialExplanationImageDto { imageFileName = "tutorial_03.png", title = "b" },
             new TutorialExplanationImageDto { imageFileName = "tutorial_02.png", title = "c" },
-        });
+        }.GetRange(0, pageCount));
         vm.SetTutorialType(7);
         int ended = -1;
         vm.ShowDialog(type => ended = type);
         PlayerLoop.Run(3);
+
+        // A single page is centered by the book on its own: both arrows off, and the button closes.
+        if (pageCount == 1)
+        {
+            Assert.Equal("閉じる", buttonLabel.text);
+            Assert.False(vm.leftArrow.enabled || vm.rightArrow.enabled);
+            UICamera.Click(button);
+            Assert.Equal(7, ended);
+            return;
+        }
 
         // Three pages, three dots 40 apart with the first lit; only the right arrow shows.
         var pages = grid.GetChildList();

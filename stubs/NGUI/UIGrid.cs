@@ -1,6 +1,6 @@
 // Stand-in for NGUI's layout and scrolling components (the NGUI library is not here): UIGrid lays its
-// active children out in cells; UIScrollView, UICenterOnChild and the drag cameras keep what the
-// game sets on them.
+// active children out in cells; UICenterOnChild centers on a child when asked and on its own at
+// start; UIScrollView and the drag cameras keep what the game sets on them.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -58,6 +58,24 @@ public class UICenterOnChild : MonoBehaviour
     GameObject mCenteredObject;
 
     public GameObject centeredObject { get { return mCenteredObject; } }
+
+    // At its start it centers by itself on the active child nearest the center (where the content sits).
+    void Start()
+    {
+        Transform nearest = null;
+        float best = float.MaxValue;
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            Transform t = transform.GetChild(i);
+            float distance = (t.localPosition + transform.localPosition).magnitude;
+            if (t.gameObject.activeSelf && distance < best)
+            {
+                best = distance;
+                nearest = t;
+            }
+        }
+        CenterOn(nearest);
+    }
 
     /// <summary>Moves the content so that the child sits at the center, and reports it.</summary>
     public void CenterOn(Transform target)
