@@ -112,20 +112,7 @@ function serve(socket) {
     sendRoomInfo(socket.nsp, room);
   });
 
-  socket.on('publish', buf => {
-    if (!room) {
-      return;
-    }
-    const msg = decrypt(room.key, buf);
-    if (!msg) {
-      return roomError(ERROR_BAD_REQUEST, 'bad request');
-    }
-    // The session cookie is for this server, not for the other players.
-    delete msg.Cookie;
-    socket.to(room.name).emit('publish', encrypt(room.key, msg));
-  });
-
-  // The room's game events; a null message is an emit without one.
+  // The events sent in a room, under its key; a null message is an emit without one.
   const onRoomEvent = (name, handle) => socket.on(name, buf => {
     if (!room) {
       return;
@@ -135,6 +122,15 @@ function serve(socket) {
       return roomError(ERROR_BAD_REQUEST, 'bad request');
     }
     handle(msg);
+  });
+
+  onRoomEvent('publish', msg => {
+    if (!msg) {
+      return roomError(ERROR_BAD_REQUEST, 'bad request');
+    }
+    // The session cookie is for this server, not for the other players.
+    delete msg.Cookie;
+    socket.to(room.name).emit('publish', encrypt(room.key, msg));
   });
   const setState = state => {
     room.state = state;
