@@ -428,7 +428,7 @@ public class MenuUserCardUi : EZData.Context
 		//保護されているもの
 		for (int i = 0; i < unSortCardList.Count; i++)
 		{
-			if (unSortCardList[i].ProtectionFlag)
+			if (unSortCardList[i].ProtectionFlag && !unSortCardList[i].IsContainedDeck)
 			{
 				returnMonsterList.Add(unSortCardList[i]);
 			}
@@ -790,18 +790,18 @@ public class MenuUserCardUi : EZData.Context
 		}
 		// Top-up pass over every owned card, with none of the rarity, material or attribute
 		// filters from GetDeckCandidate. The picked card is removed from tHoldCardList so it is
-		// not picked again.
-		if (tCharaDic.Count < tRecommendNum)
+		// not picked again, and a card the first pass already returned is skipped.
+		if (tCharaDic.Count + rList.Count < tRecommendNum)
 		{
 			List<MenuMonsterUi> tHoldCardList = GetAllCard();
-			while (tCharaDic.Count < tRecommendNum)
+			while (tCharaDic.Count + rList.Count < tRecommendNum)
 			{
 				MenuMonsterUi tGetM = GetHighestCardFactorMonsterUi(tHoldCardList, tJobTypeId);
 				if (tGetM == null)
 				{
 					break;
 				}
-				if (tCharaDic.ContainsKey(tGetM.CardCharacterId) && !tDuplication)
+				if ((tCharaDic.ContainsKey(tGetM.CardCharacterId) && !tDuplication) || rList.Contains(tGetM))
 				{
 					tHoldCardList.Remove(tGetM);
 					continue;

@@ -331,7 +331,7 @@ public class MenuUserDeckUi : Context
 				var tInfoList = new List<Dictionary<string, object>>();
 				// If the deck is empty, no positions are compared, so every saved position becomes
 				// a null entry below.
-				if (ui.DeckMonsterCollections.Count > 0 && saveDeckInfo.Count > 0)
+				if (ui.DeckMonsterCollections.Count > 0)
 					for (var j = 0; j < ui.deckPositionIdList.Count; j++)
 					{
 						// Position ids are 1-based; the collection index is one less.

@@ -84,6 +84,9 @@ public class MenuUserStoreTest : SceneTest
         // Knight cards of rarity 300 up by their special factor: 1011 (21), 1005 (18), then 1001 is
         // the same character as 1011; the top-up over all cards brings 1008 (20, rarity 200).
         Assert.Equal(new[] { 113, 106, 109 }, Sequences(Cards.GetRecommendCards(3, MenuUserCardUi.eRecommendType.Strong, 1)));
+        // With duplication 1001 may come too; after the five candidates the top-up skips 113, already
+        // picked, and stops at the count.
+        Assert.Equal(new[] { 113, 106, 102, 104, 112, 109 }, Sequences(Cards.GetRecommendCards(6, MenuUserCardUi.eRecommendType.Strong, 1, true)));
         // 1001 evolves with 2001, 2001 and 2002.
         Assert.True(Cards.GetIsEvolutionEnable(102));
 
@@ -95,6 +98,8 @@ public class MenuUserStoreTest : SceneTest
         Assert.Equal(20, stored.Level);
         Cards.SetProtectionFlag(101, true);
         Assert.Same(stored, Cards.GetCardByCardId(1001));
+        // 101, in a deck and protected, is listed once.
+        Assert.Equal(new[] { 102, 101 }, Sequences(Cards.GetSortedCardList(1001)));
 
         Cards.RemoveCard(new List<int> { 110 });
         Assert.Equal(12, Cards.CardAmount);
@@ -143,6 +148,33 @@ public class MenuUserStoreTest : SceneTest
         }
         Assert.Empty(Decks.GetChangeDeckByDeckEdit());
         Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void ACardGivenAsServerRowMayGiveWayToACardOfItsOwnCharacter()
+    {
+        Decks.AutoReplaceInDeckCardNonCheck(new List<CardData> { new CardData(Row("{ 'userCardSequenceId': 101, 'cardId': 1001 }")) });
+        Assert.Equal(113, Decks.GetMainDeck().sequenceIdList[0]);
+    }
+
+    [Fact]
+    public void CardsPutInADeckSavedEmptyAreSent()
+    {
+        var deck = Decks.GetDeckById(3);
+        deck.ChangeDeckCard(0, 105);
+        deck.DeckMonsterCollections.Clear();
+        deck.SetUserCardCollections();
+        deck.IsChangedByDeckEdit = true;
+        using (var server = new GameServer())
+        {
+            server.Start();
+            AppConfig.SERVER_URL = server.Url;
+            var request = new MenuQuestRequest();
+            Decks.SetChangeDeckRequestParam(request);
+            request.Send();
+            PlayerLoop.Frame();
+            Assert.Equal("{\"userDeckList\":[{\"deckId\":3,\"deckCardList\":[{\"userCardSequenceId\":105,\"deckPositionId\":1}]}]}", server.Received[0].Value);
+        }
     }
 
     // J9
