@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using BestHTTP.Cookies;
 using Newtonsoft.Json.Linq;
@@ -240,6 +242,41 @@ public class SIONetworkTest : SceneTest, IClassFixture<RoomServer>
         Assert.False(SystemManager.Instance.appData.RunStackObservationEnable);
         alice.RunStackMessage();
         Assert.Equal(2, aliceSaw.Count);
+    }
+
+    [Fact]
+    public void RoomErrorHeldDuringSceneLoadIsReplayedByRunStackMessage()
+    {
+        var alice = Connect("session-1", 101, "Alice");
+        SIONetwork.Message roomError = null;
+        alice.OnRoomError = m => roomError = m;
+        alice.JoinRoom(JoinParams(1, server.RoomKey(1), 1));
+        Assert.True(Pump(() => alice.CurrentRoom != null));
+
+        SceneManager.LoadScene("LoadingScene");
+        SystemManager.Instance.appData.RunStackObservationEnable = true;
+        alice.JoinRoom(JoinParams(99, server.RoomKey(1), 1));
+        var held = (ICollection)typeof(SIONetwork).GetField("_roomErrorMsgStack", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(alice);
+        Assert.True(Pump(() => held.Count == 1));
+        SceneManager.LoadScene("BattleScene");
+        Assert.Null(roomError);
+
+        alice.RunStackMessage();
+        Assert.Equal("room not found", roomError?.Param.GetString("message"));
+    }
+
+    [Fact]
+    public void AnOldConnectionDroppingWhileARoomMoveConnectsWithNoDisconnectSubscriberClosesCleanly()
+    {
+        var alice = Connect("session-1", 101, "Alice");
+        alice.JoinRoom(JoinParams(1, server.RoomKey(1), 1));
+        Assert.True(Pump(() => alice.CurrentRoom != null));
+        // The move connects anew at once; the server drops the old connection while that connects.
+        alice.OnRoomMove = m => alice.Connect(server.Url, "/room");
+        alice.Emit(SIONetwork.EMIT.PVP_MATCHING);
+        Assert.True(Pump(() => alice.GetConnectionState() == SIONetwork.CONNECTION.NONE || errors.Count > 0));
+        Assert.Empty(errors);
+        Assert.Null(alice.CurrentRoom);
     }
 
     [Fact]

@@ -434,7 +434,10 @@ public class SIONetwork
         if (_roomErrorMsgStack.Count > 0)
         {
             Message msg = _roomErrorMsgStack.Pop();
-            onRoomError(msg);
+            if (this.OnRoomError != null)
+            {
+                this.OnRoomError(msg);
+            }
         }
         else if (_roomMsgStack.Count > 0)
         {
@@ -824,8 +827,8 @@ public class SIONetwork
     private void onDisconnect(Socket socket, Packet packet, params object[] args)
     {
         // The disconnect is not reported while a room move is under way, since onRoomMove set the
-        // flag. It is always reported while still connecting.
-        if ((this.OnDisconnect != null && this._connection == CONNECTION.CONNECTED && !_isRoomMoving) || this._connection == CONNECTION.CONNECTING)
+        // flag. It is always reported to a subscriber while still connecting.
+        if (this.OnDisconnect != null && ((this._connection == CONNECTION.CONNECTED && !_isRoomMoving) || this._connection == CONNECTION.CONNECTING))
         {
             this.OnDisconnect();
         }

@@ -94,7 +94,14 @@ public class LCNoticeService : Service {
     for (int noticeTypeListIndex = 0; noticeTypeListIndex < noticeTypeList.Length; ++noticeTypeListIndex) {
       swigNoticeTypeList.Add((int)noticeTypeList[noticeTypeListIndex]);
     }
-    _getNotice(isRequestToServer, swigNoticeTypeList, callbackWrapper, new System.IntPtr(ctx));
+    try {
+      _getNotice(isRequestToServer, swigNoticeTypeList, callbackWrapper, new System.IntPtr(ctx));
+    } catch {
+      lock (_callbacksLock) {
+        _pendingCallbacks.Remove(ctx);
+      }
+      throw;
+    }
   }
 
   /// <summary>
@@ -109,15 +116,22 @@ public class LCNoticeService : Service {
     // The context carries the callback id, not an address.
     int ctx = context.ToInt32();
     // An id that is unknown or already answered is ignored, so each handler runs at most once.
-    if (_pendingCallbacks.ContainsKey(ctx)) {
+    System.Delegate pendingCallback;
+    bool pending;
+    lock (_callbacksLock) {
+      pending = _pendingCallbacks.TryGetValue(ctx, out pendingCallback);
+    }
+    if (pending) {
       try {
-        var conv = (GetNoticeCallbackDelegate)_pendingCallbacks[ctx];
+        var conv = (GetNoticeCallbackDelegate)pendingCallback;
         conv(isSuccess, payload, error);
       } catch(System.Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
       // The entry is removed even when the handler threw.
-      _pendingCallbacks.Remove(ctx);
+      lock (_callbacksLock) {
+        _pendingCallbacks.Remove(ctx);
+      }
     }
   }
 
@@ -130,7 +144,14 @@ public class LCNoticeService : Service {
       ctx = _callbackContextId++;
       _pendingCallbacks.Add(ctx, callback);
     }
-    _getBanners(viewId, callbackWrapper, new System.IntPtr(ctx));
+    try {
+      _getBanners(viewId, callbackWrapper, new System.IntPtr(ctx));
+    } catch {
+      lock (_callbacksLock) {
+        _pendingCallbacks.Remove(ctx);
+      }
+      throw;
+    }
   }
 
   /// <summary>
@@ -142,14 +163,21 @@ public class LCNoticeService : Service {
     NotificationBannerInfoList bannerInfoList = bannerListPtr != IntPtr.Zero ? new NotificationBannerInfoList(new NotificationBannerInfoList(bannerListPtr, false)) : null;
     Error error = errorPtr != IntPtr.Zero ? new Error(new Error(errorPtr, false)) : null;
     int ctx = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(ctx)) {
+    System.Delegate pendingCallback;
+    bool pending;
+    lock (_callbacksLock) {
+      pending = _pendingCallbacks.TryGetValue(ctx, out pendingCallback);
+    }
+    if (pending) {
       try {
-        var conv = (GetBannersCallbackDelegate)_pendingCallbacks[ctx];
+        var conv = (GetBannersCallbackDelegate)pendingCallback;
         conv(isSuccess, bannerInfoList, error);
       } catch(System.Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(ctx);
+      lock (_callbacksLock) {
+        _pendingCallbacks.Remove(ctx);
+      }
     }
   }
 

@@ -68,16 +68,23 @@ public class LitmusService : Service {
   [AOT.MonoPInvokeCallback(typeof(WrapperLitmusCallbackDelegate))]
   static void WrapperLitmusCallback(int result, IntPtr context) {
     int ctx = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(ctx)) {
+    System.Delegate pendingCallback;
+    bool pending;
+    lock (_callbacksLock) {
+      pending = _pendingCallbacks.TryGetValue(ctx, out pendingCallback);
+    }
+    if (pending) {
       try {
-        var conv = (LitmusCallbackDelegate)_pendingCallbacks[ctx];
+        var conv = (LitmusCallbackDelegate)pendingCallback;
         // The int is cast without a range check, so a value like 2 reaches the handler as an
         // unnamed enum value.
         conv((LitmusDetectionResult)result);
       } catch(System.Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
-      _pendingCallbacks.Remove(ctx);
+      lock (_callbacksLock) {
+        _pendingCallbacks.Remove(ctx);
+      }
     }
   }
 

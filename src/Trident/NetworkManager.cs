@@ -53,7 +53,14 @@ public class NetworkManager : IDisposable {
       ctx = _callbackContextId++;
       _pendingCallbacks.Add(ctx, callback);
     }
-    _send(request, callbackWrapper, new System.IntPtr(ctx));
+    try {
+      _send(request, callbackWrapper, new System.IntPtr(ctx));
+    } catch {
+      lock (_callbacksLock) {
+        _pendingCallbacks.Remove(ctx);
+      }
+      throw;
+    }
   }
 
   [AOT.MonoPInvokeCallback(typeof(WrapperNetworkResponseCallbackDelegate))]
@@ -62,16 +69,23 @@ public class NetworkManager : IDisposable {
     // becomes null.
     NetworkResponse response = responsePtr != IntPtr.Zero ? new NetworkResponse(responsePtr, false) : null;
     int ctx = context.ToInt32();
-    if (_pendingCallbacks.ContainsKey(ctx)) {
+    System.Delegate pendingCallback;
+    bool pending;
+    lock (_callbacksLock) {
+      pending = _pendingCallbacks.TryGetValue(ctx, out pendingCallback);
+    }
+    if (pending) {
       try {
-        var conv = (NetworkResponseCallbackDelegate)_pendingCallbacks[ctx];
+        var conv = (NetworkResponseCallbackDelegate)pendingCallback;
         conv(response);
       } catch(System.Exception e) {
         UnityEngine.Debug.Log(e.Message);
       }
       // The entry is removed after the handler runs, even if it threw, so later answers with this
       // id are ignored.
-      _pendingCallbacks.Remove(ctx);
+      lock (_callbacksLock) {
+        _pendingCallbacks.Remove(ctx);
+      }
     }
   }
 
