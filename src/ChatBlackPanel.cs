@@ -16,6 +16,7 @@ public class ChatBlackPanel : MonoBehaviour {
 
     public void Show()
     {
+        StopAllCoroutines();
         gameObject.SetActive(true);
         fadeInBlackAlpha.enabled = true;
         fadeInBlackAlpha.ResetToBeginning();

@@ -352,6 +352,13 @@ public class GroupMemberSelectData: Context
 			CanInvite = true;
 		}
 		
+		// In LineDirect mode every friend is tappable for a one-to-one chat, whatever their invite
+		// flags say.
+		if (tDialog.DialogMode == (int)GroupMemberDialog.eDialogMode.LineDirect)
+		{
+			CanInvite = true;
+		}
+		
 		// LimitOver is only ever true for an invitable, not yet invited, unticked row. It reflects
 		// the dialog's limit at the moment this row is built.
 		if (AlreadyInvited || !CanInvite)
@@ -516,12 +523,14 @@ public class GroupMemberSelectData: Context
 		}
 		
 		// IsSelected flips before the limit check. When the limit is already reached, the row is
-		// not registered with the dialog.
+		// not registered with the dialog and flips back.
 		IsSelected = !IsSelected;
 		if (IsSelected)
 		{
 			if (!dialog.IsSelectedLimitOver())
 			{dialog.Register(this);}
+			else
+			{IsSelected = false;}
 		}
 		else
 		{

@@ -69,7 +69,7 @@ public class ValueNumWrapHelper : MonoBehaviour {
 
         if (isPoison)
         {
-            damageLabelHelper.transform.localScale = new Vector3(1f, 1f, 1f);
+            obj.GetComponent<ValueNumWrapHelper>().damageLabelHelper.transform.localScale = new Vector3(1f, 1f, 1f);
             color = 2;
         }
 

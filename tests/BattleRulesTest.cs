@@ -194,6 +194,13 @@ public class BattleRulesTest : SceneTest
         var sweep = Use(orc, LoadSkill(110), null, priest, knight);
         Assert.Equal(95, Assert.Single(sweep.GetDamageList(priest)).param);
         Assert.Equal(63, Assert.Single(sweep.GetDamageList(knight)).param);
+
+        // A single hit that its sub-skill widens to all is not taken for the priest: each is hit once.
+        var claw = LoadSkill(201);
+        claw.SubSkill = new[] { new CommonSubSkillData { Id = 20101, SkillType = SkillTypes.ALL_TARGET, Rate = 100 } };
+        var widened = Use(orc, claw, null, priest);
+        Assert.Single(widened.GetDamageList(priest));
+        Assert.Single(widened.GetDamageList(knight));
     }
 
     [Fact]

@@ -299,6 +299,8 @@ public class SocialScreensTest : ServerSceneTest
         Tap(rows[1]);
         Tap(rows[2]);
         Assert.Equal(new[] { 9101, 9102 }, dialog.selectedList.Select(m => m.userId));
+        // The third row, tapped at the limit, stays unticked.
+        Assert.False(((GroupMemberSelectData)rows[2].GetContext()).IsSelected);
         Tap(rows[0]);
         Assert.Equal(new[] { 0, 1, 0 }, member.picker.DataList.Select(d => d.SelectCount));
         Assert.Equal(1, ((GroupMemberSelectData)rows[1].GetContext()).SelectCount);

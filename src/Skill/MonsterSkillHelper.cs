@@ -223,7 +223,7 @@ namespace Skill
                         if (skill.IsAttackSkill() || skill.IsDebufSkill())
                         {
                             //シングルのみ
-                            if (targets.Length == 1)
+                            if (targetList.Count == 1)
                             {
                                 //本来の対象表記
                                 damageList = Run(damageList, attacker, protecter.defender, skill, card);
