@@ -273,12 +273,15 @@ public class GroupMemberSelectViewModel : MonoBehaviourContext
 			return;
 		}
 		
-		// The row flips before the limit check. At the limit it is not registered with the dialog.
+		// The row flips before the limit check. At the limit it is not registered with the dialog
+		// and flips back.
 		IsSelected = !IsSelected;
 		if (IsSelected)
 		{
 			if (!mDialog.IsSelectedLimitOver())
 			{mDialog.Register(this);}
+			else
+			{IsSelected = false;}
 		}
 		else
 		{

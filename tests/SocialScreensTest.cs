@@ -130,6 +130,11 @@ public class SocialScreensTest : ServerSceneTest
         Assert.Equal("2日前", row.LastTime);
         Assert.Equal("Lv.30", row.thumbRoot.GetComponentInChildren<CardThumbnail>().bottomLabel.text);
         PlayerLoop.Frame();
+        // At the limit the tap leaves the row unticked.
+        dialog.selectLimit = 0;
+        Tap(row);
+        Assert.False(row.IsSelected);
+        dialog.selectLimit = 10;
         Tap(row);
         Assert.Equal("chat_checkbox_on", row.ButtonSpriteName);
         Assert.Equal(1, row.SelectCount);
