@@ -22,6 +22,12 @@ public class MenuCardListTweenApplier : MonoBehaviour
         MenuCardListTweenRulerLibrary.Instance.RegisterOnChange( _animName, UpdateAlpha );
     }
 
+    void OnDestroy()
+    {
+        var lib = MenuCardListTweenRulerLibrary.Instance;
+        lib.OnChangeList[lib.AnimationNameList.IndexOf( _animName )] -= UpdateAlpha;
+    }
+
     void UpdateAlpha( float value )
     {
         _widget.alpha = value;

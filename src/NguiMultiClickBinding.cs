@@ -111,6 +111,7 @@ public class NguiMultiClickBinding : NguiCommandMultiBinding
     protected override void Bind()
     {
         base.Bind();
+        _commandDic.Clear();
 
         // _kinds must have at least as many entries as _commandList. When a kind repeats, only its
         // first command is kept.

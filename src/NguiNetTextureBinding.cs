@@ -10,7 +10,7 @@ public class NguiNetTextureBinding : NguiBinding
 
     /// <summary>
     /// Holds the latest requested URL, so a load that finishes after a newer request does not
-    /// overwrite the texture.
+    /// overwrite the texture or the shown objects.
     /// </summary>
     private string mPrevPath = string.Empty;
 
@@ -86,10 +86,10 @@ public class NguiNetTextureBinding : NguiBinding
                     }
 
 			    }
-			    else
+			    else if (path == mPrevPath)
 			    {
-                    // A missing or bogus texture shows showObjects and errorObjects and hides
-                    // hideObjects.
+                    // A missing or bogus texture for the latest request shows showObjects and
+                    // errorObjects and hides hideObjects.
                     ShowObjects();
                     ShowErrorObjects();
                     HideObjects();
@@ -98,6 +98,7 @@ public class NguiNetTextureBinding : NguiBinding
 
         }else if (_textureUrl != null && _textureUrl.GetValue() != null && _textureUrl.GetValue() == "NO_USER_PICTURE_URL")
         {
+            mPrevPath = _textureUrl.GetValue();
             ShowObjects();
             ShowErrorObjects();
         }

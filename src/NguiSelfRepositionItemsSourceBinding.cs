@@ -224,9 +224,9 @@ public class NguiSelfRepositionItemsSourceBinding : NguiBinding
             // Vector3.back sets z to -1. RepositionContent sets y later.
             clonedGo.transform.localPosition = Vector3.back;
             
-            // Appended at the end whatever the position, and RepositionContent stacks in this
-            // order. Each item's size changes then trigger RepositionContent.
-            _childrenList.Add(clonedGo);
+            // Kept at its collection position, and RepositionContent stacks in this order. Each
+            // item's size changes then trigger RepositionContent.
+            _childrenList.Insert(position, clonedGo);
 
             // 追加した
             clonedGo.GetComponent<NguiSelfRepositionItemsSourceBindingTargetSetter>().OnChange += RepositionContent;

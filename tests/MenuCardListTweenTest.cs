@@ -35,5 +35,11 @@ public class MenuCardListTweenTest : SceneTest
         Assert.Equal(0f, card1.alpha);
         Assert.Equal(0f, card2.alpha);
         Assert.Equal(0.3f, other.alpha);
+
+        // A closed card lets go of its name in the shared library.
+        var lib = MenuCardListTweenRulerLibrary.Instance;
+        Object.Destroy(Add<MenuCardListTweenApplier>("closed", "J12.closed").gameObject);
+        PlayerLoop.Frame();
+        Assert.Null(lib.OnChangeList[lib.AnimationNameList.IndexOf("J12.closed")]);
     }
 }

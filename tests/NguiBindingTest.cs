@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using EZData;
 using UnityEngine;
@@ -106,6 +110,13 @@ public class NguiBindingTest : SceneTest
 
         multi.OnClickForTutorial();
         Assert.Equal(new[] { "Release", "Tap" }, row.ran);
+
+        // A new context rebinds the button: a tap runs the new row's commands only.
+        var next = new RowContext();
+        screen.GetComponent<NguiRootContext>().SetContext(next);
+        UICamera.Click(button);
+        Assert.Equal(new[] { "Release", "Tap" }, next.ran);
+        Assert.Equal(2, row.ran.Count);
     }
 
     [Fact]
@@ -180,6 +191,55 @@ public class NguiBindingTest : SceneTest
             row.PictureProperty.SetValue("");
             PlayerLoop.Frame();
             Assert.True(!loading.activeSelf && frame.activeSelf && error.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void AnOlderPictureThatArrivesLateChangesNothing()
+    {
+        using (var server = new GameServer())
+        {
+            server.Start();
+            server.AddImage("/images/face.png", 64, 32);
+            var png = new HttpClient().GetByteArrayAsync(server.Url + "/images/face.png").Result;
+            var slow = new TcpListener(IPAddress.Loopback, 0);
+            slow.Start();
+            var slowUrl = "http://127.0.0.1:" + ((IPEndPoint)slow.LocalEndpoint).Port + "/old.png";
+            void Answer(string status, byte[] body)
+            {
+                using (var client = slow.AcceptTcpClient())
+                {
+                    var stream = client.GetStream();
+                    stream.Read(new byte[4096], 0, 4096);
+                    stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n"));
+                    stream.Write(body);
+                }
+            }
+            var error = Child("error");
+            var picture = Child("picture", false);
+            var face = picture.AddComponent<UITexture>();
+            var net = picture.AddComponent<NguiNetTextureBinding>();
+            net.Path = "Picture";
+            net.hideObjects = net.showObjects = new GameObject[0];
+            net.errorObjects = new[] { error };
+            picture.SetActive(true);
+            PlayerLoop.Frame();
+
+            // The old picture fails once the new one is shown.
+            row.PictureProperty.SetValue(slowUrl);
+            row.PictureProperty.SetValue(server.Url + "/images/face.png");
+            Assert.True(PlayerLoop.RunUntil(() => { Thread.Sleep(5); return face.mainTexture != null; }, 400));
+            Answer("404 Not Found", new byte[0]);
+            PlayerLoop.RunUntil(() => { Thread.Sleep(5); return error.activeSelf; }, 60);
+            Assert.False(error.activeSelf);
+
+            // The old picture arrives after the user turned out to have none.
+            row.PictureProperty.SetValue(slowUrl);
+            row.PictureProperty.SetValue("NO_USER_PICTURE_URL");
+            Answer("200 OK", png);
+            PlayerLoop.RunUntil(() => { Thread.Sleep(5); return !error.activeSelf; }, 60);
+            Assert.True(error.activeSelf);
+            slow.Stop();
         }
     }
 }

@@ -80,7 +80,7 @@ public class NguiSelfRepositionItemsSourceBindingTest : SceneTest
     }
 
     [Fact]
-    public void RemovingARowRenamesTheRestAndAddingOneAppendsIt()
+    public void RemovingARowRenamesTheRestAndAddingOneTakesItsPlace()
     {
         var context = new ListContext();
         var b = new Row("b", 0);
@@ -95,5 +95,12 @@ public class NguiSelfRepositionItemsSourceBindingTest : SceneTest
         string Shown(int i) { return list.GetChild(i).name + ":" + list.GetChild(i).GetComponentInChildren<UILabel>().text; }
         Assert.Equal(3, list.childCount);
         Assert.Equal(new[] { "0:a", "1:c", "2:d" }, new[] { Shown(0), Shown(1), Shown(2) });
+
+        // Inserted at the top, "e" is stacked first: rows 40 high at y 0, -40, -80, -120.
+        context.Rows.Insert(0, new Row("e", 0));
+        PlayerLoop.Frame();
+        list.GetComponent<NguiSelfRepositionItemsSourceBinding>().RepositionContent();
+        Assert.Equal(new[] { 0f, -40f, -80f, -120f }, new[] { list.Find("0").localPosition.y, list.Find("1").localPosition.y, list.Find("2").localPosition.y, list.Find("3").localPosition.y });
+        Assert.Equal("e", list.Find("0").GetComponentInChildren<UILabel>().text);
     }
 }

@@ -93,6 +93,12 @@ namespace EZData
             if (_autoSelect && SelectedIndex < 0) SelectItem(_items.Count - 1);
         }
 
+        public void Insert(int position, T item)
+        {
+            _items.Insert(position, item);
+            RaiseInsert(position, item);
+        }
+
         public void Remove(T item)
         {
             int index = _items.IndexOf(item);
