@@ -50,17 +50,17 @@ public class NguiWrapContentItemsSourceBinding : NguiBinding
 
 	private void OnItemInsert(int position, Context item)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(itemTemplate, base.transform);
-		gameObject.name = position.ToString();
-		gameObject.transform.SetSiblingIndex(position);
-		gameObject.SetActive(true);
-		NguiItemDataContext nguiItemDataContext = gameObject.AddComponent<NguiItemDataContext>();
-		nguiItemDataContext.SetContext(item);
-		nguiItemDataContext.SetIndex(position);
-		UIGrid component = GetComponent<UIGrid>();
-		if (component != null)
+		GameObject clonedGo = Instantiate(itemTemplate, transform);
+		clonedGo.name = position.ToString();
+		clonedGo.transform.SetSiblingIndex(position);
+		clonedGo.SetActive(true);
+		NguiItemDataContext idc = clonedGo.AddComponent<NguiItemDataContext>();
+		idc.SetContext(item);
+		idc.SetIndex(position);
+		UIGrid grid = GetComponent<UIGrid>();
+		if (grid != null)
 		{
-			component.Reposition();
+			grid.Reposition();
 		}
 		if (OnInsert != null)
 		{
@@ -71,9 +71,9 @@ public class NguiWrapContentItemsSourceBinding : NguiBinding
 	// DestroyImmediate, so the grid's child list no longer holds the old items when new ones come.
 	private void OnItemsClear()
 	{
-		while (base.transform.childCount > 0)
+		while (transform.childCount > 0)
 		{
-			UnityEngine.Object.DestroyImmediate(base.transform.GetChild(0).gameObject);
+			DestroyImmediate(transform.GetChild(0).gameObject);
 		}
 	}
 }
