@@ -80,15 +80,15 @@ public class NguiSelfRepositionItemsSourceBinding : NguiBinding
 		this.TotalHeight = 0;
 		for (int i = 0; i < this._childrenList.Count; i++)
 		{
-			var defaultHeight = 0;
+			var prevHeight = 0;
 			
 			// 全体高さから最上部分を含めない「引かざるを得ない値」を引く
 			if (i >= 1)
 			{
-				defaultHeight = _childrenList[i - 1].GetComponent<NguiSelfRepositionItemsSourceBindingTargetSetter>().GetHeight();
+				prevHeight = _childrenList[i - 1].GetComponent<NguiSelfRepositionItemsSourceBindingTargetSetter>().GetHeight();
 			}
 
-			TotalHeight -= defaultHeight;
+			TotalHeight -= prevHeight;
 
 			// 最上部が移動しない様に、高さのを引いて下げた分、最上部の常設分の位置を足して補正する
 			if (i == 0)
