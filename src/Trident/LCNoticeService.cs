@@ -192,13 +192,13 @@ public class LCNoticeService : Service {
   }
 
   private void _getNotice(bool isRequestToServer, IntList noticeTypeList, WrapperGetNoticeCallbackDelegate callback, System.IntPtr context) {
-    TridentPINVOKE.LCNoticeService__getNotice__SWIG_0(swigCPtr, (bool)isRequestToServer, IntList.getCPtr(noticeTypeList), callback, context);
+    TridentPINVOKE.LCNoticeService__getNotice__SWIG_0(swigCPtr, isRequestToServer, IntList.getCPtr(noticeTypeList), callback, context);
     // Native errors are recorded as a pending exception and rethrown here on the managed side.
     if (TridentPINVOKE.SWIGPendingException.Pending) throw TridentPINVOKE.SWIGPendingException.Retrieve();
   }
 
   private void _getNotice(bool isRequestToServer, WrapperGetNoticeCallbackDelegate callback, System.IntPtr context) {
-    TridentPINVOKE.LCNoticeService__getNotice__SWIG_1(swigCPtr, (bool)isRequestToServer, callback, context);
+    TridentPINVOKE.LCNoticeService__getNotice__SWIG_1(swigCPtr, isRequestToServer, callback, context);
   }
 
   public void markNotificationRead(long notificationId) {
