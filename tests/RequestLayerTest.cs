@@ -4,7 +4,7 @@ using Xunit;
 
 public class RequestLayerTest : ServerSceneTest
 {
-    // J25: the LINE friend-list requests
+    // The LINE friend-list requests
     [Fact]
     public void FriendListRequestsAnswerTheSliceFromTheirOffset()
     {

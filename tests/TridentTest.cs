@@ -128,7 +128,7 @@ public class TridentTest : SceneTest
 
         litmus.detect(result => results.Add(result));
         PlayerLoop.Frame();
-        TridentPINVOKE.LitmusResult = 1;
+        TridentPINVOKE.LitmusResult = (int)LitmusService.LitmusDetectionResult.LitmusCheat;
         litmus.detect(result => results.Add(result));
         PlayerLoop.Frame();
 
