@@ -31,7 +31,7 @@ public class ChatBattleTabTest : ServerSceneTest
         return go;
     }
 
-    // J22: the reply (GameServerData.json) has the next battle at T+4 min 30.5 s and no ticket left.
+    // The reply (GameServerData.json) has the next battle at T+4 min 30.5 s and no ticket left.
     [Fact]
     public void TheTabCountsDownAndAPvPStartAsksForATicketFirstThenInvitesTheChat()
     {

@@ -53,7 +53,6 @@ public class MissionTabTest : ServerSceneTest
 
     static int[] Ids(List<MissionListData> list) { return list.ConvertAll(m => m.Id).ToArray(); }
 
-    // J21
     [Fact]
     public void PrepareFillsBothListsInTheServedOrderThenShowsTheFirstPage()
     {
@@ -91,7 +90,7 @@ public class MissionTabTest : ServerSceneTest
         Assert.Equal(new[] { "/mission/limit_mission", "/mission/group_chat_mission" }, server.Received.ConvertAll(r => r.Key).ToArray());
     }
 
-    // J21: mission 1 has to be received by T+2.5 s.
+    // Mission 1 has to be received by T+2.5 s.
     [Fact]
     public void ACountdownRunsDownAndTheExpiredMissionFades()
     {
@@ -115,7 +114,6 @@ public class MissionTabTest : ServerSceneTest
         Assert.True(tab.IsReceiveAll());
     }
 
-    // J21
     [Fact]
     public void ReceiveAllTakesTheClearedMissionsAndTellsTheGift()
     {

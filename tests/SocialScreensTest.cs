@@ -104,7 +104,6 @@ public class SocialScreensTest : ServerSceneTest
         return (Dictionary<string, object>)CollectionExtension.FromJsonString(server.Received.Where(r => r.Key == path).ElementAt(index).Value);
     }
 
-    // J23
     [Fact]
     public void AFriendRowIsBuiltAndChosenAndInLineDirectATapOpensTheNewOneToOneChat()
     {
@@ -159,7 +158,6 @@ public class SocialScreensTest : ServerSceneTest
         Assert.Equal("03/07  09:05", title.Time);
     }
 
-    // J24
     [Fact]
     public void AFriendRequestShowsItsResultAndTheNewFaceBadgeComesLater()
     {
@@ -206,7 +204,6 @@ public class SocialScreensTest : ServerSceneTest
         Assert.True(label == null);
     }
 
-    // J25
     [Fact]
     public void LineFriendsComePageByPageAndTheChoicesAreNumberedInOrder()
     {
@@ -252,7 +249,6 @@ public class SocialScreensTest : ServerSceneTest
         Assert.Equal(new[] { 99, 101 }, Enumerable.Range(0, 102).Where(i => data[i].VisibleBlack));
     }
 
-    // J26
     [Fact]
     public void DialogsAreMadeByTypeOverTheBlackBackdropAndCloseTogether()
     {
