@@ -117,7 +117,7 @@ public class ChatBattleTabViewModel : MonoBehaviourContext
         Debug.Log("MenuQuestRequest OnResult ... " + tDict.ToJsonString());
 
         // The same reply also feeds the quest top page (tab 1, page 0).
-        var questTopViewModel = MenuViewModel.Instance.tabList[1].PageDic[0] as MenuQuestTopViewModel;
+        var questTopViewModel = MenuViewModel.Instance.tabList[(int)eMenuTabType.Quest].PageDic[0] as MenuQuestTopViewModel;
         questTopViewModel.OnResult(tDict);
 
         IsReleasePartyBattle = SingletonMonoBehaviour<BeginnerMissionManager>.Instance.IsUnlockedFunction(BeginnerMissionManager.ELockFunction.PartyBattle);
@@ -220,7 +220,7 @@ public class ChatBattleTabViewModel : MonoBehaviourContext
         else
         {
             SystemManager.Instance.appData.offerType = -1;
-            ((PartyBattleViewModel)MenuViewModel.Instance.tabList[1].PageDic[10]).InviteChatMember(ChatViewModel.Instance.currentPage.chatId, true);
+            ((PartyBattleViewModel)MenuViewModel.Instance.tabList[(int)eMenuTabType.Quest].PageDic[(int)eMenuQuestSceneType.PartyBattle]).InviteChatMember(ChatViewModel.Instance.currentPage.chatId, true);
             ChatViewModel.Instance.Hide();
             MenuViewModel.Instance.prevPageName = string.Empty;
 
@@ -264,7 +264,7 @@ public class ChatBattleTabViewModel : MonoBehaviourContext
         }
 
         SystemManager.Instance.appData.offerType = -1;
-        ((PartyBattleViewModel)MenuViewModel.Instance.tabList[1].PageDic[10]).InviteChatMember(ChatViewModel.Instance.currentPage.chatId, false);
+        ((PartyBattleViewModel)MenuViewModel.Instance.tabList[(int)eMenuTabType.Quest].PageDic[(int)eMenuQuestSceneType.PartyBattle]).InviteChatMember(ChatViewModel.Instance.currentPage.chatId, false);
         ChatViewModel.Instance.Hide();
         MenuViewModel.Instance.prevPageName = string.Empty;
 
