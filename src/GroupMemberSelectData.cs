@@ -436,29 +436,29 @@ public class GroupMemberSelectData: Context
 	public static void ShowGreetingCreateCheckDialog(int tUserId, String tUserName)
 	{
 		selectUserId = tUserId;
-		List<string> text_01 = new List<string>();
-		List<TEXT_COLOR> text_02 = new List<TEXT_COLOR>();
-		List<string> button_01 = new List<string>();
-		List<BUTTON_COLOR> button_02 = new List<BUTTON_COLOR>();
-		List<bool> button_03 = new List<bool>();
+		List<string> textList = new List<string>();
+		List<TEXT_COLOR> textColorList = new List<TEXT_COLOR>();
+		List<string> buttonTextList = new List<string>();
+		List<BUTTON_COLOR> buttonColorList = new List<BUTTON_COLOR>();
+		List<bool> closeFlagList = new List<bool>();
 		List<Action<DialogButtonUi>> buttonAction = new List<Action<DialogButtonUi>>();
 		
-		text_01.Add(tUserName + "と");
-		text_01.Add("個別チャットを開始しますか？");
-		text_02.Add(TEXT_COLOR.BROWN);
-		text_02.Add(TEXT_COLOR.BROWN);
-		button_03.Add(true);
-		button_03.Add(true);
+		textList.Add(tUserName + "と");
+		textList.Add("個別チャットを開始しますか？");
+		textColorList.Add(TEXT_COLOR.BROWN);
+		textColorList.Add(TEXT_COLOR.BROWN);
+		closeFlagList.Add(true);
+		closeFlagList.Add(true);
 		
-		button_01.Add("いいえ");
-		button_01.Add("はい");
-		button_02.Add(BUTTON_COLOR.RED);
-		button_02.Add(BUTTON_COLOR.GREEN);
+		buttonTextList.Add("いいえ");
+		buttonTextList.Add("はい");
+		buttonColorList.Add(BUTTON_COLOR.RED);
+		buttonColorList.Add(BUTTON_COLOR.GREEN);
 		buttonAction.Add(MenuUtility.OnCommonButtonTapped);
 		buttonAction.Add(OnGreetingCreateClicked);
 		
 		
-		DialogViewModel.CreateNormalDialog("確認", text_01, text_02, button_01, button_02, button_03, buttonAction, new DialogAdditionalInfo());
+		DialogViewModel.CreateNormalDialog("確認", textList, textColorList, buttonTextList, buttonColorList, closeFlagList, buttonAction, new DialogAdditionalInfo());
 	}
 	
 	public static void OnGreetingCreateClicked(DialogButtonUi tUi)
