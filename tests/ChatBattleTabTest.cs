@@ -43,8 +43,8 @@ public class ChatBattleTabTest : ServerSceneTest
         var quest = new GameObject("QuestTab").AddComponent<MenuTabViewModelBase>();
         quest.gameObject.SetActive(false);
         Page<MenuQuestTopViewModel>(quest, 0);
-        var party = Page<PartyBattleViewModel>(quest, 10);
-        Page<MonoBehaviourContext>(quest, 11);
+        var party = Page<PartyBattleViewModel>(quest, (int)eMenuQuestSceneType.PartyBattle);
+        Page<MonoBehaviourContext>(quest, (int)eMenuQuestSceneType.PartyMulti);
         menu.tabList.AddRange(new[] { home, quest });
         home.Prepare();
         MenuHeaderUi.Instance.MaxCardAmount = 100;
