@@ -59,7 +59,6 @@ public class GachaTest : ServerSceneTest
         Items.SetCount(GachaCostTypeIdDefine.Ticket, TicketGachaId, 25);
     }
 
-    // J14
     [Fact]
     public void ACellFromAServerRowShowsItsOptionsCostsDrawsBannerAndCountdownAndItsHeaderOpensThePage()
     {
@@ -92,7 +91,6 @@ public class GachaTest : ServerSceneTest
         Assert.Equal("http://127.0.0.1:5000/gacha/1.html", dialog.Find("WebView").GetComponent<UILabel>().text);
     }
 
-    // J15
     [Fact]
     public void ADrawOfThreeListsTheCardsMarksTheLastAndShowsTheTicketsLeftAndTheBox()
     {
@@ -121,7 +119,6 @@ public class GachaTest : ServerSceneTest
         Assert.Equal(0, page.ResultCollection.Count);
     }
 
-    // J16
     [Fact]
     public void EachItemTypeIsCappedAtItsOwnMaximumAndKeptApartBySubIdWhereItUsesOne()
     {

@@ -18,10 +18,10 @@ public class MenuCardListTweenTest : SceneTest
     [Fact]
     public void CardsFadeWithTheirRulerOnly()
     {
-        var ruler = Add<MenuCardListTweenRuler>("ruler", "J12.blink");
-        var card1 = Add<MenuCardListTweenApplier>("card1", "J12.blink").GetComponent<UIWidget>();
-        var card2 = Add<MenuCardListTweenApplier>("card2", "J12.blink").GetComponent<UIWidget>();
-        var other = Add<MenuCardListTweenApplier>("other", "J12.other").GetComponent<UIWidget>();
+        var ruler = Add<MenuCardListTweenRuler>("ruler", "blink");
+        var card1 = Add<MenuCardListTweenApplier>("card1", "blink").GetComponent<UIWidget>();
+        var card2 = Add<MenuCardListTweenApplier>("card2", "blink").GetComponent<UIWidget>();
+        var other = Add<MenuCardListTweenApplier>("other", "other").GetComponent<UIWidget>();
         card1.alpha = card2.alpha = other.alpha = 0.3f;
 
         // The first Update publishes the ruler's alpha 1 even though it never changed.
@@ -38,8 +38,8 @@ public class MenuCardListTweenTest : SceneTest
 
         // A closed card lets go of its name in the shared library.
         var lib = MenuCardListTweenRulerLibrary.Instance;
-        Object.Destroy(Add<MenuCardListTweenApplier>("closed", "J12.closed").gameObject);
+        Object.Destroy(Add<MenuCardListTweenApplier>("closed", "closed").gameObject);
         PlayerLoop.Frame();
-        Assert.Null(lib.OnChangeList[lib.AnimationNameList.IndexOf("J12.closed")]);
+        Assert.Null(lib.OnChangeList[lib.AnimationNameList.IndexOf("closed")]);
     }
 }

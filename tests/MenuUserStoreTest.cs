@@ -70,7 +70,6 @@ public class MenuUserStoreTest : SceneTest
 
     static List<int> Sequences(List<MenuMonsterUi> cards) { return cards.ConvertAll(card => card.UserCardSequenceId); }
 
-    // J7
     [Fact]
     public void CardsAreCountedLookedUpRecommendedAndTheFullBoxOpensItsDialog()
     {
@@ -116,7 +115,6 @@ public class MenuUserStoreTest : SceneTest
         Assert.Empty(errors);
     }
 
-    // J8
     [Fact]
     public void DecksReplaceTheCardsAboutToLeaveAndSendTheChangedPositions()
     {
@@ -177,7 +175,6 @@ public class MenuUserStoreTest : SceneTest
         }
     }
 
-    // J9
     [Fact]
     public void JobsGiveTheCurrentJobAndItsAvatarThroughTheMainDeck()
     {
@@ -199,7 +196,6 @@ public class MenuUserStoreTest : SceneTest
         Assert.Equal("Assets/29_CommonScene/Resources/Prefabs/JobAvatar/job_1_Control", jobs.GetAvatarPrefabPathByJobId(2));
     }
 
-    // J10
     [Fact]
     public void SpecialSkillsMergeByGroupAndShowTheirDialogAndPicture()
     {
@@ -229,7 +225,6 @@ public class MenuUserStoreTest : SceneTest
         Assert.Equal("0012", picture.name);
     }
 
-    // J11
     [Fact]
     public void TheBottomPanelShowsItsValuesAndItsButtonsReachTheirHandlers()
     {

@@ -34,7 +34,6 @@ public class SmallModelsTest : SceneTest
         return item;
     }
 
-    // J13
     [Fact]
     public void SmallModelsAndLoadersFillFromTheirData()
     {
