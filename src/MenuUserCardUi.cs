@@ -118,9 +118,9 @@ public class MenuUserCardUi : EZData.Context
 	{
 		// A card with the same UserCardSequenceId must already be registered; GetCard returns null
 		// otherwise. IsContainedDeck is carried over before GetDeepCopy runs.
-		MenuMonsterUi tempUi = GetCard(monsterUi.UserCardSequenceId);
-		monsterUi.IsContainedDeck = tempUi.IsContainedDeck;
-		monsterUi.GetDeepCopy(tempUi);
+		MenuMonsterUi storedUi = GetCard(monsterUi.UserCardSequenceId);
+		monsterUi.IsContainedDeck = storedUi.IsContainedDeck;
+		monsterUi.GetDeepCopy(storedUi);
 	}
 
 	/// <summary>
@@ -129,7 +129,7 @@ public class MenuUserCardUi : EZData.Context
 	/// <param name="selectedCardList">Card sequenceId list.</param>
 	public void RemoveCard(List<SelectedCard> selectedCardList)
 	{
-		bool isSuccessError = false;
+		bool isRemoved = false;
 		for (int i = 0; i < selectedCardList.Count; i++)
 		{
 			SelectedCard selectedCard = selectedCardList[i];
@@ -150,14 +150,14 @@ public class MenuUserCardUi : EZData.Context
 					if (targetCount == monsterUi.Amount)
 					{
 						MaterialMonsterCollection.Remove(monsterUi);
-						isSuccessError = true;
+						isRemoved = true;
 					}
 					else
 					{
 						for (int k = 0; k < targetCount; k++)
 						{
 							monsterUi.Amount -= 1;
-							isSuccessError = true;
+							isRemoved = true;
 						}
 						//一応最新版をセットする
 						foreach (var card in selectedCardList.FindAll(obj => obj.CardId == monsterUi.CardId))
@@ -179,7 +179,7 @@ public class MenuUserCardUi : EZData.Context
 					// Break right after Remove so the index loop never steps over a shifted item.
 					// Each selection removes at most one card.
 					MonsterCollection.Remove(monsterUi);
-					isSuccessError = true;
+					isRemoved = true;
 					break;
 				}
 			}
@@ -187,7 +187,7 @@ public class MenuUserCardUi : EZData.Context
 
 		UpdateUserCardAmount();
 		// Logged only when nothing at all was removed.
-		if (!isSuccessError)
+		if (!isRemoved)
 		{
 			Debug.LogError("USER CARD REMOVE ERROR");
 		}
@@ -700,30 +700,30 @@ public class MenuUserCardUi : EZData.Context
 
 		// Counts how many copies of each material CardId are required. For example, a list of
 		// [501, 501, 502] gives {501: 2, 502: 1}.
-		Dictionary<int, int> xNEvolutionMaterialDictionary = new Dictionary<int, int>();
+		Dictionary<int, int> materialCountDictionary = new Dictionary<int, int>();
 
 		//dictionary作成
 		for (int i = 0; i < materialEvolutionList.Count; i++)
 		{
 			//予期せぬバグが起こる可能性があるのでデータを検索する
 			int recordedTargetMaterial = materialEvolutionList[i];
-			if (!xNEvolutionMaterialDictionary.ContainsKey(recordedTargetMaterial))
+			if (!materialCountDictionary.ContainsKey(recordedTargetMaterial))
 			{
-				xNEvolutionMaterialDictionary.Add(recordedTargetMaterial, 1);
+				materialCountDictionary.Add(recordedTargetMaterial, 1);
 			}
 			else
 			{
-				xNEvolutionMaterialDictionary[recordedTargetMaterial] = xNEvolutionMaterialDictionary[recordedTargetMaterial] + 1;
+				materialCountDictionary[recordedTargetMaterial] = materialCountDictionary[recordedTargetMaterial] + 1;
 			}
 		}
 
 		//dictionaryと照会する
-		foreach (int cardId in xNEvolutionMaterialDictionary.Keys)
+		foreach (int cardId in materialCountDictionary.Keys)
 		{
 			// Needs at least that many copies, summed by Amount over both owned and material
 			// cards.
 			int count = GetCardNumInDeck(cardId);
-			if (count < xNEvolutionMaterialDictionary[cardId])
+			if (count < materialCountDictionary[cardId])
 			{
 				return false;
 			}
@@ -856,13 +856,13 @@ public class MenuUserCardUi : EZData.Context
 				// Attribute mode matches CardAttributeId against tAttributeId. Strong mode matches
 				// BattleAttributeId against tJobTypeId. Any other value applies no filter.
 				case eRecommendType.Attribute:
-					if (tMui.CardAttributeId != (int)tAttributeId)
+					if (tMui.CardAttributeId != tAttributeId)
 					{
 						continue;
 					}
 					break;
 				case eRecommendType.Strong:
-					if (tMui.BattleAttributeId != (int)tJobTypeId)
+					if (tMui.BattleAttributeId != tJobTypeId)
 					{
 						continue;
 					}
