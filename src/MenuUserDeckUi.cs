@@ -320,8 +320,8 @@ public class MenuUserDeckUi : Context
 		var tList = GetChangeDeckByDeckEdit();
 		if (tList.Count > 0)
 		{
-			var array = new Dictionary<string, object>[tList.Count];
-			for (var i = 0; i < array.Length; i++)
+			var userDeckArray = new Dictionary<string, object>[tList.Count];
+			for (var i = 0; i < userDeckArray.Length; i++)
 			{
 				var tMap = new Dictionary<string, object>();
 				var ui = tList[i];
@@ -383,18 +383,18 @@ public class MenuUserDeckUi : Context
 					tMap.Add("userDeckSpecialCardList", spSkillList.ToArray());
 				}
 
-				array[i] = tMap;
+				userDeckArray[i] = tMap;
 			}
 
-			request.AddParam("userDeckList", array);
+			request.AddParam("userDeckList", userDeckArray);
 			// Flags are cleared as soon as the parameters are built, not on a server response.
 			foreach (var ui in tList)
 				ui.IsChangedByDeckEdit = false;
 		}
 		else if (isDeckUpdate)
 		{
-			var array = new Dictionary<string, object>[] { };
-			request.AddParam("userDeckList", array);
+			var userDeckArray = new Dictionary<string, object>[] { };
+			request.AddParam("userDeckList", userDeckArray);
 		}
 	}
 }
