@@ -14,7 +14,7 @@ public class MenuUserJobUi : Context
 
 	private readonly Collection<UserJobTypeParameterUi> _privateJobTypeParameterCollections =
 		new Collection<UserJobTypeParameterUi>(false);
-	public UserJobBonusUi ui = new UserJobBonusUi();
+	public UserJobBonusUi bonusUi = new UserJobBonusUi();
 
 	public static MenuUserJobUi Instance
 	{
@@ -92,12 +92,12 @@ public class MenuUserJobUi : Context
 
 	public void SetBonusProperties(Dictionary<string, object> userJobBonus)
 	{
-		ui.SetProperties(userJobBonus);
+		bonusUi.SetProperties(userJobBonus);
 	}
 
 	public UserJobBonusUi GetBonusUi()
 	{
-		return ui;
+		return bonusUi;
 	}
 
 	public MenuJobInfoUi GetJob(int jobId)
@@ -148,8 +148,7 @@ public class MenuUserJobUi : Context
 		var jobTypeId = MenuUserDeckUi.Instance.GetMainDeck().JobTypeId;
 		var jobAvatarId = MenuHeaderUi.Instance.GetJobAvatarUi(jobTypeId).JobAvatarId;
 		var jobId = MasterDataService.Instance.GetJobId(jobAvatarId);
-		var result = GetJob(jobId);
-		return result;
+		return GetJob(jobId);
 	}
 
 	public string GetCurrentAvatarPrefabPath()
@@ -159,22 +158,19 @@ public class MenuUserJobUi : Context
 		var jobId = MasterDataService.Instance.GetJobId(jobAvatarId);
 		var avatarId = MasterDataService.Instance.GetAvatarIdByJobId(jobId);
 		// Example: avatar id 3 gives ".../JobAvatar/job_3_Control".
-		var result = "Assets/29_CommonScene/Resources/Prefabs/JobAvatar/job_" + avatarId + "_Control";
-		return result;
+		return "Assets/29_CommonScene/Resources/Prefabs/JobAvatar/job_" + avatarId + "_Control";
 	}
 
 	public string GetAvatarPrefabPathByJobId(int jobId)
 	{
 		var avatarId = MasterDataService.Instance.GetAvatarIdByJobId(jobId);
-		var result = "Assets/29_CommonScene/Resources/Prefabs/JobAvatar/job_" + avatarId + "_Control";
-		return result;
+		return "Assets/29_CommonScene/Resources/Prefabs/JobAvatar/job_" + avatarId + "_Control";
 	}
 
 	public MenuJobInfoUi GetCurrentSelectedJob(int jobTypeId)
 	{
 		var jobAvatarId = MenuHeaderUi.Instance.GetJobAvatarUi(jobTypeId).JobAvatarId;
 		var jobId = MasterDataService.Instance.GetJobId(jobAvatarId);
-		var result = GetJob(jobId);
-		return result;
+		return GetJob(jobId);
 	}
 }
