@@ -101,7 +101,7 @@ public class NormalGachaCellUi : GachaCellBaseUi
       var cellDic = (Dictionary<string, object>) gachaList[i];
       // The GachaIdUi constructor adds itself, and possibly a multi-draw copy, to
       // GachaIdCollection, so the local is not kept.
-      var buttonUi = new GachaIdUi(cellDic, this);
+      var gachaIdUi = new GachaIdUi(cellDic, this);
     }
     CardListButtonUi = new CardListButtonUi(CardListDisplayFlag, this);
 
@@ -166,7 +166,7 @@ public class NormalGachaCellUi : GachaCellBaseUi
   {
     var needCost = GachaIdCollection.GetItem(0).ButtonCollection.GetItem(0).Cost;
     var haveCost = MenuViewModel.Instance.Header.GetCostCount(GachaCostTypeIdDefine.KizunaPoint, 0);
-    return needCost != 0 ? Mathf.FloorToInt((float) haveCost / (float) needCost) : 1;
+    return needCost != 0 ? Mathf.FloorToInt((float) haveCost / needCost) : 1;
   }
 
   /// <summary>
