@@ -100,11 +100,11 @@ public class DialogViewModel : SingletonDialogViewModel<DialogViewModel>
 
 	private static void CreateLabel(Transform parent, string name, string text, Color color)
 	{
-		GameObject gameObject = new GameObject(name);
-		gameObject.transform.SetParent(parent, false);
-		UILabel uILabel = gameObject.AddComponent<UILabel>();
-		uILabel.text = text;
-		uILabel.color = color;
+		GameObject labelObject = new GameObject(name);
+		labelObject.transform.SetParent(parent, false);
+		UILabel label = labelObject.AddComponent<UILabel>();
+		label.text = text;
+		label.color = color;
 	}
 
 	public static Color GetTextColor(TEXT_COLOR color)
