@@ -21,7 +21,7 @@ public class DialogButtonUi : MonoBehaviour
 		}
 		if (isClose)
 		{
-			UnityEngine.Object.Destroy(base.transform.parent.gameObject);
+			Destroy(transform.parent.gameObject);
 		}
 	}
 }
