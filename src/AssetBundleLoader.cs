@@ -52,21 +52,20 @@ public class AssetBundleLoader : SingletonMonoBehaviour<AssetBundleLoader>
     static UnityEngine.Object LoadAsset(string path, Type type)
     {
         var resourcesPath = path;
-        int resources = resourcesPath.LastIndexOf("Resources/");
-        if (resources >= 0)
+        int resourcesIndex = resourcesPath.LastIndexOf("Resources/");
+        if (resourcesIndex >= 0)
         {
-            resourcesPath = resourcesPath.Substring(resources + "Resources/".Length);
+            resourcesPath = resourcesPath.Substring(resourcesIndex + "Resources/".Length);
         }
-        int extension = resourcesPath.LastIndexOf('.');
-        if (extension > resourcesPath.LastIndexOf('/'))
+        int extensionIndex = resourcesPath.LastIndexOf('.');
+        if (extensionIndex > resourcesPath.LastIndexOf('/'))
         {
-            resourcesPath = resourcesPath.Substring(0, extension);
+            resourcesPath = resourcesPath.Substring(0, extensionIndex);
         }
         if (typeof(Component).IsAssignableFrom(type))
         {
             // A prefab's component.
-            var prefab = Resources.Load(resourcesPath, type) ?? Resources.Load<GameObject>(resourcesPath).GetComponent(type);
-            return prefab;
+            return Resources.Load(resourcesPath, type) ?? Resources.Load<GameObject>(resourcesPath).GetComponent(type);
         }
         return Resources.Load(resourcesPath, type);
     }
