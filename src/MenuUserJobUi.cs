@@ -14,7 +14,7 @@ public class MenuUserJobUi : Context
 
 	private readonly Collection<UserJobTypeParameterUi> _privateJobTypeParameterCollections =
 		new Collection<UserJobTypeParameterUi>(false);
-	public UserJobBonusUi bonusUi = new UserJobBonusUi();
+	public UserJobBonusUi ui = new UserJobBonusUi();
 
 	public static MenuUserJobUi Instance
 	{
@@ -92,12 +92,12 @@ public class MenuUserJobUi : Context
 
 	public void SetBonusProperties(Dictionary<string, object> userJobBonus)
 	{
-		bonusUi.SetProperties(userJobBonus);
+		ui.SetProperties(userJobBonus);
 	}
 
 	public UserJobBonusUi GetBonusUi()
 	{
-		return bonusUi;
+		return ui;
 	}
 
 	public MenuJobInfoUi GetJob(int jobId)
