@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J30: the quest result screen after a co-op battle, run by MultiResultController on the game
+// The quest result screen after a co-op battle, run by MultiResultController on the game
 // server stand-in's /multi/end reply.
 public class QuestResultTest : ServerSceneTest
 {

@@ -15,7 +15,6 @@ public class SearchQuestRequestTest : ServerSceneTest
         return result;
     }
 
-    // J31
     [Fact]
     public void TheReplyBecomesDtosKeptInAppData()
     {
