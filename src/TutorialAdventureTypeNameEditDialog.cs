@@ -41,19 +41,19 @@ public class TutorialAdventureTypeNameEditDialog : ChatDialogBase
 	private void ErrorDialog()
 	{
 		// Parallel lists: index 0 of each describes the single message and its one button.
-		List<string> list = new List<string>();
-		List<TEXT_COLOR> list2 = new List<TEXT_COLOR>();
-		List<string> list3 = new List<string>();
-		List<BUTTON_COLOR> list4 = new List<BUTTON_COLOR>();
-		List<bool> list5 = new List<bool>();
-		List<System.Action<DialogButtonUi>> list6 = new List<System.Action<DialogButtonUi>>();
-		list6.Add(OnErrorButton);
-		list.Add("使用できない文字が含まれています");
-		list2.Add(TEXT_COLOR.BROWN);
-		list3.Add("閉じる");
-		list4.Add(BUTTON_COLOR.GREEN);
-		list5.Add(true);
-		DialogViewModel.CreateNormalDialog("確認", list, list2, list3, list4, list5, list6, new DialogAdditionalInfo(), 0);
+		List<string> textList = new List<string>();
+		List<TEXT_COLOR> textColorList = new List<TEXT_COLOR>();
+		List<string> buttonTextList = new List<string>();
+		List<BUTTON_COLOR> buttonColorList = new List<BUTTON_COLOR>();
+		List<bool> closeFlagList = new List<bool>();
+		List<System.Action<DialogButtonUi>> actionList = new List<System.Action<DialogButtonUi>>();
+		actionList.Add(OnErrorButton);
+		textList.Add("使用できない文字が含まれています");
+		textColorList.Add(TEXT_COLOR.BROWN);
+		buttonTextList.Add("閉じる");
+		buttonColorList.Add(BUTTON_COLOR.GREEN);
+		closeFlagList.Add(true);
+		DialogViewModel.CreateNormalDialog("確認", textList, textColorList, buttonTextList, buttonColorList, closeFlagList, actionList, new DialogAdditionalInfo(), 0);
 	}
 
 	private void OnErrorButton(DialogButtonUi tUi)

@@ -33,9 +33,9 @@ public class TutorialSelectAdvantureTypeDataContext : Context
 	public void CreateAdvantureNameEditDialog(string name)
 	{
 		TutorialSelectAdvantureTypeViewModel instance = TutorialSelectAdvantureTypeViewModel.Instance;
-		GameObject gameObject = UnityEngine.Object.Instantiate(instance.nameEditDialogPrefab, instance.transform);
-		gameObject.SetActive(true);
-		gameObject.GetComponent<TutorialAdventureTypeNameEditDialog>().Initialize(name);
+		GameObject dialog = UnityEngine.Object.Instantiate(instance.nameEditDialogPrefab, instance.transform);
+		dialog.SetActive(true);
+		dialog.GetComponent<TutorialAdventureTypeNameEditDialog>().Initialize(name);
 	}
 
 	/// <summary>
@@ -43,29 +43,29 @@ public class TutorialSelectAdvantureTypeDataContext : Context
 	/// </summary>
 	public void CreateCheckAdvantureNameDialog(string name)
 	{
-		List<string> list = new List<string>();
-		List<TEXT_COLOR> list2 = new List<TEXT_COLOR>();
-		List<string> list3 = new List<string>();
-		List<BUTTON_COLOR> list4 = new List<BUTTON_COLOR>();
-		List<bool> list5 = new List<bool>();
-		List<Action<DialogButtonUi>> list6 = new List<Action<DialogButtonUi>>();
-		list.Add("「" + name + "」でよろしいですか？");
-		list2.Add(TEXT_COLOR.BROWN);
-		list3.Add("いいえ");
-		list4.Add(BUTTON_COLOR.RED);
-		list5.Add(true);
-		list6.Add(delegate
+		List<string> textList = new List<string>();
+		List<TEXT_COLOR> textColorList = new List<TEXT_COLOR>();
+		List<string> buttonTextList = new List<string>();
+		List<BUTTON_COLOR> buttonColorList = new List<BUTTON_COLOR>();
+		List<bool> closeFlagList = new List<bool>();
+		List<Action<DialogButtonUi>> actionList = new List<Action<DialogButtonUi>>();
+		textList.Add("「" + name + "」でよろしいですか？");
+		textColorList.Add(TEXT_COLOR.BROWN);
+		buttonTextList.Add("いいえ");
+		buttonColorList.Add(BUTTON_COLOR.RED);
+		closeFlagList.Add(true);
+		actionList.Add(delegate
 		{
 			CreateAdvantureNameEditDialog(name);
 		});
-		list3.Add("はい");
-		list4.Add(BUTTON_COLOR.GREEN);
-		list5.Add(true);
-		list6.Add(delegate
+		buttonTextList.Add("はい");
+		buttonColorList.Add(BUTTON_COLOR.GREEN);
+		closeFlagList.Add(true);
+		actionList.Add(delegate
 		{
 			AdvantureName = name;
 		});
-		DialogViewModel.CreateNormalDialog("確認", list, list2, list3, list4, list5, list6, new DialogAdditionalInfo(), 0);
+		DialogViewModel.CreateNormalDialog("確認", textList, textColorList, buttonTextList, buttonColorList, closeFlagList, actionList, new DialogAdditionalInfo(), 0);
 	}
 
 	/// <summary>
