@@ -146,8 +146,7 @@ public class TutorialDialogDataContext : Context
 	/// </summary>
 	public void MoveState(TutorialDialogType type)
 	{
-		TutorialDialogType tutorialDialogType = type;
-		switch (tutorialDialogType)
+		switch (type)
 		{
 		case TutorialDialogType.LEFTEND:
 			CloseButtonLabel = "次へ";

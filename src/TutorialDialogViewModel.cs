@@ -65,84 +65,84 @@ public class TutorialDialogViewModel : MonoBehaviourContext
 		switch (list.Count)
 		{
 		case 1:
-			foreach (Transform item in uiGrid.transform)
+			foreach (Transform pageLight in uiGrid.transform)
 			{
-				item.gameObject.SetActive(false);
+				pageLight.gameObject.SetActive(false);
 			}
 			break;
 		case 2:
-			foreach (Transform item2 in uiGrid.transform)
+			foreach (Transform pageLight in uiGrid.transform)
 			{
-				if (item2.gameObject.name.Equals("1"))
+				if (pageLight.gameObject.name.Equals("1"))
 				{
-					item2.gameObject.transform.localPosition = new Vector3(-20f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(-20f, 0f, 0f);
 				}
-				else if (item2.gameObject.name.Equals("2"))
+				else if (pageLight.gameObject.name.Equals("2"))
 				{
-					item2.gameObject.transform.localPosition = new Vector3(20f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(20f, 0f, 0f);
 				}
 			}
 			break;
 		case 3:
-			foreach (Transform item3 in uiGrid.transform)
+			foreach (Transform pageLight in uiGrid.transform)
 			{
-				if (item3.gameObject.name.Equals("1"))
+				if (pageLight.gameObject.name.Equals("1"))
 				{
-					item3.gameObject.transform.localPosition = new Vector3(-40f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(-40f, 0f, 0f);
 				}
-				else if (item3.gameObject.name.Equals("2"))
+				else if (pageLight.gameObject.name.Equals("2"))
 				{
-					item3.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
 				}
-				else if (item3.gameObject.name.Equals("3"))
+				else if (pageLight.gameObject.name.Equals("3"))
 				{
-					item3.gameObject.transform.localPosition = new Vector3(40f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(40f, 0f, 0f);
 				}
 			}
 			break;
 		case 4:
-			foreach (Transform item4 in uiGrid.transform)
+			foreach (Transform pageLight in uiGrid.transform)
 			{
-				if (item4.gameObject.name.Equals("1"))
+				if (pageLight.gameObject.name.Equals("1"))
 				{
-					item4.gameObject.transform.localPosition = new Vector3(-60f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(-60f, 0f, 0f);
 				}
-				else if (item4.gameObject.name.Equals("2"))
+				else if (pageLight.gameObject.name.Equals("2"))
 				{
-					item4.gameObject.transform.localPosition = new Vector3(-20f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(-20f, 0f, 0f);
 				}
-				else if (item4.gameObject.name.Equals("3"))
+				else if (pageLight.gameObject.name.Equals("3"))
 				{
-					item4.gameObject.transform.localPosition = new Vector3(20f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(20f, 0f, 0f);
 				}
-				else if (item4.gameObject.name.Equals("4"))
+				else if (pageLight.gameObject.name.Equals("4"))
 				{
-					item4.gameObject.transform.localPosition = new Vector3(60f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(60f, 0f, 0f);
 				}
 			}
 			break;
 		case 5:
-			foreach (Transform item5 in uiGrid.transform)
+			foreach (Transform pageLight in uiGrid.transform)
 			{
-				if (item5.gameObject.name.Equals("1"))
+				if (pageLight.gameObject.name.Equals("1"))
 				{
-					item5.gameObject.transform.localPosition = new Vector3(-80f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(-80f, 0f, 0f);
 				}
-				else if (item5.gameObject.name.Equals("2"))
+				else if (pageLight.gameObject.name.Equals("2"))
 				{
-					item5.gameObject.transform.localPosition = new Vector3(-40f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(-40f, 0f, 0f);
 				}
-				else if (item5.gameObject.name.Equals("3"))
+				else if (pageLight.gameObject.name.Equals("3"))
 				{
-					item5.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
 				}
-				else if (item5.gameObject.name.Equals("4"))
+				else if (pageLight.gameObject.name.Equals("4"))
 				{
-					item5.gameObject.transform.localPosition = new Vector3(40f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(40f, 0f, 0f);
 				}
-				else if (item5.gameObject.name.Equals("5"))
+				else if (pageLight.gameObject.name.Equals("5"))
 				{
-					item5.gameObject.transform.localPosition = new Vector3(80f, 0f, 0f);
+					pageLight.gameObject.transform.localPosition = new Vector3(80f, 0f, 0f);
 				}
 			}
 			break;
