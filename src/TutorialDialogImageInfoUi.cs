@@ -159,9 +159,8 @@ public class TutorialDialogImageInfoUi : Context
 	public TutorialDialogImageInfoUi(string path, string label, TutorialDialogImageUi parent)
 	{
 		ParentUi = parent;
-		string path2 = path;
 		TitleLabel = label;
-		LoadImageTexture(path2, delegate(Texture2D texture)
+		LoadImageTexture(path, delegate(Texture2D texture)
 		{
 			if (ImageTexture == null)
 			{
@@ -186,9 +185,8 @@ public class TutorialDialogImageInfoUi : Context
 	}
 
 	/// <summary>
-	/// Time counts only while the network is reported available. After 2 seconds (the same value as
-	/// TEXTURE_CHECK_TIME) with no texture, the load starts again. This repeats without limit until
-	/// a texture is set.
+	/// Time counts only while the network is reported available. After TEXTURE_CHECK_TIME (2 seconds)
+	/// with no texture, the load starts again. This repeats without limit until a texture is set.
 	/// </summary>
 	private IEnumerator IE_Timer(string path, Action<Texture2D> callback)
 	{
@@ -200,7 +198,7 @@ public class TutorialDialogImageInfoUi : Context
 				continue;
 			}
 			_timer += Time.unscaledDeltaTime;
-			if (_timer >= 2f)
+			if (_timer >= TEXTURE_CHECK_TIME)
 			{
 				break;
 			}

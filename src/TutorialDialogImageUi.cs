@@ -46,10 +46,10 @@ public class TutorialDialogImageUi : Context
 	{
 		for (int i = 0; i < list.Count; i++)
 		{
-			TutorialExplanationImageDto tutorialExplanationImageDto = list[i];
-			string path = SystemManager.Instance.appData.ImageRootUrl + tutorialExplanationImageDto.imageFileName;
+			TutorialExplanationImageDto dto = list[i];
+			string path = SystemManager.Instance.appData.ImageRootUrl + dto.imageFileName;
 			Debug.LogWarning("path = " + path);
-			HeaderInfoCollection.Add(new TutorialDialogImageInfoUi(path, tutorialExplanationImageDto.title, this));
+			HeaderInfoCollection.Add(new TutorialDialogImageInfoUi(path, dto.title, this));
 		}
 		ImageCount = HeaderInfoCollection.Count;
 	}
