@@ -27,9 +27,9 @@ public class ScrollPageLightViewHelper : MonoBehaviour
 		{
 			if (i >= _lightList.Count)
 			{
-				GameObject gameObject = Object.Instantiate(_pageLightPrefab, base.transform);
-				gameObject.name = (i + 1).ToString();
-				_lightList.Add(gameObject.GetComponent<UISprite>());
+				GameObject light = Object.Instantiate(_pageLightPrefab, base.transform);
+				light.name = (i + 1).ToString();
+				_lightList.Add(light.GetComponent<UISprite>());
 			}
 			_lightList[i].gameObject.SetActive(true);
 		}

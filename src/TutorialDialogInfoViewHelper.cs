@@ -20,11 +20,11 @@ public class TutorialDialogInfoViewHelper : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		if ((bool)_grid)
+		if (_grid)
 		{
 			_childTransformList = _grid.GetChildList();
 		}
-		if ((bool)_wrapContentItemsSourceBinding)
+		if (_wrapContentItemsSourceBinding)
 		{
 			_wrapContentItemsSourceBinding.OnInsert += OnItemInsert;
 		}
@@ -32,7 +32,7 @@ public class TutorialDialogInfoViewHelper : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if ((bool)_grid)
+		if (_grid)
 		{
 			_childTransformList = _grid.GetChildList();
 		}

@@ -27,11 +27,11 @@ public class TutorialDialogScroller : MonoBehaviour
 		_grid = GetComponent<UIGrid>();
 		_centerOnChild = GetComponent<UICenterOnChild>();
 		_wrapContentItemsSourceBinding = GetComponent<NguiWrapContentItemsSourceBinding>();
-		if ((bool)_wrapContentItemsSourceBinding)
+		if (_wrapContentItemsSourceBinding)
 		{
 			_wrapContentItemsSourceBinding.OnInsert += OnItemInsert;
 		}
-		if ((bool)_centerOnChild)
+		if (_centerOnChild)
 		{
 			_centerOnChild.onCenter += OnCenter;
 		}
@@ -39,7 +39,7 @@ public class TutorialDialogScroller : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if ((bool)_grid)
+		if (_grid)
 		{
 			_childTransformList = _grid.GetChildList();
 		}
@@ -64,10 +64,10 @@ public class TutorialDialogScroller : MonoBehaviour
 		{
 			return TutorialDialogType.NONE;
 		}
-		Transform transform = _centerOnChild.centeredObject.transform;
+		Transform centered = _centerOnChild.centeredObject.transform;
 		for (int i = 0; i < _childTransformList.Count; i++)
 		{
-			if (_childTransformList[i] != transform)
+			if (_childTransformList[i] != centered)
 			{
 				continue;
 			}
@@ -103,10 +103,10 @@ public class TutorialDialogScroller : MonoBehaviour
 		{
 			return TutorialDialogType.NONE;
 		}
-		Transform transform = _centerOnChild.centeredObject.transform;
+		Transform centered = _centerOnChild.centeredObject.transform;
 		for (int i = 0; i < _childTransformList.Count; i++)
 		{
-			if (_childTransformList[i] != transform)
+			if (_childTransformList[i] != centered)
 			{
 				continue;
 			}
@@ -127,7 +127,7 @@ public class TutorialDialogScroller : MonoBehaviour
 	public void ChangeCenterItem(int i)
 	{
 		_centerOnChild.CenterOn(_childTransformList[i]);
-		if ((bool)_scrollPageLightViewHelper)
+		if (_scrollPageLightViewHelper)
 		{
 			_scrollPageLightViewHelper.ActivateLight(i);
 		}
@@ -149,7 +149,7 @@ public class TutorialDialogScroller : MonoBehaviour
 		if (!(centeredObj == null))
 		{
 			int.TryParse(centeredObj.name, out _currentNo);
-			if ((bool)_scrollPageLightViewHelper)
+			if (_scrollPageLightViewHelper)
 			{
 				_scrollPageLightViewHelper.ActivateLight(_currentNo);
 				if (_currentNo == 0 && _childTransformList.Count == 1)
@@ -177,14 +177,14 @@ public class TutorialDialogScroller : MonoBehaviour
 	/// </summary>
 	private void CreatePageLight()
 	{
-		if ((bool)_scrollPageLightViewHelper)
+		if (_scrollPageLightViewHelper)
 		{
 			_scrollPageLightViewHelper.CreatePageLight(_childTransformList.Count);
 			_scrollPageLightViewHelper.ActivateLight(_currentNo);
 		}
-		foreach (Transform item in base.gameObject.transform)
+		foreach (Transform child in base.gameObject.transform)
 		{
-			item.gameObject.SetActive(true);
+			child.gameObject.SetActive(true);
 		}
 	}
 }

@@ -13,9 +13,9 @@ public class TutorialSwapObjectManager : MonoBehaviour
 
 	public void Swap(Transform target)
 	{
-		GameObject gameObject = Object.Instantiate(target.gameObject, base.transform);
-		gameObject.transform.position = target.position;
-		swapObjects.Add(gameObject);
+		GameObject copy = Object.Instantiate(target.gameObject, base.transform);
+		copy.transform.position = target.position;
+		swapObjects.Add(copy);
 	}
 
 	public void Move(Transform target)
