@@ -34,31 +34,31 @@ public class SearchQuestRequest : MenuDefaultRequest<SearchQuestDtos>
             Debug.LogError("Not searchQuest!!");
         }
 
-        var midwayRewardDic = dic.GetList("midwayRewardList") as List<object>;
-        if (midwayRewardDic != null)
+        var midwayRewards = dic.GetList("midwayRewardList") as List<object>;
+        if (midwayRewards != null)
         {
             List<MidwayRewardDto> midwayRewardList = new List<MidwayRewardDto>();
 
             // Entries that are not JSON objects are skipped without a log, so the list can be
             // shorter than the reply's array. Order follows the reply.
-            for (int i = 0; i < midwayRewardDic.Count; i++)
+            for (int i = 0; i < midwayRewards.Count; i++)
             {
-                var tempDic = midwayRewardDic[i] as Dictionary<string, object>;
-                if (tempDic != null)
+                var midwayRewardDic = midwayRewards[i] as Dictionary<string, object>;
+                if (midwayRewardDic != null)
                 {
                     var midwayReward = new MidwayRewardDto();
-                    midwayReward.id = tempDic.GetInt("id");
-                    midwayReward.searchQuestId = tempDic.GetInt("searchQuestId");
-                    midwayReward.goodsTypeId = tempDic.GetInt("goodsTypeId");
-                    midwayReward.goodsId = tempDic.GetInt("goodsId");
-                    midwayReward.amount = tempDic.GetInt("amount");
-                    midwayReward.exp = tempDic.GetInt("exp");
-                    midwayReward.questActionPoint = tempDic.GetInt("questActionPoint");
-                    midwayReward.rate = tempDic.GetInt("rate");
-                    midwayReward.enemyId = tempDic.GetInt("enemyId");
-                    midwayReward.prefabId = tempDic.GetInt("prefabId");
+                    midwayReward.id = midwayRewardDic.GetInt("id");
+                    midwayReward.searchQuestId = midwayRewardDic.GetInt("searchQuestId");
+                    midwayReward.goodsTypeId = midwayRewardDic.GetInt("goodsTypeId");
+                    midwayReward.goodsId = midwayRewardDic.GetInt("goodsId");
+                    midwayReward.amount = midwayRewardDic.GetInt("amount");
+                    midwayReward.exp = midwayRewardDic.GetInt("exp");
+                    midwayReward.questActionPoint = midwayRewardDic.GetInt("questActionPoint");
+                    midwayReward.rate = midwayRewardDic.GetInt("rate");
+                    midwayReward.enemyId = midwayRewardDic.GetInt("enemyId");
+                    midwayReward.prefabId = midwayRewardDic.GetInt("prefabId");
                     // Scale is the only fractional field in a midway reward.
-                    midwayReward.scale = tempDic.GetFloat("scale");
+                    midwayReward.scale = midwayRewardDic.GetFloat("scale");
                     midwayRewardList.Add(midwayReward);
                 }
             }
@@ -122,9 +122,9 @@ public class SearchQuestRequest : MenuDefaultRequest<SearchQuestDtos>
         return searchQuestDtos;
     }
 
-    private void SetValueFromDic(Dictionary<string, object> obg, string parseName)
+    private void SetValueFromDic(Dictionary<string, object> dic, string parseName)
     {
-        if (obg[parseName] != null)
+        if (dic[parseName] != null)
         {
 
         }
