@@ -25,7 +25,7 @@ public class FirstClearRewardWindow : MonoBehaviour
         List<AcquistionAnimComponent> lIcons = new List<AcquistionAnimComponent>();
         foreach (DropItemInfo tInfo in tRewardList)
         {
-            GameObject lObj = Instantiate(iconPrefab) as GameObject;
+            GameObject lObj = Instantiate(iconPrefab);
             lObj.transform.SetParent(iconGrid.transform, false);
             AcquistionAnimComponent lIcon = lObj.GetComponent<AcquistionAnimComponent>();
             lIcon.Initialize(tInfo);

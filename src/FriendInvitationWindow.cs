@@ -33,7 +33,7 @@ public class FriendInvitationWindow : MonoBehaviour
         bool tFriendInvitation, bool tIsFriend, JobConfig.JOB tJob, int tUserId, bool tIsNewFace, int tHostUserId,
         bool tIsHost, bool tIsMember, bool tIsNPC)
     {
-        GameObject lObj = Instantiate(panelPrefab) as GameObject;
+        GameObject lObj = Instantiate(panelPrefab);
         lObj.transform.SetParent(panelGrid.transform, false);
         FriendInvitationPanelViewModel lPanel = lObj.GetComponent<FriendInvitationPanelViewModel>();
         lPanel.Initialize(tName, tCardId, tLevel, tDeckRank, tLuckPoint, tFriendInvitation, tIsFriend, tJob, tUserId,

@@ -82,7 +82,7 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
     protected IEnumerator IE_LoadAssetBundle(Dictionary<string, object> tDic)
     {
         string texturePath = "Assets/29_CommonScene/Resources/Textures/Monster/S/";
-        string texturePath2 = "Assets/29_CommonScene/Resources/Textures/Monster/L/";
+        string largeTexturePath = "Assets/29_CommonScene/Resources/Textures/Monster/L/";
 
         foreach (DropItemInfo tData in mDropItemInfo)
         {
@@ -103,12 +103,12 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
 
                 if (tData.isNewFlag)
                 {
-                    Texture tex2 = null;
-                    IEnumerator tCoroutine2 = SingletonMonoBehaviour<AssetBundleLoader>.Instance.IE_Load<Texture>(texturePath2 + tData.id + ".png");
-                    yield return SystemManager.Instance.StartCoroutine(tCoroutine2);
-                    if (tCoroutine2.Current != null)
+                    Texture largeTex = null;
+                    IEnumerator tLargeCoroutine = SingletonMonoBehaviour<AssetBundleLoader>.Instance.IE_Load<Texture>(largeTexturePath + tData.id + ".png");
+                    yield return SystemManager.Instance.StartCoroutine(tLargeCoroutine);
+                    if (tLargeCoroutine.Current != null)
                     {
-                        tex2 = tCoroutine2.Current as Texture;
+                        largeTex = tLargeCoroutine.Current as Texture;
                     }
                 }
             }
@@ -149,7 +149,7 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
         {
             if (i < tIconRoots.Length)
             {
-                GameObject lObj = GameObject.Instantiate(mParent.clearRewardPrefab) as GameObject;
+                GameObject lObj = GameObject.Instantiate(mParent.clearRewardPrefab);
                 lObj.transform.parent = tIconRoots[i].transform;
                 lObj.transform.localPosition = Vector3.zero;
                 lObj.transform.localRotation = Quaternion.identity;
@@ -509,7 +509,7 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
                         // area; any other area opens the quest tab.
                         if (isSpecialArea)
                         {
-                            SystemManager.Instance.appData.forceShowSpecialAreaId = (int)attentionReleaseQuestStage.questAreaId;
+                            SystemManager.Instance.appData.forceShowSpecialAreaId = attentionReleaseQuestStage.questAreaId;
                             SystemManager.Instance.appData.firstMenuPageIndex = (int)eMenuTabType.SPECIAL_AREA;
                         }
                         else
@@ -593,7 +593,7 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
         // The multi bonus badge and its sound are added only for MultiResultController.
         if (this is MultiResultController)
         {
-            GameObject lObj = GameObject.Instantiate(mParent.multiBonusPrefab) as GameObject;
+            GameObject lObj = GameObject.Instantiate(mParent.multiBonusPrefab);
             lObj.transform.parent = mParent.multiBonusRoot.transform;
             lObj.transform.localPosition = Vector3.zero;
             lObj.transform.localScale = Vector3.one;
@@ -614,7 +614,7 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
             {
                 mParent.mTapIcon.SetActive(true);
 
-                GameObject tObj = GameObject.Instantiate(mParent.levelUpWindowPrefab) as GameObject;
+                GameObject tObj = GameObject.Instantiate(mParent.levelUpWindowPrefab);
                 tObj.transform.parent = mParent.gameObject.transform;
                 tObj.transform.localScale = Vector3.one;
                 tObj.transform.localPosition = Vector3.zero;
@@ -701,7 +701,7 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
 
     protected virtual FirstClearRewardWindow CreateFirstClearRewardWindow()
     {
-        GameObject lObj = GameObject.Instantiate(mParent.firstClearRewardWindowPrefab) as GameObject;
+        GameObject lObj = GameObject.Instantiate(mParent.firstClearRewardWindowPrefab);
         lObj.transform.SetParent(mParent.gameObject.transform, false);
         FirstClearRewardWindow lWindow = lObj.GetComponent<FirstClearRewardWindow>();
         lWindow.Initialize(mFirstClearDropItemInfo, false);
@@ -742,7 +742,7 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
         // result is the share of the current level already filled. Example: totalExp 1000, nextExp
         // 500 and exp 1200 give remain 300 and (500 - 300) / 500 = 0.4. An exp below totalExp
         // gives a negative rate.
-        return ((float)(tNextExp - lRemainExp)) / (float)tNextExp;
+        return ((float)(tNextExp - lRemainExp)) / tNextExp;
     }
 
     protected virtual IEnumerator IE_PlayExpAnim(float tExp)
@@ -770,13 +770,13 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
 
     protected IEnumerator IE_CreateMiniLevelup()
     { 
-        GameObject tObj = GameObject.Instantiate(mParent.miniLevelupPrefab) as GameObject;
+        GameObject tObj = GameObject.Instantiate(mParent.miniLevelupPrefab);
         tObj.transform.parent = mParent.miniLevelupRoot.transform;
         tObj.transform.localPosition = Vector3.zero;
         tObj.transform.localScale = Vector3.one;
         tObj.transform.localRotation = Quaternion.identity;
 
-        GameObject tParticle = GameObject.Instantiate(mParent.levelupGaugeParticePrefab) as GameObject;
+        GameObject tParticle = GameObject.Instantiate(mParent.levelupGaugeParticePrefab);
         tParticle.transform.parent = mParent.levelupGaugeRoot.transform;
         tParticle.transform.localPosition = Vector3.zero;
         tParticle.transform.localScale = Vector3.one;
@@ -830,7 +830,7 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
             // 送られないようにしているため、ここで送られたとしても100であるはず。
             TutorialManager.Instance.tutorialProgressId = 100;
             
-            GameObject lFirstClearRewardWindow = GameObject.Instantiate(mParent.firstClearRewardWindowPrefab) as GameObject;
+            GameObject lFirstClearRewardWindow = GameObject.Instantiate(mParent.firstClearRewardWindowPrefab);
             lFirstClearRewardWindow.transform.SetParent(mParent.gameObject.transform, false);
             List<DropItemInfo> tFirstClearDropItemInfo = new List<DropItemInfo>();
             var tRewards = lTutorial.GetDictionaryList("rewardList");
@@ -914,7 +914,7 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
 
     protected virtual GameObject CreateFriendInvitationWindow()
     {
-        GameObject lObj = GameObject.Instantiate(mParent.friendInvitationWindow) as GameObject;
+        GameObject lObj = GameObject.Instantiate(mParent.friendInvitationWindow);
         lObj.transform.parent = mParent.gameObject.transform;
         lObj.transform.localScale = Vector3.one;
         lObj.transform.localPosition = Vector3.zero;
@@ -1117,7 +1117,7 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
     {
         foreach (BattleConfig.PlayerConfig lPlayer in SystemManager.Instance.appData.battleConfig.players)
         {
-            GameObject lObj = GameObject.Instantiate(mParent.jobIconPrefab) as GameObject;
+            GameObject lObj = GameObject.Instantiate(mParent.jobIconPrefab);
             lObj.transform.SetParent(mParent.jobIconRoot.transform, false);
             QuestResultFriendJobModel lJob = lObj.GetComponent<QuestResultFriendJobModel>();
             DropItemInfo lBonusInfo = null;
@@ -1153,8 +1153,8 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
                 }
             }
             // The last argument is true when the participant is not the current user.
-            lJob.Initialize((string)lPlayer.name, (int)lPlayer.leaderCardId, (int)lPlayer.level, lPlayer.jobType,
-                (int)lPlayer.famousness, true, lPlayer.isFriend, lBonusInfo, (int)lPlayer.userId != MenuHeaderUi.Instance.UserId);
+            lJob.Initialize(lPlayer.name, lPlayer.leaderCardId, lPlayer.level, lPlayer.jobType,
+                lPlayer.famousness, true, lPlayer.isFriend, lBonusInfo, lPlayer.userId != MenuHeaderUi.Instance.UserId);
             friendJobList.Add(lJob);
         }
     }

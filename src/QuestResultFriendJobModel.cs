@@ -161,7 +161,7 @@ public class QuestResultFriendJobModel : MonoBehaviourContext
 
     private void CreateRewardIcon()
     {
-        GameObject lObj = Instantiate(rewardIconPrefab) as GameObject;
+        GameObject lObj = Instantiate(rewardIconPrefab);
         lObj.transform.SetParent(rewardRoot.transform, false);
         mRewardIcon = lObj.GetComponent<AcquistionAnimComponent>();
         mRewardIcon.Initialize(itemInfo);
