@@ -1012,9 +1012,9 @@ public class QuestResultControllerBase : StateObject<eRewardMode>
             lCallbackList.Add(OnNoTapped);
             lCallbackList.Add(OnYesTapped);
 
-            // Type id 1 gets the close and challenge captions; every other type gets the
+            // A battle stage gets the close and challenge captions; every other type gets the
             // read-later and read-now captions.
-            if (tReleaseQuestStage.GetInt("questStageTypeId") == 1)
+            if (tReleaseQuestStage.GetInt("questStageTypeId") == (int)QuestStageModel.eStageType.BATTLE)
             {
                 lButtonTextList.Add("閉じる");
                 lButtonTextList.Add("挑戦する");
