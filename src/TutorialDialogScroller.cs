@@ -146,7 +146,7 @@ public class TutorialDialogScroller : MonoBehaviour
 	/// </summary>
 	public void OnCenter(GameObject centeredObj)
 	{
-		if (!(centeredObj == null))
+		if (centeredObj != null)
 		{
 			int.TryParse(centeredObj.name, out _currentNo);
 			if (_scrollPageLightViewHelper)
