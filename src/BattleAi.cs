@@ -33,8 +33,8 @@ public class BattleAi
 	/// </summary>
 	private IBattleObject GetRondomList(List<IBattleObject> list)
 	{
-		List<IBattleObject> list2 = list.FindAll((IBattleObject t) => t.IsAlive());
-		return list2[UnityEngine.Random.Range(0, list2.Count)];
+		List<IBattleObject> alive = list.FindAll((IBattleObject t) => t.IsAlive());
+		return alive[UnityEngine.Random.Range(0, alive.Count)];
 	}
 
 	/// <summary>
@@ -62,13 +62,13 @@ public class BattleAi
 		{
 			selectType = SelectType.REC;
 		}
-		int num = 0;
-		int num2 = (tutorialSelectId.Length <= 0) ? 6 : tutorialSelectId.Length;
+		int playedCount = 0;
+		int maxCards = (tutorialSelectId.Length <= 0) ? 6 : tutorialSelectId.Length;
 		monsterData = SincCard(selectType, battleObject);
-		while (monsterData != null && monsterData.MasterId != 0 && num < num2)
+		while (monsterData != null && monsterData.MasterId != 0 && playedCount < maxCards)
 		{
-			num++;
-			List<IBattleObject> list3 = new List<IBattleObject>();
+			playedCount++;
+			List<IBattleObject> targets = new List<IBattleObject>();
 			battleObject.SelectCard(monsterData);
 			CommonSkillData skill = monsterData.GetSkill((JobConfig.JOB)battleObject.GetJobType());
 			switch (skill.GetTargetType())
@@ -80,99 +80,98 @@ public class BattleAi
 					// dead. Otherwise a boss at index 0 is always chosen.
 					if (_target != null && _target.Length > 0)
 					{
-						IBattleObject[] target = _target;
-						foreach (IBattleObject battleObject2 in target)
+						foreach (IBattleObject target in _target)
 						{
-							if (battleObject2.IsAlive())
+							if (target.IsAlive())
 							{
-								list3.Add(battleObject2);
+								targets.Add(target);
 								break;
 							}
 						}
 					}
 					else if (enemyList[0].isBoss)
 					{
-						list3.Add(enemyList[0]);
+						targets.Add(enemyList[0]);
 					}
 					else
 					{
-						list3.Add(GetRondomList(enemyList));
+						targets.Add(GetRondomList(enemyList));
 					}
 				}
 				break;
 			case TargetTypes.ENEMY_ALL:
-				foreach (IBattleObject battleObject9 in enemyList)
+				foreach (IBattleObject enemy in enemyList)
 				{
-					if (battleObject9.IsAlive())
+					if (enemy.IsAlive())
 					{
-						list3.Add(battleObject9);
+						targets.Add(enemy);
 					}
 				}
 				break;
 			case TargetTypes.ALL:
-				foreach (IBattleObject battleObject10 in myList)
+				foreach (IBattleObject ally in myList)
 				{
-					if (battleObject10.IsAlive())
+					if (ally.IsAlive())
 					{
-						list3.Add(battleObject10);
+						targets.Add(ally);
 					}
 				}
-				foreach (IBattleObject battleObject11 in enemyList)
+				foreach (IBattleObject enemy in enemyList)
 				{
-					if (battleObject11.IsAlive())
+					if (enemy.IsAlive())
 					{
-						list3.Add(battleObject11);
+						targets.Add(enemy);
 					}
 				}
 				break;
 			case TargetTypes.ALLY_ONE:
 				if (_target != null && _target.Length > 0)
 				{
-					list3.Add(_target[0]);
+					targets.Add(_target[0]);
 				}
 				else if (monsterData.SkillType == 3)
 				{
-					list3.Add(FindLowHpObject(myList));
+					targets.Add(FindLowHpObject(myList));
 				}
 				else
 				{
-					list3.Add(GetRondomList(myList));
+					targets.Add(GetRondomList(myList));
 				}
 				break;
 			case TargetTypes.ALLY_ALL:
-				foreach (IBattleObject battleObject7 in myList)
+				foreach (IBattleObject ally in myList)
 				{
-					if (battleObject7.IsAlive())
+					if (ally.IsAlive())
 					{
-						list3.Add(battleObject7);
+						targets.Add(ally);
 					}
 				}
 				break;
 			case TargetTypes.MY:
-				list3.Add(battleObject);
+				targets.Add(battleObject);
 				break;
 			case TargetTypes.ROOT:
 				if (battleObject.parent != null)
 				{
-					list3.Add(battleObject.parent);
+					targets.Add(battleObject.parent);
 				}
 				else
 				{
-					list3.Add(battleObject);
+					targets.Add(battleObject);
 				}
 				break;
 			case TargetTypes.PARTS:
 			{
-				IBattleObject battleObject3 = battleObject;
+				IBattleObject root = battleObject;
 				if (battleObject.parent != null)
 				{
-					battleObject3 = battleObject.parent;
+					root = battleObject.parent;
 				}
-				foreach (IBattleObject battleObject4 in myList)
+				foreach (IBattleObject part in myList)
 				{
-					if (battleObject4.parent == battleObject3)
+					if (part.parent == root)
 					{
-						list3.Add(battleObject4);
+						targets.Add(part);
 					}
 				}
 				break;
@@ -181,24 +180,24 @@ public class BattleAi
 			case TargetTypes.PARTS_2:
 			case TargetTypes.PARTS_3:
 			{
-				IBattleObject battleObject5 = battleObject;
+				IBattleObject root = battleObject;
 				if (battleObject.parent != null)
 				{
-					battleObject5 = battleObject.parent;
+					root = battleObject.parent;
 				}
-				foreach (IBattleObject battleObject6 in myList)
+				foreach (IBattleObject part in myList)
 				{
 					// Picks partsId = 2 + (target type value - 9), so a type value of 10 selects
 					// partsId 3. A dead part is replaced by its parent.
-					if (battleObject6.parent == battleObject5 && battleObject6.partsId == (int)(2 + (skill.GetTargetType() - 9)))
+					if (part.parent == root && part.partsId == (int)(2 + (skill.GetTargetType() - 9)))
 					{
-						if (battleObject6.IsAlive())
+						if (part.IsAlive())
 						{
-							list3.Add(battleObject6);
+							targets.Add(part);
 						}
 						else
 						{
-							list3.Add(battleObject6.parent);
+							targets.Add(part.parent);
 						}
 					}
 				}
@@ -208,16 +207,16 @@ public class BattleAi
 			// Each chosen card consumes one scripted target, whatever its target type.
 			if (_target != null && _target.Length > 0)
 			{
-				IBattleObject[] array = new IBattleObject[_target.Length - 1];
-				Array.Copy(_target, 1, array, 0, _target.Length - 1);
-				_target = array;
+				IBattleObject[] rest = new IBattleObject[_target.Length - 1];
+				Array.Copy(_target, 1, rest, 0, _target.Length - 1);
+				_target = rest;
 			}
 			// Marking the card selected makes the IsSelected filter in SincCard skip it on the
 			// next pass.
 			Deck.SelectCard(monsterData);
 			Deck.AddSelectCard(monsterData);
-			AttackData item = new AttackData(battleObject, monsterData, skill, list3);
-			list.Add(item);
+			AttackData attack = new AttackData(battleObject, monsterData, skill, targets);
+			list.Add(attack);
 			monsterData = SincCard(selectType, battleObject);
 		}
 		if (!battleObject.isPlayer)
@@ -229,15 +228,15 @@ public class BattleAi
 
 	private int GetNotMaxHpNum(List<IBattleObject> myList)
 	{
-		int num = 0;
-		foreach (IBattleObject my in myList)
+		int count = 0;
+		foreach (IBattleObject ally in myList)
 		{
-			if (my.GetMaxHp() > my.GetHp())
+			if (ally.GetMaxHp() > ally.GetHp())
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -262,7 +261,7 @@ public class BattleAi
 	/// </summary>
 	private int HpSortFunc(IBattleObject obj, IBattleObject obj2)
 	{
-		return (int)((float)obj.GetHp() / (float)obj.GetMaxHp() * 100f - (float)obj2.GetHp() / (float)obj2.GetMaxHp() * 100f);
+		return (int)((float)obj.GetHp() / obj.GetMaxHp() * 100f - (float)obj2.GetHp() / obj2.GetMaxHp() * 100f);
 	}
 
 	/// <summary>
@@ -287,11 +286,11 @@ public class BattleAi
 
 	private int GetTotalBonusParam(MonsterData card)
 	{
-		int num = 0;
-		num += card.BonusPhysicalAttack;
-		num += card.BonusPhysicalAttack;
-		num += card.BonusHp;
-		return num + card.BonusHealPower;
+		int total = 0;
+		total += card.BonusPhysicalAttack;
+		total += card.BonusPhysicalAttack;
+		total += card.BonusHp;
+		return total + card.BonusHealPower;
 	}
 
 	/// <summary>
@@ -331,9 +330,9 @@ public class BattleAi
 			}
 			break;
 		case TargetTypes.ALL:
-			foreach (IBattleObject my in myList)
+			foreach (IBattleObject ally in myList)
 			{
-				list.Add(my);
+				list.Add(ally);
 			}
 			foreach (IBattleObject enemy in enemyList)
 			{
@@ -341,9 +340,9 @@ public class BattleAi
 			}
 			break;
 		case TargetTypes.ENEMY_ALL:
-			foreach (IBattleObject enemy2 in enemyList)
+			foreach (IBattleObject enemy in enemyList)
 			{
-				list.Add(enemy2);
+				list.Add(enemy);
 			}
 			break;
 		case TargetTypes.ALLY_ONE:
@@ -358,11 +357,11 @@ public class BattleAi
 			}
 			break;
 		case TargetTypes.ALLY_ALL:
-			foreach (IBattleObject my2 in myList)
+			foreach (IBattleObject ally in myList)
 			{
-				if (my2.IsAlive())
+				if (ally.IsAlive())
 				{
-					list.Add(my2);
+					list.Add(ally);
 				}
 			}
 			break;
@@ -381,16 +380,16 @@ public class BattleAi
 			break;
 		case TargetTypes.PARTS:
 		{
-			IBattleObject battleObject = battleObj;
+			IBattleObject root = battleObj;
 			if (battleObj.parent != null)
 			{
-				battleObject = battleObj.parent;
+				root = battleObj.parent;
 			}
-			foreach (IBattleObject my3 in myList)
+			foreach (IBattleObject part in myList)
 			{
-				if (my3.parent == battleObject && my3.IsAlive())
+				if (part.parent == root && part.IsAlive())
 				{
-					list.Add(my3);
+					list.Add(part);
 				}
 			}
 			break;
@@ -399,22 +398,22 @@ public class BattleAi
 		case TargetTypes.PARTS_2:
 		case TargetTypes.PARTS_3:
 		{
-			IBattleObject battleObject2 = battleObj;
+			IBattleObject root = battleObj;
 			if (battleObj.parent != null)
 			{
-				battleObject2 = battleObj.parent;
+				root = battleObj.parent;
 			}
-			foreach (IBattleObject battleObject3 in myList)
+			foreach (IBattleObject part in myList)
 			{
-				if (battleObject3.parent == battleObject2 && battleObject3.partsId == (int)(2 + (skill.GetTargetType() - 9)))
+				if (part.parent == root && part.partsId == (int)(2 + (skill.GetTargetType() - 9)))
 				{
-					if (battleObject3.IsAlive())
+					if (part.IsAlive())
 					{
-						list.Add(battleObject3);
+						list.Add(part);
 					}
 					else
 					{
-						list.Add(battleObject3.parent);
+						list.Add(part.parent);
 					}
 				}
 			}
@@ -423,9 +422,9 @@ public class BattleAi
 		}
 		if (_target != null && _target.Length > 0)
 		{
-			IBattleObject[] array = new IBattleObject[_target.Length - 1];
-			Array.Copy(_target, 1, array, 0, _target.Length - 1);
-			_target = array;
+			IBattleObject[] rest = new IBattleObject[_target.Length - 1];
+			Array.Copy(_target, 1, rest, 0, _target.Length - 1);
+			_target = rest;
 		}
 		return new AttackData(battleObj, null, skill, list);
 	}
@@ -437,8 +436,7 @@ public class BattleAi
 	{
 		EnemyAiMaster[] nextSkill = battleObj.GetNextSkill();
 		List<AttackData> list = new List<AttackData>();
-		EnemyAiMaster[] array = nextSkill;
-		foreach (EnemyAiMaster enemyAiMaster in array)
+		foreach (EnemyAiMaster enemyAiMaster in nextSkill)
 		{
 			list.Add(EnemySincToSelectSkill(enemyAiMaster.Skill, battleObj, myList, enemyList));
 		}
@@ -469,9 +467,9 @@ public class BattleAi
 			MonsterData monsterData = Array.Find(battleObj.Deck.GetDrawCardList(), (MonsterData t) => t.MasterId == cardId);
 			if (tutorialSelectId.Length > 1)
 			{
-				int[] array = new int[tutorialSelectId.Length - 1];
-				Array.Copy(tutorialSelectId, 1, array, 0, tutorialSelectId.Length - 1);
-				tutorialSelectId = array;
+				int[] rest = new int[tutorialSelectId.Length - 1];
+				Array.Copy(tutorialSelectId, 1, rest, 0, tutorialSelectId.Length - 1);
+				tutorialSelectId = rest;
 			}
 			else
 			{
@@ -498,10 +496,10 @@ public class BattleAi
 		}
 		if (selectType != SelectType.ATTACK)
 		{
-			List<MonsterData> list2 = list.FindAll((MonsterData t) => t.SkillType == 3);
-			if (list2.Count > 0)
+			List<MonsterData> healCards = list.FindAll((MonsterData t) => t.SkillType == 3);
+			if (healCards.Count > 0)
 			{
-				list = list2;
+				list = healCards;
 			}
 		}
 		// Sorted by descending score. List.Sort is unstable, so cards with equal scores may come
