@@ -109,7 +109,7 @@ namespace Battle
             // In PvP, odd round counts skip the whole phase and only report the end after 0.35 s.
             if (GameManager.IsGameModePvp() && gameMgr.BattleRoundData.GetRoundCunt() % 2 == 1)
             {
-                Observable.Timer(TimeSpan.FromSeconds(0.34999999403953552)).Subscribe(delegate
+                Observable.Timer(TimeSpan.FromSeconds(0.35f)).Subscribe(delegate
                 {
                     onEnd();
                 });
@@ -124,7 +124,7 @@ namespace Battle
             {
                 Resources.UnloadUnusedAssets();
             });
-            Observable.Timer(TimeSpan.FromSeconds(1.6000000238418579)).Subscribe(delegate
+            Observable.Timer(TimeSpan.FromSeconds(1.6f)).Subscribe(delegate
             {
                 gameMgr.OnBattleStartAction();
                 // Replaced with a no-op so the start action runs once until someone assigns it
@@ -148,30 +148,29 @@ namespace Battle
             gameMgr.BattleViewManager.motionService.stnList.Clear();
             if (GameManager.IsGameModePvp())
             {
-                _ = gameMgr.IsMyFarst();
-                foreach (IBattleObject item in gameMgr.GetAllJobData())
+                foreach (IBattleObject job in gameMgr.GetAllJobData())
                 {
-                    item.RisetUseAtr();
+                    job.RisetUseAtr();
                 }
             }
             // Gathers the distinct sound names of every queued attack so they are cached before
             // playback. Outside PvP, non-job attackers use avatar id 9999. The target code is 2
             // for ENEMY_ALL and 1 otherwise.
             List<string> cacheseNameList = new List<string>();
-            foreach (AttackData item2 in attackDataMgr.GetAttackData())
+            foreach (AttackData attackData in attackDataMgr.GetAttackData())
             {
-                viewDataQueue.Add(item2);
-                IBattleObject attacker = item2.attacker;
-                CommonMainSkillData mainSkill = item2.skill.MainSkill;
-                int num = 9999;
+                viewDataQueue.Add(attackData);
+                IBattleObject attacker = attackData.attacker;
+                CommonMainSkillData mainSkill = attackData.skill.MainSkill;
+                int avatarId = 9999;
                 if (attacker.GetKind() == GameConfig.ACTOR_KIND.JOB || GameManager.IsGameModePvp())
                 {
-                    num = (int)attacker.playerConfig.jobAvatarId;
+                    avatarId = (int)attacker.playerConfig.jobAvatarId;
                 }
                 int effectId = mainSkill.EffectId;
-                int num2 = (mainSkill.TargetType != TargetTypes.ENEMY_ALL) ? 1 : 2;
-                int num3 = (int)((item2.card != null) ? item2.card.Attribute : item2.attacker.GetAtkAttribute());
-                string fileName = gameMgr.jobAttackManager.GetFileName(num, 1, effectId, num2, num3);
+                int target = (mainSkill.TargetType != TargetTypes.ENEMY_ALL) ? 1 : 2;
+                int attribute = (int)((attackData.card != null) ? attackData.card.Attribute : attackData.attacker.GetAtkAttribute());
+                string fileName = gameMgr.jobAttackManager.GetFileName(avatarId, 1, effectId, target, attribute);
                 string seNameByFileName = gameMgr.jobAttackManager.GetSeNameByFileName(fileName);
                 if (!cacheseNameList.Contains(seNameByFileName))
                 {
@@ -179,7 +178,7 @@ namespace Battle
                 }
             }
             SystemManager.Instance.StartCoroutine(AudioManager.IE_CacheSE(cacheseNameList));
-            Observable.Timer(TimeSpan.FromSeconds(1.399999976158142)).Subscribe(delegate
+            Observable.Timer(TimeSpan.FromSeconds(1.4f)).Subscribe(delegate
             {
                 if (gameMgr.bbs.IsSpeed() && GameManager.IsOfflineQuest())
                 {
@@ -201,21 +200,17 @@ namespace Battle
         /// </summary>
         private void ActorAction()
         {
-            bool flag = false;
-            using (List<IBattleObject>.Enumerator enumerator = enemyMgr.GetEnemyList().GetEnumerator())
+            bool isEnemyAlive = false;
+            foreach (IBattleObject enemy in enemyMgr.GetEnemyList())
             {
-                while (enumerator.MoveNext())
-                {
-                    IBattleObject current = enumerator.Current;
-                    flag |= (current.IsAlive() && current.partsId <= 1);
-                }
+                isEnemyAlive |= (enemy.IsAlive() && enemy.partsId <= 1);
             }
-            bool flag2 = true;
+            bool isBothSidesAlive = true;
             if (GameManager.IsGameModePvp() && (jobMgr.IsAllDeth() || enemyMgr.IsAllDeth()))
             {
-                flag2 = false;
+                isBothSidesAlive = false;
             }
-            if (viewDataQueue.Count > 0 && flag && (!GameManager.IsOfflineQuest() || jobMgr.GetPlayerJob().IsAlive()) && flag2)
+            if (viewDataQueue.Count > 0 && isEnemyAlive && (!GameManager.IsOfflineQuest() || jobMgr.GetPlayerJob().IsAlive()) && isBothSidesAlive)
             {
                 AttackData atkData = viewDataQueue[0];
                 viewDataQueue.RemoveAt(0);
@@ -243,7 +238,7 @@ namespace Battle
                 {
                     view.PleyObject(battleDamageOffsetList, delegate
                     {
-                        Observable.Timer(TimeSpan.FromSeconds(0.05000000074505806)).Subscribe(delegate
+                        Observable.Timer(TimeSpan.FromSeconds(0.05f)).Subscribe(delegate
                         {
                             ActorAction();
                         });
@@ -262,29 +257,29 @@ namespace Battle
                 if (!isPosonFlag)
                 {
                     isPosonFlag = true;
-                    foreach (IBattleObject item in gameMgr.GetAllJobData())
+                    foreach (IBattleObject job in gameMgr.GetAllJobData())
                     {
-                        StatusDataService statusDataService = item.GetStatusDataService();
+                        StatusDataService statusDataService = job.GetStatusDataService();
                         // The POISON status value becomes the damage param directly. Only jobs
                         // from GetAllJobData are checked.
                         int paramValue = statusDataService.GetParamValue(SkillTypes.POISON);
                         if (paramValue > 0)
                         {
-                            SubDamage item2 = new SubDamage
+                            SubDamage poison = new SubDamage
                             {
                                 damageType = SkillTypes.DAMAGE_POISON,
                                 param = paramValue,
-                                target = item
+                                target = job
                             };
-                            BattleDamageOffsetList battleDamageOffsetList2 = new BattleDamageOffsetList();
-                            battleDamageOffsetList2.attacker = item;
-                            battleDamageOffsetList2.AddMain(item2);
-                            AttackData item3 = new AttackData(item, null, null, new List<IBattleObject>())
+                            BattleDamageOffsetList poisonDamageList = new BattleDamageOffsetList();
+                            poisonDamageList.attacker = job;
+                            poisonDamageList.AddMain(poison);
+                            AttackData poisonAttack = new AttackData(job, null, null, new List<IBattleObject>())
                             {
-                                damageOffsetList = battleDamageOffsetList2,
-                                attacker = item
+                                damageOffsetList = poisonDamageList,
+                                attacker = job
                             };
-                            viewDataQueue.Add(item3);
+                            viewDataQueue.Add(poisonAttack);
                         }
                     }
                     if (viewDataQueue.Count > 0)
@@ -320,7 +315,7 @@ namespace Battle
                     gameMgr.OnBattleWin = null;
                 }
                 // Waits 1.2 s before removing deck views and reporting the end.
-                Observable.Timer(TimeSpan.FromSeconds(1.2000000476837158)).Subscribe(delegate
+                Observable.Timer(TimeSpan.FromSeconds(1.2f)).Subscribe(delegate
                 {
                     gameMgr.DeckCardViewHelper.RemoveAll();
                     onEndAction();
