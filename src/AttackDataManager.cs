@@ -44,7 +44,7 @@ public class AttackDataManager
     /// <summary>
     /// The order Srot() gives: the jobs' attacks before the enemies'.
     /// </summary>
-    public static int Test(AttackData obj, AttackData obj2)
+    public static int CompareKind(AttackData obj, AttackData obj2)
     {
         return obj.attacker.GetKind() - obj2.attacker.GetKind();
     }

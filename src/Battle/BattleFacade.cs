@@ -92,7 +92,7 @@ namespace Battle
         public void AddAttackData(AttackData data)
         {
             viewDataQueue.Add(data);
-            viewDataQueue.Sort(AttackDataManager.Test);
+            viewDataQueue.Sort(AttackDataManager.CompareKind);
         }
 
         /// <summary>

@@ -190,13 +190,13 @@ namespace Skill
             // or attack.
             if (skill.MainSkill.SkillType == SkillTypes.FIX_DAMAGE)
             {
-                float tmp = skill.MainSkill.GetMainValue();
+                float fixDamage = skill.MainSkill.GetMainValue();
 
-                tmp += skillHelPer.GetAddValueBySub(skill, skill.SubSkill, attacker, target, atr);
+                fixDamage += skillHelPer.GetAddValueBySub(skill, skill.SubSkill, attacker, target, atr);
                 Debug.Log("num:"+ skillHelPer.attackDataManager.GetMyTeamCardNum());
-                Debug.Log("ans:" + tmp);
+                Debug.Log("ans:" + fixDamage);
 
-                setDamage = (int)tmp;
+                setDamage = (int)fixDamage;
             }
 
             // Uses the target's current HP. For example, HP 800 with main value 25 gives 200. This
@@ -204,8 +204,8 @@ namespace Skill
             if (skill.MainSkill.SkillType == SkillTypes.ENEMY_HP_RATE_DAMAGE)
             {
                 isCritical = false;
-                int max = (int)(target.GetHp() * (skill.MainSkill.GetMainValue() / 100.0f));
-                setDamage = max;
+                int rateDamage = (int)(target.GetHp() * (skill.MainSkill.GetMainValue() / 100.0f));
+                setDamage = rateDamage;
             }
 
 
@@ -236,7 +236,7 @@ namespace Skill
             d.targetType = skill.MainSkill.TargetType;
             d.damageType = skillType;
             d.target = target;
-            d.param = (int)setDamage;
+            d.param = setDamage;
             d.isCritical = isCritical;
             d.tolerance = MonsterSkillHelper.GetTolerance(atr,target.GetDefAttribute());
 

@@ -275,7 +275,7 @@ namespace Skill
             {
                 // Percent of the attacker's max HP: a rate of 10 with max HP 2000 adds 200
                 // self-damage.
-                int add = (int)((float)attacker.GetStatusDataService().GetParamValue(SkillTypes.MY_DAMAGE_RATE) / 100.0f * attacker.GetMaxHp());
+                int add = (int)(attacker.GetStatusDataService().GetParamValue(SkillTypes.MY_DAMAGE_RATE) / 100.0f * attacker.GetMaxHp());
                 SubDamage data = new SubDamage();
                 data.damageType = SkillTypes.PYS_DAMAGE;
                 data.param = add;
@@ -286,7 +286,7 @@ namespace Skill
 
             // Sorts main entries by the target's partsId, highest first. List.Sort is not stable,
             // so entries with equal partsId may change order.
-            damageList.GetMainList().Sort(Test);
+            damageList.GetMainList().Sort(ComparePartsId);
 
             return damageList;
         }
@@ -294,7 +294,7 @@ namespace Skill
         /// <summary>
         /// next minus current gives a descending order by partsId.
         /// </summary>
-        private int Test(SubDamage obj, SubDamage obj2)
+        private int ComparePartsId(SubDamage obj, SubDamage obj2)
         {
             SubDamage current = obj;
             SubDamage next = obj2;
@@ -518,15 +518,15 @@ namespace Skill
                 case ConditionType.HP_MORE:
                     // The ratio is compared against a percent: HP 300 of 1000 is 0.3, which passes
                     // HP_LESS 30. A max HP of 0 gives NaN or infinity rather than an exception.
-                    float hp = (float)attacker.GetHp() / (float)attacker.GetMaxHp();
-                    float val1 = subSkill.ConditionValue / 100.0f;
-                    result = hp >= val1;
+                    float hp = (float)attacker.GetHp() / attacker.GetMaxHp();
+                    float minRate = subSkill.ConditionValue / 100.0f;
+                    result = hp >= minRate;
                     break;
 
                 case ConditionType.HP_LESS:
-                    float hp2 = (float)attacker.GetHp() / (float)attacker.GetMaxHp();
-                    float val2 = subSkill.ConditionValue / 100.0f;
-                    result = hp2 <= val2;
+                    float hp2 = (float)attacker.GetHp() / attacker.GetMaxHp();
+                    float maxRate = subSkill.ConditionValue / 100.0f;
+                    result = hp2 <= maxRate;
                     break;
 
                 case ConditionType.TURN_MORE:
@@ -609,10 +609,10 @@ namespace Skill
                 //停止系なら登録するが、効果は無しにする
                 if (subSkill.SkillType == SkillTypes.STOP)
                 {
-                    SubDamage temp = GetSubData(attacker, target, subSkill, mainParam, atr);
+                    SubDamage stopData = GetSubData(attacker, target, subSkill, mainParam, atr);
                     //タイプを
-                    temp.damageType = SkillTypes.NOT_STOP;
-                    damage.AddSub(i, temp);
+                    stopData.damageType = SkillTypes.NOT_STOP;
+                    damage.AddSub(i, stopData);
                 }
 
                 return;
@@ -626,10 +626,10 @@ namespace Skill
                 // it.
                 if (target != null && target.IsAlive())
                 {
-                    SubDamage temp = GetSubData(attacker, target, subSkill, mainParam, atr);
-                    temp.param = subSkill.GetMainValue();
-                    temp.tolerance = Tolerance.Usually;
-                    damage.AddMain(temp);
+                    SubDamage recoveryData = GetSubData(attacker, target, subSkill, mainParam, atr);
+                    recoveryData.param = subSkill.GetMainValue();
+                    recoveryData.tolerance = Tolerance.Usually;
+                    damage.AddMain(recoveryData);
                 }
             }
             else

@@ -70,7 +70,7 @@ namespace Skill
 
             // Potency is applied twice. For example, 100 with combo 2 (1.2x) and buff 150 gives
             // 100 * 1.2 * 1.5 * 1.5 = 270.
-            last = (float)damage * comboMod * isPotentianRate * isPotentianRate * SubRate;
+            last = damage * comboMod * isPotentianRate * isPotentianRate * SubRate;
 
             // Only negative results become 1, so a result of exactly 0 heals nothing.
             if (last < 0f)
@@ -86,7 +86,7 @@ namespace Skill
 
             int heal = (int)last;
 
-            d.param = (int)heal;
+            d.param = heal;
 
             // Heals always use Usually tolerance and ignore attributes.
             d.tolerance = Tolerance.Usually;

@@ -37,7 +37,7 @@ namespace Skill
             float addRate = skillHelPer.GetAddRateBySub(skill.SubSkill, attacker, target, atr);
 
             float result = baseValue + addValue;
-            float result2 = addRate + 1f;
+            float subRate = addRate + 1f;
 
             //毒だけ
             if (skill.MainSkill.SkillType == SkillTypes.POISON)
@@ -55,7 +55,7 @@ namespace Skill
                 float toleranceRate = GetToleranceRate(atr, target);
 
                 // Tolerance and sub rate each truncate to a whole number.
-                result = (int)(result * toleranceRate * result2);
+                result = (int)(result * toleranceRate * subRate);
 
                 result = (int)(result * (GameManager.IsGameMode(GameManager.GameMode.PVP) ? GameManager.PVP_ATTACK_RATE : 1f));
 
@@ -80,7 +80,7 @@ namespace Skill
             // buffs instead gain a flat 20 per extra combo, but only for JOB actors or in PvP.
             if (!(skill.MainSkill.IsAtkBufSkill() || skill.MainSkill.IsAtkDebufSkill() || skill.MainSkill.IsDefBufSkill() || skill.MainSkill.IsDefDebufSkill() || skill.MainSkill.IsRecBufSkill()))
             {
-                result = result * ((skillHelPer.GetComboCount(attacker, atr) - 1) * 0.2f + 1f) * result2;
+                result = result * ((skillHelPer.GetComboCount(attacker, atr) - 1) * 0.2f + 1f) * subRate;
             }
             else
             {
