@@ -8,8 +8,8 @@ public class ForceLockPosXComponent : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        Vector3 temp = transform.localPosition;
-        temp.x = 0;
-        transform.localPosition = temp;
+        Vector3 position = transform.localPosition;
+        position.x = 0;
+        transform.localPosition = position;
     }
 }

@@ -209,14 +209,14 @@ public class StatusDataService
 	public SkillTypes[] GetStatusList()
 	{
 
-		List<SkillTypes> list2 = new List<SkillTypes>();
+		List<SkillTypes> types = new List<SkillTypes>();
 
 		foreach (StatusData data in list)
 		{
-			list2.Add(data.Type);
+			types.Add(data.Type);
 		}
 
-		return list2.ToArray();
+		return types.ToArray();
 
 	}
 

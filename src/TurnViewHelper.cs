@@ -6,9 +6,9 @@ public class TurnViewHelper : MonoBehaviour {
         SetInitPos ();
     }
 	
-    public void SlideIn(string num)
+    public void SlideIn(string turnCount)
     {
-        setTurnCount (num);
+        setTurnCount (turnCount);
 		// Resetting on every call makes a repeated slide start off screen.
 		SetInitPos ();
         iTween.MoveTo(gameObject, iTween.Hash("x", 0, "time", 0.2f, "isLocal", true, "easetype", iTween.EaseType.easeOutElastic));
