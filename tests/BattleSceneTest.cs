@@ -62,7 +62,7 @@ public class BattleSceneTest : SceneTest
     }
 
     [Fact]
-    public void J34_TheShippedQuestIsFoughtRoundByRoundToAWinner_AnotherSeedFightsItOtherwise()
+    public void TheShippedQuestIsFoughtRoundByRoundToAWinner_AnotherSeedFightsItOtherwise()
     {
         var party = new[] { Player("Alice", KNIGHT, 1001, 1001, 1002, 1003, 1001, 1003), Player("Bob", WIZARD, 1001, 1002, 1003, 1001, 1003, 1002), Player("Carol", PRIEST, 1001, 1003, 1002, 1003, 1001, 1003) };
         Open(1, party);
@@ -84,7 +84,7 @@ public class BattleSceneTest : SceneTest
     }
 
     [Fact]
-    public void J4_ScriptedCardAndTargetAreTaken_EnemiesFollowTheirAiPattern()
+    public void ScriptedCardAndTargetAreTaken_EnemiesFollowTheirAiPattern()
     {
         Open(1, Player("Alice", KNIGHT, 1001, 1002, 1003, 1003));
         var tail = Fighter("Dragon Tail");
@@ -114,7 +114,7 @@ public class BattleSceneTest : SceneTest
     }
 
     [Fact]
-    public void J5_ThePhasePlaysEachAttackThenPoisonTicksOnce_WinAndEndCallbacksRun()
+    public void ThePhasePlaysEachAttackThenPoisonTicksOnce_WinAndEndCallbacksRun()
     {
         OpenGuardRound();
         RunToRound(1);
@@ -214,7 +214,7 @@ public class BattleSceneTest : SceneTest
     }
 
     [Fact]
-    public void J6_ViewsShowTheBannerTheCaptionTheNumberAndTheShake()
+    public void ViewsShowTheBannerTheCaptionTheNumberAndTheShake()
     {
         new GameObject("Main Camera").tag = "MainCamera";
         GameObject.Find("Main Camera").AddComponent<Camera>();
